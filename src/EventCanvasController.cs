@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Has no behaviour; it serves only to mark the event canvas object.
+/// </summary>
+public class EventCanvasController : MonoBehaviour
+{
+    void Start()
+    {
+    }
+}

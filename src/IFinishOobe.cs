@@ -1,0 +1,7 @@
+public interface IFinishOobe
+{
+    /// <summary>
+    /// A call without arguments passes isSaved as true.
+    /// </summary>
+    void FinishOobe(bool isSaved = true);
+}

@@ -1,0 +1,4 @@
+public interface IPageController
+{
+    void ShowStep(int step);
+}

@@ -1,0 +1,4 @@
+internal interface IShowPage
+{
+    void ShowPage(int page, int step);
+}

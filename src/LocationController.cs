@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Adds nothing to UIBaseController.
+/// </summary>
+public class LocationController : UIBaseController
+{
+}

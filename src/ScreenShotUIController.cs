@@ -1,0 +1,50 @@
+using UnityEngine;
+
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class ScreenShotUIController : SettingsOnHoverHandler
+{
+    private bool isFocus;
+
+    [SerializeField]
+    private Sprite normalSprite;
+    [SerializeField]
+    private Sprite hoveredSprite;
+
+    private Image bgmImage;
+
+    public override void Start()
+    {
+        base.Start();
+        bgmImage = GetComponent<Image>();
+    }
+
+    /// <summary>
+    /// Clicking only logs a message.
+    /// </summary>
+    public override void OnPointerClick(PointerEventData eventData)
+    {
+        Debug.Log("Screen shot clicked");
+    }
+
+    public override void OnPointerEnter(PointerEventData eventData)
+    {
+        base.OnPointerEnter(eventData);
+        isFocus = true;
+        RefreshUI();
+    }
+
+    public override void OnPointerExit(PointerEventData eventData)
+    {
+        base.OnPointerExit(eventData);
+        isFocus = false;
+        RefreshUI();
+    }
+
+    public void RefreshUI()
+    {
+        // Same hover sprite swap as the safezone button.
+        bgmImage.sprite = isFocus ? hoveredSprite : normalSprite;
+    }
+}
