@@ -1,4 +1,3 @@
-using HVR;
 using UnityEngine;
 
 /// <summary>
@@ -34,7 +33,7 @@ public class BlueToothController : UIBaseController {
     /// <param name="state">State.</param>
     public void SetBluetoothState(int state) {
         // Any value other than 1, including error codes, shows as disabled.
-        mState = (state == 1) ? UIElementState.Enabled : UIElementState.Disabled;
+        mState = (state == 1) ? UIElementState.ON : UIElementState.OFF;
         RefreshUI();
     }
     #endregion

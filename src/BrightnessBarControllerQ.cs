@@ -115,7 +115,7 @@ public class BrightnessBarControllerQ : MonoBehaviour, IPointerEnterHandler, IPo
     {
         VRLog.d(TAG, "OnAddClick", true);
         // One headset version allows levels 0-9; every other version caps at 0-4.
-        if (Utils.DistinguishHelmetVersion() == Utils.VERSION_RED_32_36)
+        if (Utils.DistinguishHelmetVersion() == Utils.ProductGeneration.Vr2)
         {
         mBrightnessLevel = (mBrightnessLevel >= 9) ? 9 : mBrightnessLevel + 1;
         }

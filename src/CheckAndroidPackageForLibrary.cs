@@ -1,4 +1,3 @@
-using HVR;
 using UnityEngine;
 
 public class CheckAndroidPackageForLibrary : MonoBehaviour {

@@ -732,7 +732,7 @@ public class ConnectAndroid
     /// <summary>
     /// 请求setting核心的相关int数据。
     /// </summary>
-    public static int RequestSettingsScene(string requestMethod, int param)
+    public static int RequestSettingsScene(string requestMethod, int param = STATUS_NEGATIVE)
     {
         // Returns -1 when the call fails. Real settings values must not be -1, or callers cannot
         // tell them from a failure.

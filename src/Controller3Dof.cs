@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using HVRCORE;
-using HVRCORE.Managers;
 using static HVRCORE.HVRPluginCore;
 
 /// <summary>

@@ -54,7 +54,7 @@ public class FadingController : MonoBehaviour
         transform.forward = HVRCORE.HVRLayoutCore.m_CamCtrObj.forward;
     }
 
-    public void FadeIn(float fadingTime)
+    public void FadeIn(float fadingTime = 0.5f)
     {
         // FadeIn stops all running fades first, but FadeOut below does not, so a FadeOut started
         // during another fade runs alongside it and both write the colour.

@@ -345,11 +345,11 @@ public class FeatureCanvasController : MonoBehaviour
         {
             case LOGIC_TAB_PAGE_NUM_0:
                 //videos page
-                for (int i = 0; i < 9; i++)
+                for (int i = 0; i < CARD_NUM_PER_PAGE; i++)
                 {
-                    // With fewer than eight items, the slots between the last item and slot 8 keep
+                    // With fewer than four items, the slots between the last item and slot 4 keep
                     // whatever card they held before.
-                    if (i < Mathf.Min(mWalleXData.GetVideosPageList().Count, 8))
+                    if (i < Mathf.Min(mWalleXData.GetVideosPageList().Count, CARD_NUM_PER_PAGE - 1))
                     {
                         VRLog.d(TAG, "because the logicTabPage is " + LOGIC_TAB_PAGE_NUM_0 + ", the feature page: " + visualFeaturePage
                             + " would be set to bind logicTABPage " + LOGIC_TAB_PAGE_NUM_0, false);
@@ -357,7 +357,7 @@ public class FeatureCanvasController : MonoBehaviour
                         mWalleXData.FeaturedCards[panelIndex] = new FeaturedCardData(FeaturedCardData.FeaturedCardDataType.Videos);
                         mWalleXData.FeaturedCards[panelIndex].SetFeaturedPanelVideosItem(mWalleXData.GetVideosPageList()[i]);
                     }
-                    else if (i == 8)
+                    else if (i == CARD_NUM_PER_PAGE - 1)
                     {
                         SetFeaturePageFifthFixedSprite(i, FeaturedCardData.FeaturedCardDataType.VideosMoreFixedSprite, visualFeaturePage, logicTabPage);
                     }
@@ -366,16 +366,16 @@ public class FeatureCanvasController : MonoBehaviour
 
             case LOGIC_TAB_PAGE_NUM_1:
                 //games
-                for (int i = 0; i < 9; i++)
+                for (int i = 0; i < CARD_NUM_PER_PAGE; i++)
                 {
-                    if (i < Mathf.Min(mWalleXData.GetGamesPageList().Count, 8))
+                    if (i < Mathf.Min(mWalleXData.GetGamesPageList().Count, CARD_NUM_PER_PAGE - 1))
                     {
                         VRLog.d(TAG, "because the logicTabPage is 1, the feature page: " + visualFeaturePage + " would be set to bind logicTABPage 1", false);
                         int panelIndex = (visualFeaturePage == VISUAL_FEATURE_PAGE_NUM_0) ? i : (i + CARD_NUM_PER_PAGE);
                         mWalleXData.FeaturedCards[panelIndex] = new FeaturedCardData(FeaturedCardData.FeaturedCardDataType.Apps);
                         mWalleXData.FeaturedCards[panelIndex].SetFeaturedPanelAppsItem(mWalleXData.GetGamesPageList()[i]);
                     }
-                    else if (i == 8)
+                    else if (i == CARD_NUM_PER_PAGE - 1)
                     {
                         SetFeaturePageFifthFixedSprite(i, FeaturedCardData.FeaturedCardDataType.GamesMoreFixedSprite, visualFeaturePage, logicTabPage);
                     }
@@ -384,16 +384,16 @@ public class FeatureCanvasController : MonoBehaviour
 
             case LOGIC_TAB_PAGE_NUM_2:
                 //apps
-                for (int i = 0; i < 9; i++)
+                for (int i = 0; i < CARD_NUM_PER_PAGE; i++)
                 {
-                    if (i < Mathf.Min(mWalleXData.GetAppsPageList().Count, 8))
+                    if (i < Mathf.Min(mWalleXData.GetAppsPageList().Count, CARD_NUM_PER_PAGE - 1))
                     {
                         VRLog.d(TAG, "because the logicTabPage is 2, the feature page: " + visualFeaturePage + " would be set to bind logicTABPage 2", false);
                         int panelIndex = (visualFeaturePage == VISUAL_FEATURE_PAGE_NUM_0) ? i : (i + CARD_NUM_PER_PAGE);
                         mWalleXData.FeaturedCards[panelIndex] = new FeaturedCardData(FeaturedCardData.FeaturedCardDataType.Apps);
                         mWalleXData.FeaturedCards[panelIndex].SetFeaturedPanelAppsItem(mWalleXData.GetAppsPageList()[i]);
                     }
-                    else if (i == 8)
+                    else if (i == CARD_NUM_PER_PAGE - 1)
                     {
                         SetFeaturePageFifthFixedSprite(i, FeaturedCardData.FeaturedCardDataType.AppsMoreFixedSprite, visualFeaturePage, logicTabPage);
                     }
@@ -406,8 +406,8 @@ public class FeatureCanvasController : MonoBehaviour
     {
         VRLog.d(TAG, "enter the fifth setting function, the feature page: FeaturedCardDataType: " + tabType + " visualFeaturePage: " + visualFeaturePage + " logicTabPage : " + logicTabPage);
 
-        // The same top/bottom offset as the list cards; with i = 8 this gives slot 8 for the top
-        // page and 13 for the bottom page.
+        // The same top/bottom offset as the list cards; with i = 4 this gives slot 4 for the top
+        // page and 9 for the bottom page.
         var panelIndex = (visualFeaturePage == VISUAL_FEATURE_PAGE_NUM_0) ? i : (i + CARD_NUM_PER_PAGE);
         mWalleXData.FeaturedCards[panelIndex] = new FeaturedCardData(tabType);
 

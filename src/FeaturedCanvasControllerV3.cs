@@ -208,7 +208,7 @@ public class FeaturedCanvasControllerV3 : MonoBehaviour
 
         // Cooldowns keep ticking on other home screens, but swipes are only handled while the
         // featured canvas is showing.
-        if (WalleXData.GetInstance().mCurrentState.HomeType != HomeType.FeaturedCanvas)
+        if (WalleXData.GetInstance().mCurrentState.HomeType != WalleXData.CURRENT_STATE_HOME)
         {
             return;
         }

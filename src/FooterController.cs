@@ -1,19 +1,7 @@
 using System.Collections;
-using HVR;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-
-public enum DockType
-{
-    HOME,
-    LIBRARY,
-    STORE,
-    SETTINGS,
-    VIRTUAL_SCREEN,
-    VIDEO,
-    NO_DOCK
-}
 
 /// <summary>
 /// Switches the home view between docks; only one switch may start per cooldown.

@@ -1,4 +1,3 @@
-using HVR;
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -205,9 +205,7 @@ public class HVRControllerWrapper
             return;
         }
 
-        // Activation writes the same key that IsNoloHomeRecentered reads, so after success that
-        // check returns true.
-        int jobHandle = mIControllerHandle.SetValue(DOUBLE_CLICK_NOLO_KEY, TRUE_STRING);
+        int jobHandle = mIControllerHandle.SetValue(ACTIVE_NOLO_KEY, TRUE_STRING);
 
         if (jobHandle == -1)
         {

@@ -115,7 +115,7 @@ public class HomeSceneManager : MonoBehaviour
             return;
         }
 
-        if (WalleXData.GetInstance().mCurrentState.HomeType != HomePageType.HomeScenePageEnum.LIBRARY_PAGE) {
+        if (WalleXData.GetInstance().mCurrentState.HomeType != (int)HomePageType.HomeScenePageEnum.LIBRARY_PAGE) {
             return;
         }
 
@@ -152,10 +152,10 @@ public class HomeSceneManager : MonoBehaviour
         // seconds.
         HomeLibraryTransition(false, mLibraryPageCanvasGroup);
         HomeLibraryTransition(true, mHomePageCanvasGroup);
-        LibraryOperationManager.Instance.SetOperationState(LibraryOperationManager.OperationState.SWITCH_FROM_HOME);
+        LibraryOperationManager.Instance.SetOperationState(OperationState.DISABLE);
 
         // Update last state
-        WalleXData.GetInstance().mCurrentState.HomeType = HomePageType.HomeScenePageEnum.HOME_PAGE;
+        WalleXData.GetInstance().mCurrentState.HomeType = (int)HomePageType.HomeScenePageEnum.HOME_PAGE;
     }
 
     public void OnLibraryButtonPressed()
@@ -170,10 +170,10 @@ public class HomeSceneManager : MonoBehaviour
         HomeLibraryTransition(false, mHomePageCanvasGroup);
         HomeLibraryTransition(true, mLibraryPageCanvasGroup);
 
-        LibraryOperationManager.Instance.SetOperationState(LibraryOperationManager.OperationState.SWITCH_FROM_LIBRARY);
+        LibraryOperationManager.Instance.SetOperationState(OperationState.IDLE);
 
         // Update lastHomestate
-        WalleXData.GetInstance().mCurrentState.HomeType = HomePageType.HomeScenePageEnum.LIBRARY_PAGE;
+        WalleXData.GetInstance().mCurrentState.HomeType = (int)HomePageType.HomeScenePageEnum.LIBRARY_PAGE;
     }
 
     //从home页面切換到library页面

@@ -1,7 +1,3 @@
-using HVR.Util;
-using HVRAndroid;
-using HVRAndroid.UI;
-using HVRAndroid.Utils;
 using System.Collections.Generic;
 
 using UnityEngine;

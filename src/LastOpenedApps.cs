@@ -1,4 +1,3 @@
-using HVR.Util;
 using System.Collections.Generic;
 
 using UnityEngine;

@@ -1,4 +1,3 @@
-using alnedorVR;
 
 using UnityEngine.EventSystems;
 using UnityEngine;

@@ -157,7 +157,7 @@ public class LibraryCanvasController : MonoBehaviour
             InitLibraryPanels();
         }
 
-        if (WalleXData.GetInstance().mCurrentState.HomeType == (int)HomeState.eHomeState.HomeState_Library)
+        if (WalleXData.GetInstance().mCurrentState.HomeType == WalleXData.CURRENT_STATE_LIBRARY)
         {
             VRLog.i("FadingController", "LibraryCanvasController start");
             FadingController.Instance.FadeIn(0.5f);
@@ -166,7 +166,7 @@ public class LibraryCanvasController : MonoBehaviour
         }
         // The canvas stays active only when the saved home state is the library, so Update does no
         // work on other home screens.
-        gameObject.SetActive(WalleXData.GetInstance().mCurrentState.HomeType == (int)HomeState.eHomeState.HomeState_Library);
+        gameObject.SetActive(WalleXData.GetInstance().mCurrentState.HomeType == WalleXData.CURRENT_STATE_LIBRARY);
         WalleXData.GetInstance().CheckPackageFromAndroid();
     }
 
@@ -205,8 +205,8 @@ public class LibraryCanvasController : MonoBehaviour
             mKeyCooldown = 1.05f;
             VRLog.d(TAG, "current page:" + currentPage, true);
         }
-        else if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == (int)ButtonUtils.ePRESSTYPE.PRESS_TYPE_SHORT
-            || ButtonUtils.BACK_SHORT_PRESS.Equals(ButtonUtils.Instance.BackButtonShortOrLongPressed()))
+        else if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == Define.SHORT_PRESS
+            || Define.SHORT_PRESS.Equals(ButtonUtils.Instance.BackButtonShortOrLongPressed()))
         {
             // Home and back presses are ignored while a fade is running, so the scene change is
             // not triggered in the middle of a transition.
@@ -323,7 +323,7 @@ public class LibraryCanvasController : MonoBehaviour
     public void UpdateNotUninstalledApp()
     {
         WalleXData.GetInstance().CheckPackageFromAndroid();
-        string tmpProLaunchSource = WalleXData.GetInstance().GetProjectionLaunchSource();
+        WalleXData.GetInstance().GetProjectionLaunchSource();
         if (null != FeatureCanvasController.Instance)
         {
             FeatureCanvasController.Instance.RefreshProjectionEntry();

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using HVR.Basic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -128,7 +127,7 @@ public class LibraryCanvasManager : MonoBehaviour {
 		// component once Start has run.
 		sInstance = this;
 		mLibDataManager = LibraryDataManager.GetInstance();
-        mLibOperationManager.SetOperationState((WalleXData.GetInstance().mCurrentState.HomeType == GalleryState.PANORAMA_HOME) ? 1 : 0);
+        mLibOperationManager.SetOperationState((WalleXData.GetInstance().mCurrentState.HomeType == WalleXData.CURRENT_STATE_HOME) ? 1 : 0);
 		mLibCacher = new LibraryCacher();
 		mTransparentTexture = Resources.Load<Texture2D>("Textures/transparent0");
 
@@ -144,7 +143,7 @@ public class LibraryCanvasManager : MonoBehaviour {
 		// so no stale card shows before the load coroutine fills them.
 		mLeftCachePageManager.SetPageAvailable(false);
 		mRightCachePageManager.SetPageAvailable(false);
-		for (int i = 0; i < LibraryPageManager.CARDS_IN_PAGE; i += 1) {
+		for (int i = 0; i < LibraryConstants.LIBRARY_CARD_PER_PAGE; i += 1) {
 			mCurrentPageManager.HideCard(i);
 			mLeftCachePageManager.HideCard(i);
 			mRightCachePageManager.HideCard(i);
@@ -217,9 +216,9 @@ public class LibraryCanvasManager : MonoBehaviour {
 		}
 
 		// load page 1 finish, hide remaining empty cards
-		if (loadCardNum < LibraryPageManager.CARDS_IN_PAGE) {
+		if (loadCardNum < LibraryConstants.LIBRARY_CARD_PER_PAGE) {
 			VRLog.i(TAG, "init load page, hide remaining empty cards");
-			for (int hideIndex = loadCardNum; hideIndex < LibraryPageManager.CARDS_IN_PAGE; hideIndex += 1) {
+			for (int hideIndex = loadCardNum; hideIndex < LibraryConstants.LIBRARY_CARD_PER_PAGE; hideIndex += 1) {
 				mCurrentPageManager.HideCard(hideIndex);
 			}
 		}
@@ -257,8 +256,8 @@ public class LibraryCanvasManager : MonoBehaviour {
 		}
 		// The range is shown 1-based. With 16 per page and 5 cards on page 2 it reads "17 ~ 21".
 		mRuntimeInfoManager.ShowSimpleInfo("Init pre cache cards, card index : "
-                + (LibraryPageManager.CARDS_IN_PAGE + 1) + " ~ "
-                + (LibraryPageManager.CARDS_IN_PAGE + cacheCardNum), false);
+                + (LibraryConstants.LIBRARY_CARD_PER_PAGE + 1) + " ~ "
+                + (LibraryConstants.LIBRARY_CARD_PER_PAGE + cacheCardNum), false);
     }
 
 	/// <summary>
@@ -512,7 +511,7 @@ public class LibraryCanvasManager : MonoBehaviour {
 	/// <param name="pageToSwap"></param>
 	/// <param name="pageToSwapInto"></param>
     private void SwapPage(LibraryPageManager pageToSwap, LibraryPageManager pageToSwapInto) {
-        for (int cardIndex = 0; cardIndex < LibraryPageManager.CARDS_IN_PAGE; cardIndex += 1) {
+        for (int cardIndex = 0; cardIndex < LibraryConstants.LIBRARY_CARD_PER_PAGE; cardIndex += 1) {
             LibraryCardManager cardManager = pageToSwap.GetCardManager(cardIndex);
             // Slots without a card manager are skipped, which leaves the matching target slot as
             // it was.
@@ -568,9 +567,9 @@ public class LibraryCanvasManager : MonoBehaviour {
 		
 		// Slots past the last card of a short page are hidden. With 20 cards, page 2 loads 4 cards
 		// and hides slots 4..15.
-		if (loadCardNum < LibraryPageManager.CARDS_IN_PAGE) {
+		if (loadCardNum < LibraryConstants.LIBRARY_CARD_PER_PAGE) {
 			VRLog.i(TAG, "hide remaining empty cards, hide from index " + loadCardNum);
-			for (int pageIndex = loadCardNum; pageIndex < LibraryPageManager.CARDS_IN_PAGE; pageIndex += 1) {
+			for (int pageIndex = loadCardNum; pageIndex < LibraryConstants.LIBRARY_CARD_PER_PAGE; pageIndex += 1) {
 				if (pageType == 1) {
 					mLeftCachePageManager.HideCard(pageIndex);
 				} else if (pageType == 2) {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using HVR;
 using HVRCORE;
 using System.Collections;
 

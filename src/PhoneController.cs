@@ -1,5 +1,4 @@
 using UnityEngine;
-using HVR;
 using UnityEngine.Video;
 using System.Collections;
 using System;

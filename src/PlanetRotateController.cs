@@ -1,4 +1,3 @@
-using alnedorVR;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HVR;
 using UnityEngine.UI;
 using HVRCORE;
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using alnedorVR;
 using HVRCORE;
 using static HVRCORE.HVRLayoutCore;
 using static HVRCORE.HVRPluginCore;

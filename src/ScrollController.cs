@@ -1,4 +1,3 @@
-using HVR;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

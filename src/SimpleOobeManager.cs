@@ -291,7 +291,7 @@ public class SimpleOobeManager : MonoBehaviour, IShowPage
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == ButtonUtils.LONG_PRESSED)
+            if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == Define.LONG_PRESS)
             {
                 return true;
             }
@@ -312,7 +312,7 @@ public class SimpleOobeManager : MonoBehaviour, IShowPage
         {
             // Outside a first run, a short home press quits unless the fill circle's grandparent
             // is active.
-            if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == ButtonUtils.SHORT_PRESSED
+            if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == Define.SHORT_PRESS
                 && !fillCircleImage.transform.parent.parent.gameObject.activeSelf)
             {
                 FinishOOBE();
@@ -342,7 +342,7 @@ public class SimpleOobeManager : MonoBehaviour, IShowPage
 
         // A short back press is only logged here.
         if (ButtonUtils.Instance.BackButtonShortOrLongPressed()
-            == ButtonUtils.SHORT_PRESSED) {
+            == Define.SHORT_PRESS) {
             VRLog.d(TAG, "this scene back button short pressing can lead to last page", true);
         }
     }
@@ -391,9 +391,9 @@ public class SimpleOobeManager : MonoBehaviour, IShowPage
         if (Application.platform == RuntimePlatform.Android)
         {
             // A short home press or a long back press sets the Finished trigger.
-            if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == ButtonUtils.SHORT_PRESSED
+            if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == Define.SHORT_PRESS
                 || ButtonUtils.Instance.BackButtonShortOrLongPressed()
-                == ButtonUtils.LONG_PRESSED)
+                == Define.LONG_PRESS)
             {
                 return true;
             }

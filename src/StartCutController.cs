@@ -1,4 +1,3 @@
-using MiPlay;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using uevr.extension.ui;
 
 /// <summary>
 /// Singleton toast that dismisses itself after the shown time.

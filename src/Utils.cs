@@ -1,4 +1,3 @@
-using Com.VR.Walle.Util;
 using HVRCORE;
 using System;
 using System.IO;
@@ -167,7 +166,7 @@ public class Utils
         }
 
         // Any non-idle state, ringing or in a call, returns true.
-        return phoneList.state != CallState.Idle;
+        return phoneList.state != TelephonyManager.CALL_STATE_IDLE;
     }
 
     /// <summary>

@@ -183,7 +183,7 @@ public class WalleXSceneManager : MonoBehaviour {
         if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == 1
             && !FadingController.Instance.IsFading()
             && StartCutController.Instance == null
-            && !ReadyCanvasController.Instance.gameObject.activeSelf)
+            && (ReadyCanvasController.Instance == null || !ReadyCanvasController.Instance.gameObject.activeSelf))
         {
             Debug.Log("go back to Home Scene");
             ChangeSceneBySceneName(HOME_SCENE, false);
@@ -316,7 +316,7 @@ public class WalleXSceneManager : MonoBehaviour {
         StartCoroutine(UnloadPermissionSceneCoroutine(method));
     }
 
-    public void ChangeSceneBySceneName(string sceneName, bool forceChange)
+    public void ChangeSceneBySceneName(string sceneName, bool forceChange = false)
     {
         StartCoroutine(ChangeSceneBySceneNameCoroutine(sceneName, forceChange));
     }

@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+// The engine, the headset and the launcher's singletons are process-wide, as on the headset: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Launcher.Tests
+{
+    /// <summary>
+    /// The engine's part of loading a scene for a test: a fresh engine, Android side and headset, the launcher's
+    /// static state as it was before any test, and objects built with the children and serialized fields a scene holds.
+    /// </summary>
+    public abstract class SceneKit : IDisposable
+    {
+        private const BindingFlags ALL = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+        private static List<KeyValuePair<FieldInfo, object>> sStatics;
+
+        protected SceneKit()
+        {
+            EngineHost.Reset();
+            AndroidSide.Reset();
+            Headset.Reset();
+            EngineHost.Platform = RuntimePlatform.Android;
+            if (sStatics == null)
+            {
+                sStatics = typeof(WalleXSceneManager).Assembly.GetTypes()
+                    .Where(t => !t.ContainsGenericParameters)
+                    .SelectMany(t => t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.DeclaredOnly))
+                    .Where(f => !f.IsLiteral && !f.IsInitOnly)
+                    .Select(f => new KeyValuePair<FieldInfo, object>(f, f.GetValue(null))).ToList();
+            }
+            foreach (KeyValuePair<FieldInfo, object> pair in sStatics)
+            {
+                pair.Key.SetValue(null, pair.Value);
+            }
+        }
+
+        public void Dispose()
+        {
+            EngineHost.Reset();
+        }
+
+        /// <summary>A GameObject at path "a/b/c" (made as needed) holding the given scripts, added in order.</summary>
+        protected static GameObject Make(string path, params Type[] scripts)
+        {
+            string[] names = path.Split('/');
+            GameObject go = GameObject.Find(names[0]) ?? new GameObject(names[0]);
+            foreach (string name in names.Skip(1))
+            {
+                Transform child = go.transform.Find(name);
+                if (child == null)
+                {
+                    child = new GameObject(name).transform;
+                    child.SetParent(go.transform);
+                }
+                go = child.gameObject;
+            }
+            foreach (Type script in scripts)
+            {
+                go.AddComponent(script);
+            }
+            return go;
+        }
+
+        /// <summary>Makes the GameObject with T, or adds T to it, and returns the script.</summary>
+        protected static T Add<T>(string path) where T : Component
+        {
+            return Make(path, typeof(T)).GetComponent<T>();
+        }
+
+        /// <summary>Sets a serialized (or private) field, as the scene file does.</summary>
+        protected static void Set(object target, string field, object value)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, ALL);
+                if (f != null)
+                {
+                    f.SetValue(f.IsStatic ? null : target, value);
+                    return;
+                }
+            }
+            throw new MissingFieldException(target.GetType().Name, field);
+        }
+
+        /// <summary>Reads a private field, for state that the user would see through it.</summary>
+        protected static T Get<T>(object target, string field)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, ALL);
+                if (f != null)
+                {
+                    return (T)f.GetValue(f.IsStatic ? null : target);
+                }
+            }
+            throw new MissingFieldException(target.GetType().Name, field);
+        }
+
+        /// <summary>The Android calls of one method, in order.</summary>
+        protected static List<JavaCall> Sent(string method)
+        {
+            return AndroidSide.Calls.Where(c => c.Method == method).ToList();
+        }
+    }
+}
