@@ -132,8 +132,9 @@ namespace UnityEngine
                     ((Behaviour)pair.Value).mEnabled = b.mEnabled;
                 }
             }
-            // The copy is built inactive, so that Awake and OnEnable run once everything is in place.
-            root.SetActive(original.activeSelf);
+            // The copy is built inactive, so that Awake and OnEnable run once everything is in place. A prefab's root
+            // is saved active, though the host keeps its registered prefab inactive so that it is no live object.
+            root.SetActive(original.activeSelf || Resources.IsPrefab(original));
             return root;
         }
 

@@ -269,6 +269,11 @@ namespace UnityEngine
             sCache[path] = asset;
         }
 
+        internal static bool IsPrefab(Object asset)
+        {
+            return sCache.ContainsValue(asset);
+        }
+
         public static Object Load(string path)
         {
             string root = EngineHost.ResourcesPath;
