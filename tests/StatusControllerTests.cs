@@ -33,16 +33,16 @@ namespace Launcher.Tests
         [Fact]
         public void ControllerIconAndTextFollowStatusAndBattery()
         {
-            HandControllerSetup(ControllerStatus.Ready, 65);
-            AndroidSide.Answer("getStringResourcesByName", "signalbar_battery_percentage_controller_number", "Controller 65%");
+            HandControllerSetup(ControllerStatus.Ready, 20);
+            AndroidSide.Answer("getStringResourcesByName", "signalbar_battery_percentage_controller_number", "Controller 20%");
             AndroidSide.Answer("getStringByName", "signalbar_battery_percentage_controller_low", "Low");
             AndroidSide.Answer("getStringByName", "signalbar_battery_percentage_controller_unconnected", "Not connected");
             Signal().SetActive(true);
             EngineHost.Frame();
             Image icon = Icon("SignalCanvas/Controller");
             Assert.Same(mConnected, icon.sprite);
-            Assert.Equal("Controller\u00a065%", mText.text);
-            Assert.Equal(65, Arg(Sent("getStringResourcesByName")[^1], 1));
+            Assert.Equal("Controller\u00a020%", mText.text);
+            Assert.Equal(20, Arg(Sent("getStringResourcesByName")[^1], 1));
             Assert.False(mText.gameObject.activeSelf);
             EngineHost.PointerEnter(icon.gameObject);
             Assert.True(mText.gameObject.activeSelf);

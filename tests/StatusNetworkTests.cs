@@ -40,12 +40,17 @@ namespace Launcher.Tests
             EngineHost.Frame();
             Assert.Same(mWifi[3], mIcon.sprite);
             Assert.Equal("Home net", mName.text);
+            EngineHost.PointerEnter(mIcon.gameObject);
+            Assert.True(mName.gameObject.activeSelf);
+            Assert.Equal(1, Reported("event_signal_bar_network_status"));
 
             AndroidSide.Answer("requestSettings", "evt_get_wifi", 0);
             AndroidSide.Answer("requestSettingsHalliday", "evt_get_network_availability", 1);
             Assert.True(EngineHost.SendMessage("Wifi", "SignalLevelCallback", "-100"));
             Assert.Same(mCellular[3], mIcon.sprite);
             Assert.Equal("Mobile\u00a0data", mName.text);
+            EngineHost.PointerEnter(mIcon.gameObject);
+            Assert.Equal(2, Reported("event_signal_bar_network_status"));
             EngineHost.SendMessage("Wifi", "SignalLevelCallback", "-121");
             Assert.Same(mCellular[0], mIcon.sprite);
 
@@ -53,6 +58,10 @@ namespace Launcher.Tests
             EngineHost.RunFor(1.5f);
             Assert.Same(mNoNetwork[0], mIcon.sprite);
             Assert.Equal("No\u00a0SIM", mName.text);
+            EngineHost.PointerEnter(mIcon.gameObject);
+            Assert.Equal(3, Reported("event_signal_bar_network_status"));
+            EngineHost.PointerExit(mIcon.gameObject);
+            Assert.False(mName.gameObject.activeSelf);
             Assert.Empty(EngineHost.Errors);
         }
 
@@ -77,6 +86,8 @@ namespace Launcher.Tests
             EngineHost.Frame();
             Assert.Same(mNoNetwork[1], mIcon.sprite);
             Assert.Equal("No\u00a0service", mName.text);
+            EngineHost.PointerEnter(mIcon.gameObject);
+            Assert.Equal(4, Reported("event_signal_bar_network_status"));
             AndroidSide.Answer("requestSettingsHalliday", "evt_get_network_availability", 1);
             EngineHost.RunFor(1.5f);
             Assert.Same(mCellular[5], mIcon.sprite);
