@@ -10,19 +10,18 @@ namespace Launcher.Tests
     /// <summary>Builds the status bar's and quick settings' objects as their scenes hold them.</summary>
     public abstract class StatusKit : SceneKit
     {
-        private readonly Dictionary<string, GameObject> mRoots = new Dictionary<string, GameObject>();
-        private static StatusKit sCurrent;
+        private static readonly Dictionary<string, GameObject> sRoots = new Dictionary<string, GameObject>();
 
         protected StatusKit()
         {
-            sCurrent = this;
+            sRoots.Clear();
         }
 
         /// <summary>As SceneKit's Make, but it also finds the roots held inactive here (GameObject.Find does not).</summary>
         protected static new GameObject Make(string path, params Type[] scripts)
         {
             string root = path.Split('/')[0];
-            if (GameObject.Find(root) == null && sCurrent.mRoots.TryGetValue(root, out GameObject hidden) && hidden != null)
+            if (GameObject.Find(root) == null && sRoots.TryGetValue(root, out GameObject hidden) && hidden != null)
             {
                 Transform t = hidden.transform;
                 foreach (string name in path.Split('/').Skip(1))
@@ -74,7 +73,7 @@ namespace Launcher.Tests
         {
             GameObject go = Make(root);
             go.SetActive(false);
-            sCurrent.mRoots[root] = go;
+            sRoots[root] = go;
             return go;
         }
 
