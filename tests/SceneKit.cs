@@ -19,10 +19,13 @@ namespace Launcher.Tests
     {
         private const BindingFlags ALL = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
         private static List<KeyValuePair<FieldInfo, object>> sStatics;
+        // Roots made by Make, found again when held inactive while a scene is built.
+        private static readonly Dictionary<string, GameObject> sRoots = new Dictionary<string, GameObject>();
 
         protected SceneKit()
         {
             EngineHost.Reset();
+            sRoots.Clear();
             AndroidSide.Reset();
             Headset.Reset();
             EngineHost.Platform = RuntimePlatform.Android;
@@ -49,7 +52,11 @@ namespace Launcher.Tests
         protected static GameObject Make(string path, params Type[] scripts)
         {
             string[] names = path.Split('/');
-            GameObject go = GameObject.Find(names[0]) ?? new GameObject(names[0]);
+            GameObject go;
+            if (!sRoots.TryGetValue(names[0], out go) || go == null)
+            {
+                go = sRoots[names[0]] = new GameObject(names[0]);
+            }
             foreach (string name in names.Skip(1))
             {
                 Transform child = go.transform.Find(name);
