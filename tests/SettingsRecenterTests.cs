@@ -49,6 +49,31 @@ namespace Launcher.Tests
         }
 
         [Fact]
+        public void NoloReadyCanvasKeepsYawAndLeadsOnOnceNoloIsRecentred()
+        {
+            AndroidSide.Answer("getPermissionConfirm", true);
+            AndroidSide.Answer("getCarrierPermissionConfirm", true);
+            AndroidSide.Answer("getNoloPermissionConfirm", true);
+            AndroidSide.Answer("isNoloConnected", true);
+            AndroidSide.Answer("isNoloAvailable", true);
+            Headset.SetValue("prod_model", "nolo cv1 air");
+            Headset.Controller(1).Available = true;
+            Headset.HeadRotation = Quaternion.Euler(-20f, 70f, 0f);
+            GameObject ready = ReadyCanvas();
+            StartManager("", "jumpTypeRecover");
+            EngineHost.RunFor(0.7f);
+            Assert.True(ready.transform.Find("Panel/Nolo").gameObject.activeSelf);
+            Assert.Equal(TextAnchor.MiddleLeft, ready.transform.Find("Panel/Text").GetComponent<Text>().alignment);
+            Assert.Equal(0, Headset.YawResets);
+            EngineHost.Frames(30);
+            Assert.Empty(EngineHost.LoadedScenes);
+
+            Headset.SetValue("init_posture", "true");
+            Assert.True(LoadedAfter("NoloOobeSimpleScene"));
+            Assert.True(ready == null);
+        }
+
+        [Fact]
         public void RelocateResetsYawSendsRelocateAndGoesBack()
         {
             StartManager(" SettingsSceneQ HomeScene");
