@@ -92,6 +92,7 @@ namespace Launcher.Tests
             GameObject more = SettingsScene();
             EngineHost.RunFor(1.1f);
             EngineHost.PointerClick(GameObject.Find("SettingsCanvas/More"));
+            Assert.True(more.activeSelf);
 
             ShortPress(ButtonType.AppButton);
             Assert.False(more.activeSelf);
