@@ -1,0 +1,86 @@
+using System.Linq;
+using System.Threading;
+using HVRCORE;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Launcher.Tests
+{
+    /// <summary>ManagerScene as the scene file holds it, for the routing tests.</summary>
+    public abstract class RoutingScene : SceneKit
+    {
+        protected static WalleXSceneManager BuildManagerScene()
+        {
+            Make("WalleXSceneManager/Fading", typeof(Image), typeof(FadingController));
+            WalleXSceneManager manager = Add<WalleXSceneManager>("WalleXSceneManager");
+            Add<ButtonUtils>("ButtonUtils");
+
+            // 168 frames of logo at one frame a frame: the 5.6 s the manager waits for it.
+            StartCutController cut = Add<StartCutController>("StartCut");
+            Set(cut, "mSprites", Enumerable.Range(0, 168)
+                .Select(i => Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), new Vector2(0f, 0f), 100f)).ToArray());
+            Set(cut, "mRender", Add<SpriteRenderer>("StartCut"));
+            Set(cut, "mSpeedScale", 1f);
+            Set(cut, "mAudioSource", Add<AudioSource>("StartCut"));
+
+            Make("ReadyCanvas/Panel/Text", typeof(Text));
+            Make("ReadyCanvas/Panel/Phone", typeof(Image));
+            Make("ReadyCanvas/Panel/Image", typeof(Image));
+            Make("ReadyCanvas/Panel/Nolo", typeof(Image));
+            Add<ReadyCanvasController>("ReadyCanvas");
+
+            Add<AppLauncher>("AppLauncher");
+            Add<CacheSpritesScript>("CacheSpritesScript");
+            Add<EnviromentController>("EnviromentController");
+
+            Controller3Dof dof = Add<Controller3Dof>("Controller3Dof");
+            Set(dof, "audioSource", Add<AudioSource>("Controller3Dof"));
+            Set(dof, "rightHandler", Make("Controller3Dof/Right", typeof(HVRController)).transform);
+            Set(dof, "leftHandler", Make("Controller3Dof/Left", typeof(HVRController)).transform);
+
+            Make("ConfirmableToast/Background", typeof(Image));
+            Make("ConfirmableToast/Background/Text", typeof(Text));
+            GameObject button = Make("ConfirmableToast/Background/Button/Text", typeof(Text));
+            ConfirmableToast toast = Add<ConfirmableToast>("ConfirmableToast");
+            Set(toast, "buttonText", button.GetComponent<Text>());
+            Set(toast, "buttonTransform", (RectTransform)button.transform.parent);
+            return manager;
+        }
+
+        /// <summary>A start as the headset gives it: a 3DoF controller on, terms and tutorial done, no jump type.</summary>
+        protected static void GiveNormalStart()
+        {
+            Headset.Controller(1).Available = true;
+            Headset.Controller(1).Present = true;
+            AndroidSide.Answer("getPermissionConfirm", true);
+            AndroidSide.Answer("getCarrierPermissionConfirm", true);
+            AndroidSide.Answer("getNoloPermissionConfirm", true);
+            AndroidSide.Answer("isCommonDevice", true);
+            PlayerPrefs.SetInt("needShowOOBE", 0);
+        }
+
+        protected static void ShortPressHome()
+        {
+            Headset.Controller(1).Press(ButtonType.HomeButton);
+            Headset.Controller(1).Release(ButtonType.HomeButton);
+            EngineHost.Frames(2);
+        }
+
+        protected static void LongPressHome()
+        {
+            Headset.Controller(1).Press(ButtonType.HomeButton);
+            EngineHost.Frame();
+            Thread.Sleep(1100);
+            EngineHost.Frame();
+            Headset.Controller(1).Release(ButtonType.HomeButton);
+            EngineHost.Frame();
+        }
+
+        /// <summary>The last value Android got from a one-argument call, e.g. saveJumpStack.</summary>
+        protected static string LastArg(string method)
+        {
+            return Sent(method).Select(c => c.Args[0] as string).LastOrDefault();
+        }
+    }
+}
