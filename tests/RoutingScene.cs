@@ -60,6 +60,17 @@ namespace Launcher.Tests
             PlayerPrefs.SetInt("needShowOOBE", 0);
         }
 
+        /// <summary>A start Android sends straight to a scene by its jump type, run until that scene loaded.</summary>
+        protected static WalleXSceneManager StartByJumpType(string jumpType, string savedStack = "")
+        {
+            GiveNormalStart();
+            AndroidSide.Answer("getJumpTypeWithUseState", jumpType);
+            AndroidSide.Answer("getSaveStack", savedStack);
+            WalleXSceneManager manager = BuildManagerScene();
+            EngineHost.RunFor(4f);
+            return manager;
+        }
+
         protected static void ShortPressHome()
         {
             Headset.Controller(1).Press(ButtonType.HomeButton);

@@ -1,0 +1,108 @@
+using HVRCORE;
+using StandIn;
+using Xunit;
+
+namespace Launcher.Tests
+{
+    public class RoutingSceneChangeTests : RoutingScene
+    {
+        [Fact]
+        public void ChangeSceneThenReturnToPreviousPageLoadsBothAndKeepsTheJumpStack()
+        {
+            WalleXSceneManager manager = StartByJumpType("jumpHomeScene");
+            Assert.Equal(new[] { "HomeScene" }, EngineHost.LoadedScenes);
+
+            manager.ChangeSceneBySceneName(WalleXSceneManager.SETTINGS_SCENE);
+            EngineHost.Frame();
+            Assert.True(FadingController.Instance.IsFading());
+            EngineHost.RunFor(2f);
+            Assert.Equal(new[] { "SettingsSceneQ" }, EngineHost.LoadedScenes);
+            Assert.Equal("SettingsSceneQ", LastArg("setCurrentScene"));
+            Assert.Equal(" SettingsSceneQ HomeScene", LastArg("saveJumpStack"));
+
+            manager.ReturnToPreviousPage(false);
+            EngineHost.RunFor(2f);
+            Assert.Equal(new[] { "HomeScene" }, EngineHost.LoadedScenes);
+            Assert.Equal(" HomeScene", LastArg("saveJumpStack"));
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void ChangesAreRefusedForTheSameSceneInTheCooldownAndFromThePhone()
+        {
+            WalleXSceneManager manager = StartByJumpType("jumpHomeScene");
+            manager.ChangeSceneBySceneName(WalleXSceneManager.HOME_SCENE);
+            EngineHost.Frame();
+            Assert.False(FadingController.Instance.IsFading());
+
+            // In the cooldown of the first change, the second change and a back step are refused.
+            manager.ChangeSceneBySceneName(WalleXSceneManager.SETTINGS_SCENE);
+            manager.ChangeSceneBySceneName(WalleXSceneManager.PROJECTION_SCENE);
+            manager.ReturnToPreviousPage(false);
+            EngineHost.RunFor(2f);
+            Assert.Equal(new[] { "SettingsSceneQ" }, EngineHost.LoadedScenes);
+            Assert.Equal(" SettingsSceneQ HomeScene", LastArg("saveJumpStack"));
+
+            // The phone scene opens from anywhere and is left only by force.
+            manager.ChangeToPhone();
+            EngineHost.RunFor(2f);
+            manager.ChangeSceneBySceneName(WalleXSceneManager.HOME_SCENE);
+            ShortPressHome();
+            EngineHost.RunFor(2f);
+            Assert.Equal(new[] { "PhoneScene" }, EngineHost.LoadedScenes);
+            manager.ReturnToPreviousPage(true);
+            EngineHost.RunFor(2f);
+            Assert.Equal(new[] { "SettingsSceneQ" }, EngineHost.LoadedScenes);
+            Assert.Equal(" SettingsSceneQ HomeScene", LastArg("saveJumpStack"));
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void HomeShortPressAfterTheReadyCanvasDestroyedItselfReturnsHome()
+        {
+            GiveNormalStart();
+            WalleXSceneManager manager = BuildManagerScene();
+            EngineHost.RunFor(5.6f + 0.6f);
+            LongPressHome();
+            EngineHost.RunFor(4f);
+            manager.ChangeSceneBySceneName(WalleXSceneManager.SETTINGS_SCENE);
+            EngineHost.RunFor(2f);
+            Assert.Equal(new[] { "SettingsSceneQ" }, EngineHost.LoadedScenes);
+
+            ShortPressHome();
+            EngineHost.RunFor(2f);
+            Assert.Equal(new[] { "HomeScene" }, EngineHost.LoadedScenes);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void SecondControllerHomePressIsShortOrLongByItsHold()
+        {
+            // Only the second controller is on: the press reaches ButtonUtils through BothController and the wrapper.
+            Headset.HandController second = Headset.Controller(2);
+            GiveNormalStart();
+            Headset.Controller(1).Available = false;
+            second.Available = true;
+            BuildManagerScene();
+            EngineHost.RunFor(5.6f + 0.6f);
+
+            // A short press neither recentres the ready canvas nor leaves it for home.
+            second.Press(ButtonType.HomeButton);
+            second.Release(ButtonType.HomeButton);
+            EngineHost.RunFor(1f);
+            Assert.True(ReadyCanvasController.Instance.gameObject.activeSelf);
+            Assert.Empty(EngineHost.LoadedScenes);
+
+            // Held past a second, it is long: the canvas recentres and leads on to home.
+            second.Press(ButtonType.HomeButton);
+            EngineHost.Frame();
+            System.Threading.Thread.Sleep(1100);
+            EngineHost.Frame();
+            second.Release(ButtonType.HomeButton);
+            EngineHost.RunFor(4f);
+            Assert.True(ReadyCanvasController.Instance == null);
+            Assert.Equal(new[] { "HomeScene" }, EngineHost.LoadedScenes);
+            Assert.Empty(EngineHost.Errors);
+        }
+    }
+}
