@@ -24,11 +24,7 @@ namespace Launcher.Tests
             Set(cut, "mSpeedScale", 1f);
             Set(cut, "mAudioSource", Add<AudioSource>("StartCut"));
 
-            Make("ReadyCanvas/Panel/Text", typeof(Text));
-            Make("ReadyCanvas/Panel/Phone", typeof(Image));
-            Make("ReadyCanvas/Panel/Image", typeof(Image));
-            Make("ReadyCanvas/Panel/Nolo", typeof(Image));
-            Add<ReadyCanvasController>("ReadyCanvas");
+            MakeReadyCanvas("ReadyCanvas").AddComponent<ReadyCanvasController>();
 
             Add<AppLauncher>("AppLauncher");
             Add<CacheSpritesScript>("CacheSpritesScript");
@@ -46,6 +42,26 @@ namespace Launcher.Tests
             Set(toast, "buttonText", button.GetComponent<Text>());
             Set(toast, "buttonTransform", (RectTransform)button.transform.parent);
             return manager;
+        }
+
+        private static GameObject MakeReadyCanvas(string path)
+        {
+            Make(path + "/Panel/Text", typeof(Text));
+            Make(path + "/Panel/Phone", typeof(Image));
+            Make(path + "/Panel/Image", typeof(Image));
+            return Make(path + "/Panel/Nolo", typeof(Image)).transform.parent.parent.gameObject;
+        }
+
+        /// <summary>
+        /// The ReadyCanvas prefab at Resources "Prefabs/ReadyCanvas". It is saved active, as ShowRecenterPanel's
+        /// SetActive(true) after the canvas hid itself in Awake shows; an inactive holder keeps it from being live.
+        /// </summary>
+        protected static void AddReadyCanvasPrefab()
+        {
+            GameObject prefab = MakeReadyCanvas("Prefabs/ReadyCanvas");
+            prefab.transform.parent.gameObject.SetActive(false);
+            prefab.AddComponent<ReadyCanvasController>();
+            EngineHost.AddResource("Prefabs/ReadyCanvas", prefab);
         }
 
         /// <summary>A start as the headset gives it: a 3DoF controller on, terms and tutorial done, no jump type.</summary>
