@@ -561,8 +561,8 @@ public class WalleXSceneManager : MonoBehaviour {
         // shown. A ringing phone goes straight to the phone scene.
         if (WalleXData.GetInstance().NeedShowWarningInfo || !Utils.IsPhoneRinging())
         {
-            // An empty or nolo jump type means a normal launch. Any other type goes through the
-            // title scene to the target app.
+            // An empty or nolo jump type means a normal launch, which goes through the title scene
+            // while the warning is owed. Any other type goes through the title scene to the target app.
             if ("".Equals(WalleXData.GetInstance().JumpType) || "nolo".Equals(WalleXData.GetInstance().JumpType))
             {
                 // ready for OOBE and big data
@@ -589,6 +589,10 @@ public class WalleXSceneManager : MonoBehaviour {
                     {
                         TryToChangeScene(HOME_SCENE);
                     }
+                }
+                else
+                {
+                    TryToChangeScene(TITLE_SCENE);
                 }
             }
             else

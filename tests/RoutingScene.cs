@@ -87,20 +87,29 @@ namespace Launcher.Tests
             return manager;
         }
 
-        protected static void ShortPressHome()
+        /// <summary>Builds ManagerScene, lets the logo and the fade-in run, then recentres with a long Home press.</summary>
+        protected static void StartAndRecentre()
         {
-            Headset.Controller(1).Press(ButtonType.HomeButton);
-            Headset.Controller(1).Release(ButtonType.HomeButton);
+            BuildManagerScene();
+            EngineHost.RunFor(5.6f + 0.6f);
+            LongPressHome();
+            EngineHost.RunFor(5f);
+        }
+
+        protected static void ShortPressHome(int controller = 1)
+        {
+            Headset.Controller(controller).Press(ButtonType.HomeButton);
+            Headset.Controller(controller).Release(ButtonType.HomeButton);
             EngineHost.Frames(2);
         }
 
-        protected static void LongPressHome()
+        protected static void LongPressHome(int controller = 1)
         {
-            Headset.Controller(1).Press(ButtonType.HomeButton);
+            Headset.Controller(controller).Press(ButtonType.HomeButton);
             EngineHost.Frame();
             Thread.Sleep(1100);
             EngineHost.Frame();
-            Headset.Controller(1).Release(ButtonType.HomeButton);
+            Headset.Controller(controller).Release(ButtonType.HomeButton);
             EngineHost.Frame();
         }
 

@@ -1,4 +1,3 @@
-using HVRCORE;
 using StandIn;
 using Xunit;
 
@@ -79,29 +78,30 @@ namespace Launcher.Tests
         public void SecondControllerHomePressIsShortOrLongByItsHold()
         {
             // Only the second controller is on: the press reaches ButtonUtils through BothController and the wrapper.
-            Headset.HandController second = Headset.Controller(2);
             GiveNormalStart();
             Headset.Controller(1).Available = false;
-            second.Available = true;
-            BuildManagerScene();
+            Headset.Controller(2).Available = true;
+            WalleXSceneManager manager = BuildManagerScene();
             EngineHost.RunFor(5.6f + 0.6f);
 
             // A short press neither recentres the ready canvas nor leaves it for home.
-            second.Press(ButtonType.HomeButton);
-            second.Release(ButtonType.HomeButton);
+            ShortPressHome(2);
             EngineHost.RunFor(1f);
             Assert.True(ReadyCanvasController.Instance.gameObject.activeSelf);
             Assert.Empty(EngineHost.LoadedScenes);
 
-            // Held past a second, it is long: the canvas recentres and leads on to home.
-            second.Press(ButtonType.HomeButton);
-            EngineHost.Frame();
-            System.Threading.Thread.Sleep(1100);
-            EngineHost.Frame();
-            second.Release(ButtonType.HomeButton);
+            // Held past a second it is long: the canvas recentres and leads on to home.
+            LongPressHome(2);
             EngineHost.RunFor(4f);
             Assert.True(ReadyCanvasController.Instance == null);
             Assert.Equal(new[] { "HomeScene" }, EngineHost.LoadedScenes);
+
+            // Away from the canvas a long press is no short one, so it does not go home either.
+            manager.ChangeSceneBySceneName(WalleXSceneManager.SETTINGS_SCENE);
+            EngineHost.RunFor(2f);
+            LongPressHome(2);
+            EngineHost.RunFor(2f);
+            Assert.Equal(new[] { "SettingsSceneQ" }, EngineHost.LoadedScenes);
             Assert.Empty(EngineHost.Errors);
         }
     }

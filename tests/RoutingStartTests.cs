@@ -7,15 +7,6 @@ namespace Launcher.Tests
 {
     public class RoutingStartTests : RoutingScene
     {
-        /// <summary>Builds ManagerScene, lets the logo and the fade-in run, then recentres with a long Home press.</summary>
-        private static void StartAndRecentre()
-        {
-            BuildManagerScene();
-            EngineHost.RunFor(5.6f + 0.6f);
-            LongPressHome();
-            EngineHost.RunFor(4f);
-        }
-
         [Fact]
         public void NormalStartShowsLogoThenReadyCanvasAndRecentreOpensHome()
         {
@@ -39,6 +30,53 @@ namespace Launcher.Tests
             Assert.Equal(" HomeScene", LastArg("saveJumpStack"));
             Assert.NotEmpty(Sent("playBgmByUnity"));
             Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void RecentreWithTheTutorialOwedOpensOobe()
+        {
+            GiveNormalStart();
+            PlayerPrefs.SetInt("needShowOOBE", 1);
+            StartAndRecentre();
+            Assert.Equal(new[] { "OOBESimpleScene" }, EngineHost.LoadedScenes);
+        }
+
+        [Fact]
+        public void RecentreWithTheCallRingingOpensThePhone()
+        {
+            GiveNormalStart();
+            AndroidSide.Answer("getPhoneStateListInJsonFormat", "{\"state\":1,\"incomings\":[]}");
+            StartAndRecentre();
+            Assert.Equal(new[] { "PhoneScene" }, EngineHost.LoadedScenes);
+        }
+
+        [Fact]
+        public void RecentreWithTermsUnconfirmedOpensTitle()
+        {
+            GiveNormalStart();
+            AndroidSide.Answer("getCarrierPermissionConfirm", false);
+            AndroidSide.Answer("getPhoneStateListInJsonFormat", "{\"state\":1,\"incomings\":[]}");
+            StartAndRecentre();
+            Assert.Equal(new[] { "TitleScene" }, EngineHost.LoadedScenes);
+            Assert.Equal(" TitleScene", LastArg("saveJumpStack"));
+        }
+
+        [Fact]
+        public void JumpTypeOpensItsSceneOverTheSavedStackWithoutLogo()
+        {
+            StartByJumpType("jumpSettingScene", " OtherScene HomeScene");
+            Assert.False(Get<bool>(StartCutController.Instance, "mIsPlaying"));
+            Assert.Equal(new[] { "SettingsSceneQ" }, EngineHost.LoadedScenes);
+            Assert.Equal(" SettingsSceneQ OtherScene HomeScene", LastArg("saveJumpStack"));
+        }
+
+        [Fact]
+        public void PhoneJumpTypeOnAFreshStartIsRefused()
+        {
+            StartByJumpType("jumpPhoneScene");
+            EngineHost.RunFor(7f);
+            Assert.Empty(EngineHost.LoadedScenes);
+            Assert.Empty(Sent("saveJumpStack"));
         }
     }
 }
