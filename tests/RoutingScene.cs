@@ -32,6 +32,8 @@ namespace Launcher.Tests
 
             Controller3Dof dof = Add<Controller3Dof>("Controller3Dof");
             Set(dof, "audioSource", Add<AudioSource>("Controller3Dof"));
+            Set(dof, "hoverSound", new AudioClip());
+            Set(dof, "clickSound", new AudioClip());
             Set(dof, "rightHandler", Make("Controller3Dof/Right", typeof(HVRController)).transform);
             Set(dof, "leftHandler", Make("Controller3Dof/Left", typeof(HVRController)).transform);
 

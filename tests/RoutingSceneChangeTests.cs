@@ -46,7 +46,6 @@ namespace Launcher.Tests
             manager.ChangeToPhone();
             EngineHost.RunFor(2f);
             manager.ChangeSceneBySceneName(WalleXSceneManager.HOME_SCENE);
-            ShortPressHome();
             EngineHost.RunFor(2f);
             Assert.Equal(new[] { "PhoneScene" }, EngineHost.LoadedScenes);
             manager.ReturnToPreviousPage(true);

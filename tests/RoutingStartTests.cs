@@ -55,6 +55,7 @@ namespace Launcher.Tests
         {
             GiveNormalStart();
             AndroidSide.Answer("getCarrierPermissionConfirm", false);
+            // The owed terms come before a ringing call.
             AndroidSide.Answer("getPhoneStateListInJsonFormat", "{\"state\":1,\"incomings\":[]}");
             StartAndRecentre();
             Assert.Equal(new[] { "TitleScene" }, EngineHost.LoadedScenes);

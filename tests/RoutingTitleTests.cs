@@ -151,5 +151,19 @@ namespace Launcher.Tests
             Assert.Equal(new[] { "HomeScene" }, EngineHost.LoadedScenes);
             Assert.Empty(EngineHost.Errors);
         }
+
+        [Fact]
+        public void OtherAppJumpTypeGoesThroughTitleOnToTheApp()
+        {
+            AndroidSide.Answer("getJumpExtraParam", "com.game.a");
+            AndroidSide.Answer("request", true);
+            StartByJumpType("jumpOtherApp");
+            Assert.Equal(false, Assert.Single(Sent("setNeedStart3rdAppDirectly")).Args[0]);
+            Assert.Contains(Sent("request"), c => "LAUNCH_APP".Equals(c.Args[0])
+                && "{\"appType\":\"Native\",\"param\":[\"com.game.a\"]}".Equals(c.Args[1]));
+            Assert.Empty(EngineHost.LoadedScenes);
+            Assert.Equal(" OtherScene TitleScene", LastArg("saveJumpStack"));
+            Assert.Empty(EngineHost.Errors);
+        }
     }
 }
