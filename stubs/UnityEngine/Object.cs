@@ -28,7 +28,8 @@ namespace UnityEngine
             mName = value;
         }
 
-        // A destroyed object compares equal to null, as in the engine.
+        // A destroyed object, or a component made with new (never added to a GameObject), compares equal to null, as in
+        // the engine.
         public static bool operator ==(Object a, Object b)
         {
             if (a is null && b is null)
@@ -37,11 +38,11 @@ namespace UnityEngine
             }
             if (a is null)
             {
-                return b.mDestroyed;
+                return b.IsDead();
             }
             if (b is null)
             {
-                return a.mDestroyed;
+                return a.IsDead();
             }
             return ReferenceEquals(a, b);
         }
@@ -58,7 +59,12 @@ namespace UnityEngine
 
         public override bool Equals(object other)
         {
-            return other is Object o ? this == o : (other == null && mDestroyed);
+            return other is Object o ? this == o : (other == null && IsDead());
+        }
+
+        private bool IsDead()
+        {
+            return mDestroyed || (this is Component c && c.mGameObject is null);
         }
 
         public override int GetHashCode()

@@ -1,0 +1,256 @@
+using System.Collections.Generic;
+using System.Linq;
+using HVRCORE;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Launcher.Tests
+{
+    /// <summary>
+    /// The home scenes as the engine loads them: ManagerScene with the launcher's singletons, routed on to HomeScene,
+    /// then HomeScene's objects - the new home page (carousel, library page, footer docks, recent apps) or the older
+    /// home page with tabs.
+    /// </summary>
+    public abstract class HomeKit : SceneKit
+    {
+        protected const string CAROUSEL = "HomeScene/FeatureCanvas/CarouselPanel";
+
+        /// <summary>Adds T to the object at path (children made first) with its serialized fields set before it wakes.</summary>
+        protected static T Wake<T>(string path, params object[] fields) where T : Component
+        {
+            GameObject go = Make(path);
+            go.SetActive(false);
+            T script = go.AddComponent<T>();
+            for (int i = 0; i < fields.Length; i += 2)
+            {
+                Set(script, (string)fields[i], fields[i + 1]);
+            }
+            go.SetActive(true);
+            return script;
+        }
+
+        /// <summary>
+        /// ManagerScene: the scene manager with its "Fading" child and the singletons beside it. Android asks for the home
+        /// scene; the frames run until HomeScene has loaded, so the test builds its objects next.
+        /// </summary>
+        protected static void StartManager()
+        {
+            foreach (string texture in new[] { "Textures/transparent0", "Textures/card_Recommended_card_empty",
+                "back_oobe", "fore_oobe", "back_local", "fore_local" })
+            {
+                EngineHost.AddResource(texture, new Texture2D(2, 2));
+            }
+            Headset.Controller(1).Available = true;
+            Headset.Controller(1).Present = true;
+            AndroidSide.Answer("getJumpTypeWithUseState", "jumpHomeScene");
+            AndroidSide.Answer("request", "LAUNCH_APP", true);
+
+            Make("WalleXSceneManager/Fading", typeof(Image), typeof(FadingController));
+            Make("WalleXSceneManager", typeof(WalleXSceneManager));
+            Make("AppLauncher", typeof(AppLauncher));
+            Make("EnviromentController", typeof(EnviromentController));
+            Make("ButtonUtils", typeof(ButtonUtils));
+            Make("CacheSpritesScript", typeof(CacheSpritesScript));
+            Make("Controller3Dof/Right", typeof(HVRController));
+            Make("Controller3Dof/Left", typeof(HVRController));
+            Controller3Dof dof = Add<Controller3Dof>("Controller3Dof");
+            Set(dof, "audioSource", Add<AudioSource>("Controller3Dof"));
+            Set(dof, "rightHandler", GameObject.Find("Controller3Dof/Right").transform);
+            Set(dof, "leftHandler", GameObject.Find("Controller3Dof/Left").transform);
+            MakeToast<Toast>("Toast");
+            ConfirmableToast confirm = MakeToast<ConfirmableToast>("ConfirmableToast");
+            Set(confirm, "buttonText", Add<Text>("ConfirmableToast/Background/Button"));
+            Set(confirm, "buttonTransform", GameObject.Find("ConfirmableToast/Background/Button").transform);
+            RunUntilLoaded(WalleXSceneManager.HOME_SCENE);
+        }
+
+        private static T MakeToast<T>(string path) where T : Component
+        {
+            Make(path + "/Background/Text", typeof(Text));
+            Make(path + "/Background", typeof(Image));
+            return Add<T>(path);
+        }
+
+        protected static void RunUntilLoaded(string scene)
+        {
+            for (int i = 0; i < 300 && !EngineHost.LoadedScenes.Contains(scene); i++)
+            {
+                EngineHost.Frame();
+            }
+            Assert.Contains(scene, EngineHost.LoadedScenes);
+        }
+
+        /// <summary>
+        /// The new HomeScene: HomeSceneManager over the featured page (nine-card carousel, four recent-app cards), the
+        /// library page with its operation manager, the signal canvas and the footer docks.
+        /// </summary>
+        protected static HomeSceneManager BuildHome()
+        {
+            Transform[] panels = new Transform[9];
+            Transform[] slots = new Transform[9];
+            for (int i = 0; i < 9; i++)
+            {
+                string slot = CAROUSEL + "/Card" + i;
+                Make(slot + "/Panel/PostImage/BackgroundImage", typeof(Image));
+                Make(slot + "/Panel/PostImage/Image/Failed");
+                Make(slot + "/Panel/PostImage/Image", typeof(Image));
+                Make(slot + "/Panel/InfoBar/Title", typeof(Text));
+                panels[i] = Make(slot + "/Panel", typeof(Animator), typeof(FeaturedPanelControllerV3)).transform;
+                slots[i] = Make(slot, typeof(Animator), typeof(FeaturedCrossLayerPanelController), typeof(CarouselController)).transform;
+                Set(slots[i].GetComponent<CarouselController>(), "mAnimator", slots[i].GetComponent<Animator>());
+            }
+            FeaturedCanvasControllerV3 carousel = Add<FeaturedCanvasControllerV3>(CAROUSEL);
+            Set(carousel, "mFeaturedPanels", panels);
+            Set(carousel, "mSiblingPanels", slots);
+
+            LastOpenedAppPanel[] recent = new LastOpenedAppPanel[4];
+            for (int i = 0; i < 4; i++)
+            {
+                string card = "HomeScene/FeatureCanvas/RecentApps/Recent" + i;
+                Make(card + "/Panel/PostImage/BackgroundImage", typeof(Image));
+                Make(card + "/Panel/PostImage/ForegroundImage", typeof(Image));
+                Make(card + "/Panel/InfoBar/Title", typeof(Text));
+                recent[i] = Make(card + "/Panel", typeof(Animator), typeof(LastOpenedAppPanel)).GetComponent<LastOpenedAppPanel>();
+                Set(recent[i], "index", i);
+                Make(card, typeof(LastOpenedCrossLayerPanelController));
+            }
+            Set(Add<LastOpenedApps>("HomeScene/FeatureCanvas/RecentApps"), "lastOpenedAppPanels", recent);
+
+            Make("HomeScene/LibraryCanvas/NaviPanel/PageNaviPanel/PrePageButton", typeof(Button));
+            Make("HomeScene/LibraryCanvas/NaviPanel/PageNaviPanel/NextPageButton", typeof(Button));
+            Make("HomeScene/LibraryCanvas/NaviPanel/PageNaviPanel/PageDetail", typeof(Text));
+            Make("HomeScene/LibraryCanvas/NaviPanel/BackNaviPanel");
+            Make("HomeScene/LibraryCanvas/EditPanel/Text", typeof(Text));
+            Make("HomeScene/LibraryCanvas", typeof(CanvasGroup), typeof(LibraryOperationManager));
+
+            FooterDockController[] docks =
+            {
+                Dock("HomeScene/Footer/Store", DockType.STORE, "dock_store"),
+                Dock("HomeScene/Footer/Video", DockType.VIDEO, "dock_video"),
+                Dock("HomeScene/Footer/Settings", DockType.SETTINGS, "dock_settings"),
+                Dock("HomeScene/Footer/Library", DockType.LIBRARY, "dock_library"),
+                Dock("HomeScene/Footer/VirtualScreen", DockType.VIRTUAL_SCREEN, "dock_virtual_screen"),
+            };
+            FooterControllerV3 footer = Add<FooterControllerV3>("HomeScene/Footer");
+            Set(footer, "mDockControllers", docks);
+            Set(footer, "mHomeCanvas", GameObject.Find("HomeScene/FeatureCanvas").transform);
+            Set(footer, "mLibCanvas", GameObject.Find("HomeScene/LibraryCanvas").transform);
+
+            Make("HomeScene", typeof(Animator));
+            HomeSceneManager home = Add<HomeSceneManager>("HomeScene");
+            Set(home, "mLibraryPage", GameObject.Find("HomeScene/LibraryCanvas").transform);
+            Set(home, "mHomePageCanvasGroup", Add<CanvasGroup>("HomeScene/FeatureCanvas"));
+            Set(home, "mLibraryPageCanvasGroup", GameObject.Find("HomeScene/LibraryCanvas").GetComponent<CanvasGroup>());
+            Set(home, "mSignalCanvasGroup", Add<CanvasGroup>("HomeScene/SignalCanvas"));
+            Set(home, "mCanvasGroups", new[] { Add<CanvasGroup>("HomeScene/Footer") });
+            return home;
+        }
+
+        protected static FooterDockController Dock(string path, DockType type, string name)
+        {
+            Make(path + "/Text", typeof(Text));
+            Make(path, typeof(Animator));
+            return Wake<FooterDockController>(path, "mDockType", type, "mDockName", name);
+        }
+
+        /// <summary>
+        /// The older HomeScene: FeatureCanvasController with ten featured panels (a top and a bottom page of five), the
+        /// tab bar (dot bar and three tab buttons wired to the canvas), two recent-app and one recent-video card.
+        /// </summary>
+        protected static FeatureCanvasController BuildOldHome()
+        {
+            const string CANVAS = "HomeScene/FeatureCanvas";
+            Transform[] panels = new Transform[10];
+            for (int i = 0; i < 10; i++)
+            {
+                string panel = CANVAS + "/Panel" + i;
+                Make(panel + "/PostImage/Image/Failed");
+                Make(panel + "/PostImage/Image", typeof(Image));
+                Make(panel + "/InfoBar/Title", typeof(Text));
+                Make(panel + "/InfoBar/Score", typeof(Text));
+                panels[i] = Make(panel, typeof(Animator), typeof(FeaturedPanelController)).transform;
+            }
+            Transform[] apps = new Transform[2];
+            for (int i = 0; i < 2; i++)
+            {
+                Make(CANVAS + "/RecentApp" + i + "/PostImage/Image", typeof(Image));
+                Make(CANVAS + "/RecentApp" + i + "/InfoBar/Title", typeof(Text));
+                Make(CANVAS + "/RecentApp" + i, typeof(Animator));
+                apps[i] = Wake<LastOpenedAppPanelController>(CANVAS + "/RecentApp" + i, "mIndex", i).transform;
+            }
+            Make(CANVAS + "/RecentVideo0/PostImage/Image/Failed");
+            Make(CANVAS + "/RecentVideo0/PostImage/Image", typeof(Image));
+            Make(CANVAS + "/RecentVideo0/InfoBar/Title", typeof(Text));
+            Make(CANVAS + "/RecentVideo0", typeof(Animator), typeof(LastOpenedVideoPanelController));
+
+            LibraryDockController[] dots = new LibraryDockController[6];
+            for (int i = 0; i < 6; i++)
+            {
+                Make(CANVAS + "/DotBar/Dot" + i, typeof(Image));
+                dots[i] = Wake<LibraryDockController>(CANVAS + "/DotBar/Dot" + i, "normalColor", Color.white, "hightlightColor", Color.red);
+            }
+            foreach (string tab in new[] { "VideoTabPage", "GameTabPage", "AppTabPage" })
+            {
+                Make(CANVAS + "/DotBar/" + tab + "/Text", typeof(Text));
+                Make(CANVAS + "/DotBar/" + tab, typeof(Animator), typeof(FeatureTabButton), typeof(Button));
+            }
+            FeatureDotBarController dotBar = Wake<FeatureDotBarController>(CANVAS + "/DotBar", "mDotAndTablines", dots);
+
+            Make(CANVAS + "/RecentAppText", typeof(Text));
+            Make(CANVAS + "/RecentVideoText", typeof(Text));
+            Make(CANVAS + "/DockBar/ProjectionEntryButton");
+            FeatureCanvasController canvas = Add<FeatureCanvasController>(CANVAS);
+            Set(canvas, "mFeaturedPanels", panels);
+            Set(canvas, "mLastOpenedAppsPanels", apps);
+            Set(canvas, "mLastOpenedVideosPanels", new[] { GameObject.Find(CANVAS + "/RecentVideo0").transform });
+            Set(canvas, "mDotBarController", dotBar);
+            Tab("VideoTabPage").onClick.AddListener(canvas.GetTheTargetPageVideosFromButtonClicking);
+            Tab("GameTabPage").onClick.AddListener(canvas.GetTheTargetPageGamesFromButtonClicking);
+            Tab("AppTabPage").onClick.AddListener(canvas.GetTheTargetPageAppsFromButtonClicking);
+            return canvas;
+        }
+
+        protected static Button Tab(string name)
+        {
+            return GameObject.Find("HomeScene/FeatureCanvas/DotBar/" + name).GetComponent<Button>();
+        }
+
+        /// <summary>The featured apps' json as Android sends it: count, list of FeaturedPanelAppItem, rtnCode.</summary>
+        protected static string FeaturedJson(int count)
+        {
+            IEnumerable<string> items = Enumerable.Range(0, count).Select(i =>
+                "{\"icon\":\"\",\"name\":\"App " + i + "\",\"package\":\"com.example.app" + i
+                + "\",\"appDetailID\":\"C10" + i + "\",\"stars\":4.0,\"isGame\":false}");
+            return "{\"count\":" + count + ",\"list\":[" + string.Join(",", items) + "],\"rtnCode\":0}";
+        }
+
+        /// <summary>The library json Android sends to OnLibraryResponse: package, name and times of each installed app.</summary>
+        protected static string LibraryJson(params string[] packageAndLastOpened)
+        {
+            IEnumerable<string> items = Enumerable.Range(0, packageAndLastOpened.Length / 2).Select(i =>
+                "{\"packageName\":\"" + packageAndLastOpened[2 * i] + "\",\"appName\":\"Name of " + packageAndLastOpened[2 * i]
+                + "\",\"lastOpenedTime\":\"" + packageAndLastOpened[2 * i + 1] + "\",\"installedTime\":\"1600000000000\"}");
+            return "{\"LibraryContents\":[" + string.Join(",", items) + "]}";
+        }
+
+        protected static string Title(string path)
+        {
+            return GameObject.Find(path).transform.Find("InfoBar/Title").GetComponent<Text>().text;
+        }
+
+        /// <summary>The app messages Android received with request("LAUNCH_APP", message).</summary>
+        protected static List<string> Launches()
+        {
+            return Sent("request").Where(c => "LAUNCH_APP".Equals(c.Args[0])).Select(c => (string)c.Args[1]).ToList();
+        }
+
+        protected static void ShortPress(ButtonType button)
+        {
+            Headset.Controller(1).Press(button);
+            Headset.Controller(1).Release(button);
+            EngineHost.Frames(2);
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using HVRCORE;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+namespace Launcher.Tests
+{
+    /// <summary>J6: the home page and the library page of HomeScene, the intro and the owed tutorial.</summary>
+    public class HomePageTests : HomeKit
+    {
+        private static CanvasGroup Group(string path)
+        {
+            return GameObject.Find(path).GetComponent<CanvasGroup>();
+        }
+
+        [Fact]
+        public void LibraryDockFadesToTheLibraryAndTheBackKeyFadesHome()
+        {
+            PlayerPrefs.SetInt("needShowOOBE", 0);
+            StartManager();
+            HomeSceneManager home = BuildHome();
+            CanvasGroup homePage = Group("HomeScene/FeatureCanvas");
+            CanvasGroup library = Group("HomeScene/LibraryCanvas");
+            // The first visit plays the intro.
+            Assert.True(home.GetComponent<Animator>().enabled);
+            EngineHost.RunFor(1.2f);
+            Assert.Equal(new[] { "HomeScene" }, EngineHost.LoadedScenes);
+
+            FooterControllerV3.Instance.OnLibraryButtonPressed();
+            EngineHost.RunFor(0.6f);
+            Assert.Equal(0f, homePage.alpha);
+            Assert.False(homePage.interactable);
+            Assert.Equal(1f, library.alpha);
+            Assert.True(library.blocksRaycasts);
+            Assert.Equal(1, WalleXData.GetInstance().mCurrentState.HomeType);
+
+            EngineHost.RunFor(0.6f);
+            ShortPress(ButtonType.AppButton);
+            EngineHost.RunFor(0.6f);
+            Assert.Equal(1f, homePage.alpha);
+            Assert.True(homePage.blocksRaycasts);
+            Assert.Equal(0f, library.alpha);
+            Assert.False(library.interactable);
+            Assert.Equal(0, WalleXData.GetInstance().mCurrentState.HomeType);
+            Assert.Equal(OperationState.DISABLE, LibraryOperationManager.Instance.GetOperationState());
+
+            EngineHost.RunFor(0.6f);
+            FooterControllerV3.Instance.OnLibraryButtonPressed();
+            Assert.Equal(OperationState.IDLE, LibraryOperationManager.Instance.GetOperationState());
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void OwedTutorialHidesTheHomePageAndLoadsTheTutorialScene()
+        {
+            // A fresh headset owes the controller tutorial (needShowOOBE is unset).
+            StartManager();
+            BuildHome();
+            EngineHost.Frame();
+            Assert.False(FeaturedCanvasControllerV3.Instance.gameObject.activeSelf);
+            Assert.False(FooterControllerV3.Instance.gameObject.activeSelf);
+
+            RunUntilLoaded("OOBESimpleScene");
+            Assert.DoesNotContain("HomeScene", EngineHost.LoadedScenes);
+            Assert.Equal("OOBESimpleScene", Sent("setCurrentScene")[^1].Args[0]);
+            Assert.Empty(EngineHost.Errors);
+        }
+    }
+}
