@@ -33,9 +33,10 @@ namespace Launcher.Tests
 
         /// <summary>
         /// ManagerScene: the scene manager with its "Fading" child and the singletons beside it. Android asks for the home
-        /// scene; the frames run until HomeScene has loaded, so the test builds its objects next.
+        /// scene and answers the launcher's library request with the given json (a single app if none); the frames run
+        /// until HomeScene has loaded, so the test builds its objects next.
         /// </summary>
-        protected static void StartManager()
+        protected static void StartManager(string library = null)
         {
             foreach (string texture in new[] { "Textures/transparent0", "Textures/card_Recommended_card_empty",
                 "back_oobe", "fore_oobe", "back_local", "fore_local" })
@@ -63,6 +64,9 @@ namespace Launcher.Tests
             ConfirmableToast confirm = MakeToast<ConfirmableToast>("ConfirmableToast");
             Set(confirm, "buttonText", Add<Text>("ConfirmableToast/Background/Button"));
             Set(confirm, "buttonTransform", GameObject.Find("ConfirmableToast/Background/Button").transform);
+            EngineHost.Frame();
+            Assert.True(EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse",
+                library ?? LibraryJson("com.example.app7", "1600000005000")));
             RunUntilLoaded(WalleXSceneManager.HOME_SCENE);
         }
 
