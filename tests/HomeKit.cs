@@ -225,7 +225,7 @@ namespace Launcher.Tests
         protected static string FeaturedJson(int count)
         {
             IEnumerable<string> items = Enumerable.Range(0, count).Select(i =>
-                "{\"icon\":\"\",\"name\":\"App " + i + "\",\"package\":\"com.example.app" + i
+                "{\"logo\":\"\",\"icon\":\"\",\"name\":\"App " + i + "\",\"package\":\"com.example.app" + i
                 + "\",\"appDetailID\":\"C10" + i + "\",\"stars\":4.0,\"isGame\":false}");
             return "{\"count\":" + count + ",\"list\":[" + string.Join(",", items) + "],\"rtnCode\":0}";
         }
