@@ -136,7 +136,7 @@ public class FooterController : MonoBehaviour
         switch (mCurrentSelectedDock)
         {
             case DockType.HOME:
-                FeaturedCanvasControllerV3.Instance.FadeOut(DEFAULT_FADE_INDEX_FEATURED_CANVAS);
+                FeatureCanvasController.Instance.FadeOut(DEFAULT_FADE_INDEX_FEATURED_CANVAS);
                 yield return new WaitForSeconds(FADE_OUT_WAIT_TIME);
                 mHomeCanvas.gameObject.SetActive(false);
                 break;
