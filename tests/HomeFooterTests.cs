@@ -31,7 +31,7 @@ namespace Launcher.Tests
             Assert.Equal("Store", Label("Store"));
             Assert.Equal("Video", Label("Video"));
             // The virtual screen dock is named after its installed app.
-            Assert.Equal("Name of com.galvorio.vrvirtualscreen", Label("VirtualScreen"));
+            Assert.Equal("vrvirtualscreen", Label("VirtualScreen"));
 
             EngineHost.RunFor(1.1f);
             FooterControllerV3.Instance.OnStoreButtonPressed();

@@ -127,7 +127,11 @@ namespace Launcher.Tests
             Make("HomeScene/LibraryCanvas/NaviPanel/PageNaviPanel/PageDetail", typeof(Text));
             Make("HomeScene/LibraryCanvas/NaviPanel/BackNaviPanel");
             Make("HomeScene/LibraryCanvas/EditPanel/Text", typeof(Text));
-            Make("HomeScene/LibraryCanvas", typeof(CanvasGroup), typeof(LibraryOperationManager));
+            CanvasGroup library = Make("HomeScene/LibraryCanvas", typeof(CanvasGroup), typeof(LibraryOperationManager)).GetComponent<CanvasGroup>();
+            // The library page starts hidden behind the home page.
+            library.alpha = 0f;
+            library.interactable = false;
+            library.blocksRaycasts = false;
 
             FooterDockController[] docks =
             {
@@ -146,7 +150,7 @@ namespace Launcher.Tests
             HomeSceneManager home = Add<HomeSceneManager>("HomeScene");
             Set(home, "mLibraryPage", GameObject.Find("HomeScene/LibraryCanvas").transform);
             Set(home, "mHomePageCanvasGroup", Add<CanvasGroup>("HomeScene/FeatureCanvas"));
-            Set(home, "mLibraryPageCanvasGroup", GameObject.Find("HomeScene/LibraryCanvas").GetComponent<CanvasGroup>());
+            Set(home, "mLibraryPageCanvasGroup", library);
             Set(home, "mSignalCanvasGroup", Add<CanvasGroup>("HomeScene/SignalCanvas"));
             Set(home, "mCanvasGroups", new[] { Add<CanvasGroup>("HomeScene/Footer") });
             return home;
@@ -230,12 +234,12 @@ namespace Launcher.Tests
             return "{\"count\":" + count + ",\"list\":[" + string.Join(",", items) + "],\"rtnCode\":0}";
         }
 
-        /// <summary>The library json Android sends to OnLibraryResponse: package, name and times of each installed app.</summary>
+        /// <summary>The library json Android sends to OnLibraryResponse: each app's package, name (its last part) and times.</summary>
         protected static string LibraryJson(params string[] packageAndLastOpened)
         {
             IEnumerable<string> items = Enumerable.Range(0, packageAndLastOpened.Length / 2).Select(i =>
-                "{\"packageName\":\"" + packageAndLastOpened[2 * i] + "\",\"appName\":\"Name of " + packageAndLastOpened[2 * i]
-                + "\",\"lastOpenedTime\":\"" + packageAndLastOpened[2 * i + 1] + "\",\"installedTime\":\"1600000000000\"}");
+                "{\"packageName\":\"" + packageAndLastOpened[2 * i] + "\",\"appName\":\""
+                + packageAndLastOpened[2 * i].Split('.').Last() + "\",\"lastOpenedTime\":\"" + packageAndLastOpened[2 * i + 1] + "\",\"installedTime\":\"1600000000000\"}");
             return "{\"LibraryContents\":[" + string.Join(",", items) + "]}";
         }
 

@@ -65,5 +65,29 @@ namespace Launcher.Tests
             Assert.Equal("OOBESimpleScene", Sent("setCurrentScene")[^1].Args[0]);
             Assert.Empty(EngineHost.Errors);
         }
+
+        [Fact]
+        public void SwitchesWaitOutTheLoadCooldownAndTheIntroEndsForGood()
+        {
+            PlayerPrefs.SetInt("needShowOOBE", 0);
+            StartManager();
+            HomeSceneManager home = BuildHome();
+            EngineHost.Frame();
+            FooterControllerV3.Instance.OnLibraryButtonPressed();
+            EngineHost.RunFor(1.2f);
+            Assert.Equal(0, WalleXData.GetInstance().mCurrentState.HomeType);
+            Assert.Equal(0f, Group("HomeScene/LibraryCanvas").alpha, 3);
+
+            // The intro's last frame calls its animation event: every canvas shows, and the intro never plays again.
+            Group("HomeScene/SignalCanvas").alpha = 0.2f;
+            Group("HomeScene/Footer").alpha = 0.2f;
+            home.OnStartAnimationFinished();
+            Assert.Equal(1f, Group("HomeScene/SignalCanvas").alpha);
+            Assert.Equal(1f, Group("HomeScene/Footer").alpha);
+            home.gameObject.SetActive(false);
+            home.gameObject.SetActive(true);
+            Assert.False(home.GetComponent<Animator>().enabled);
+            Assert.Empty(EngineHost.Errors);
+        }
     }
 }

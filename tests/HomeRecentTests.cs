@@ -1,0 +1,98 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+namespace Launcher.Tests
+{
+    /// <summary>J10: the recently used apps and videos of the new and the older home page.</summary>
+    public class HomeRecentTests : HomeKit
+    {
+        private const string RECENT = "HomeScene/FeatureCanvas/RecentApps/Recent";
+
+        private static void StartHome(string library)
+        {
+            PlayerPrefs.SetInt("needShowOOBE", 0);
+            AndroidSide.Answer("getStringByName", "operation_guidance_tutorial", "Tutorial");
+            AndroidSide.Answer("getStringByName", "local_video_name", "Videos");
+            StartManager(library);
+            BuildHome();
+            EngineHost.Frame();
+        }
+
+        [Fact]
+        public void CardsShowTheLatestOpenedAppsAndAClickLaunchesOne()
+        {
+            StartHome(LibraryJson("com.example.mail", "1600000006000", "com.example.maps", "1600000009000",
+                "com.example.chess", "1600000007000", "com.example.notes", "1600000005000", "com.example.news", "1600000008000"));
+            Assert.Equal(new[] { "maps", "news", "chess", "mail" }, Enumerable.Range(0, 4).Select(i => Title(RECENT + i + "/Panel")));
+
+            EngineHost.PointerClick(GameObject.Find(RECENT + "1/Panel"));
+            EngineHost.RunFor(0.6f);
+            Assert.Equal(new[] { "{\"appType\":\"Native\",\"param\":[\"com.example.news\"]}" }, Launches());
+            Assert.Contains(Sent("requestReportStringData"), c => "com.example.news".Equals(c.Args[2]) && 2.Equals(c.Args[3]));
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void TutorialCardHidesTheCarouselAndLoadsTheTutorial()
+        {
+            // The built-in cards follow the apps: local video, then the tutorial.
+            StartHome(LibraryJson("com.example.maps", "1600000009000", "com.example.news", "1600000008000"));
+            Assert.Equal(new[] { "maps", "news", "Videos", "Tutorial" }, Enumerable.Range(0, 4).Select(i => Title(RECENT + i + "/Panel")));
+
+            EngineHost.PointerClick(GameObject.Find(RECENT + "3/Panel"));
+            Assert.False(FeaturedCanvasControllerV3.Instance.gameObject.activeSelf);
+            RunUntilLoaded("OOBESimpleScene");
+            Assert.Empty(Launches());
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void LocalVideoCardOpensThePlayerAndVirtualScreenCardNeedsAValidService()
+        {
+            StartHome(LibraryJson("com.galvorio.vrvirtualscreen", "1600000009000"));
+
+            EngineHost.PointerClick(GameObject.Find(RECENT + "0/Panel"));
+            EngineHost.PointerClick(GameObject.Find(RECENT + "1/Panel"));
+            EngineHost.RunFor(0.6f);
+            Assert.Equal(new[] { "{\"appType\":\"Local\",\"param\":[\"\"]}" }, Launches());
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void OlderAppCardsFollowTheLibraryAndAClickLaunchesTheApp()
+        {
+            StartManager(LibraryJson("com.example.maps", "1600000008000", "com.example.news", "1600000009000"));
+            FeatureCanvasController canvas = BuildOldHome();
+            EngineHost.Frame();
+            // The older library canvas hands its first page on to these cards.
+            canvas.SetLeftPanels();
+            Assert.Equal("news", Title("HomeScene/FeatureCanvas/RecentApp0"));
+            Assert.Equal("maps", Title("HomeScene/FeatureCanvas/RecentApp1"));
+
+            GameObject.Find("HomeScene/FeatureCanvas/RecentApp1").GetComponent<LastOpenedAppPanelController>().OnClick();
+            EngineHost.RunFor(0.6f);
+            Assert.Equal(new[] { "{\"appType\":\"Native\",\"param\":[\"com.example.maps\"]}" }, Launches());
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void OlderVideoCardShowsTheLastVideoAndAClickResumesIt()
+        {
+            StartManager();
+            FeatureCanvasController canvas = BuildOldHome();
+            EngineHost.Frame();
+            // The recent-video reply, as the video service's answer hands it on.
+            WalleXData.GetInstance().SetRecentVideoHttpResponse("{\"code\":0,\"msg\":\"ok\",\"data\":[{\"objType\":1,\"objId\":\"V42\","
+                + "\"boxType\":2,\"boxId\":\"B7\",\"title\":\"Ocean\",\"poster\":\"\",\"playTime\":300,\"playPercent\":0.25,\"episode\":\"3\"}]}");
+            canvas.SetRightPanels();
+            Assert.Equal("Ocean", Title("HomeScene/FeatureCanvas/RecentVideo0"));
+
+            GameObject.Find("HomeScene/FeatureCanvas/RecentVideo0").GetComponent<LastOpenedVideoPanelController>().OnClick();
+            EngineHost.RunFor(0.6f);
+            Assert.Equal(new[] { "{\"appType\":\"Video\",\"param\":[\"1\",\"V42\",\"Ocean\",\"0.25\",\"3\",\"2\",\"B7\",\"300\"]}" }, Launches());
+            Assert.Empty(EngineHost.Errors);
+        }
+    }
+}
