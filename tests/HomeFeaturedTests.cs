@@ -22,8 +22,7 @@ namespace Launcher.Tests
         private static void StartHome(int apps)
         {
             PlayerPrefs.SetInt("needShowOOBE", 0);
-            StartManager();
-            BuildHome();
+            OpenHome(BuildHome);
             EngineHost.Frame();
             Assert.True(EngineHost.SendMessage("CarouselPanel", "OnFeaturedAppDataReceived", FeaturedJson(apps)));
         }

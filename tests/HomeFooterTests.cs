@@ -17,8 +17,7 @@ namespace Launcher.Tests
         private static void StartHome()
         {
             PlayerPrefs.SetInt("needShowOOBE", 0);
-            StartManager(LibraryJson("com.example.app7", "1600000005000", "com.galvorio.vrvirtualscreen", "1600000004000"));
-            BuildHome();
+            OpenHome(BuildHome, LibraryJson("com.example.app7", "1600000005000", "com.galvorio.vrvirtualscreen", "1600000004000"));
             EngineHost.Frame();
         }
 
@@ -65,15 +64,16 @@ namespace Launcher.Tests
             StartHome();
             FooterControllerV3.Instance.OnSettingsButtonPressed();
             EngineHost.RunFor(1.1f);
-            FadingController.Instance.FadeIn(1f);
+            FadingController.Instance.FadeIn(0.5f);
             // Dropped during the fade, yet the cooldown starts again.
             FooterControllerV3.Instance.OnSettingsButtonPressed();
-            EngineHost.RunFor(1f);
+            EngineHost.RunFor(0.8f);
+            Assert.False(FadingController.Instance.IsFading());
             FooterControllerV3.Instance.OnSettingsButtonPressed();
             EngineHost.Frames(2);
             Assert.DoesNotContain(Sent("setCurrentScene"), c => WalleXSceneManager.SETTINGS_SCENE.Equals(c.Args[0]));
 
-            EngineHost.RunFor(0.2f);
+            EngineHost.RunFor(0.3f);
             FooterControllerV3.Instance.OnSettingsButtonPressed();
             RunUntilLoaded(WalleXSceneManager.SETTINGS_SCENE);
             Assert.DoesNotContain(WalleXSceneManager.HOME_SCENE, EngineHost.LoadedScenes);
@@ -83,8 +83,7 @@ namespace Launcher.Tests
         [Fact]
         public void OlderFooterSwapsTheHomeAndLibraryCanvasesThenOpensSettings()
         {
-            StartManager();
-            FeatureCanvasController home = BuildOldHome();
+            FeatureCanvasController home = OpenHome(BuildOldHome);
             GameObject library = Make("HomeScene/LibraryCanvas");
             library.SetActive(false);
             FooterDockController[] docks =

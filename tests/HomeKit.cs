@@ -32,11 +32,12 @@ namespace Launcher.Tests
         }
 
         /// <summary>
-        /// ManagerScene: the scene manager with its "Fading" child and the singletons beside it. Android asks for the home
-        /// scene and answers the launcher's library request with the given json (a single app if none); the frames run
-        /// until HomeScene has loaded, so the test builds its objects next.
+        /// Starts ManagerScene (the scene manager with its "Fading" child and the singletons beside it) and has it load
+        /// HomeScene: Android asks for it with the jump type and answers the launcher's library request with the given
+        /// json (a single app if none). HomeScene's objects are built when it loads, as the engine does; the frames run
+        /// until then, and the built scene is returned.
         /// </summary>
-        protected static void StartManager(string library = null)
+        protected static T OpenHome<T>(System.Func<T> buildHome, string library = null, string jumpType = "jumpHomeScene")
         {
             foreach (string texture in new[] { "Textures/transparent0", "Textures/card_Recommended_card_empty",
                 "back_oobe", "fore_oobe", "back_local", "fore_local" })
@@ -45,7 +46,7 @@ namespace Launcher.Tests
             }
             Headset.Controller(1).Available = true;
             Headset.Controller(1).Present = true;
-            AndroidSide.Answer("getJumpTypeWithUseState", "jumpHomeScene");
+            AndroidSide.Answer("getJumpTypeWithUseState", jumpType);
             AndroidSide.Answer("request", "LAUNCH_APP", true);
 
             Make("WalleXSceneManager/Fading", typeof(Image), typeof(FadingController));
@@ -64,10 +65,20 @@ namespace Launcher.Tests
             ConfirmableToast confirm = MakeToast<ConfirmableToast>("ConfirmableToast");
             Set(confirm, "buttonText", Add<Text>("ConfirmableToast/Background/Button"));
             Set(confirm, "buttonTransform", GameObject.Find("ConfirmableToast/Background/Button").transform);
+
+            T home = default(T);
+            EngineHost.SceneLoaded += scene =>
+            {
+                if (scene == WalleXSceneManager.HOME_SCENE)
+                {
+                    home = buildHome();
+                }
+            };
             EngineHost.Frame();
             Assert.True(EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse",
                 library ?? LibraryJson("com.example.app7", "1600000005000")));
             RunUntilLoaded(WalleXSceneManager.HOME_SCENE);
+            return home;
         }
 
         private static T MakeToast<T>(string path) where T : Component

@@ -17,8 +17,7 @@ namespace Launcher.Tests
         public void LibraryDockFadesToTheLibraryAndTheBackKeyFadesHome()
         {
             PlayerPrefs.SetInt("needShowOOBE", 0);
-            StartManager();
-            HomeSceneManager home = BuildHome();
+            HomeSceneManager home = OpenHome(BuildHome);
             CanvasGroup homePage = Group("HomeScene/FeatureCanvas");
             CanvasGroup library = Group("HomeScene/LibraryCanvas");
             // The first visit plays the intro.
@@ -54,8 +53,7 @@ namespace Launcher.Tests
         public void OwedTutorialHidesTheHomePageAndLoadsTheTutorialScene()
         {
             // A fresh headset owes the controller tutorial (needShowOOBE is unset).
-            StartManager();
-            BuildHome();
+            OpenHome(BuildHome);
             EngineHost.Frame();
             Assert.False(FeaturedCanvasControllerV3.Instance.gameObject.activeSelf);
             Assert.False(FooterControllerV3.Instance.gameObject.activeSelf);
@@ -70,8 +68,7 @@ namespace Launcher.Tests
         public void SwitchesWaitOutTheLoadCooldownAndTheIntroEndsForGood()
         {
             PlayerPrefs.SetInt("needShowOOBE", 0);
-            StartManager();
-            HomeSceneManager home = BuildHome();
+            HomeSceneManager home = OpenHome(BuildHome);
             EngineHost.Frame();
             FooterControllerV3.Instance.OnLibraryButtonPressed();
             EngineHost.RunFor(1.2f);
@@ -87,6 +84,25 @@ namespace Launcher.Tests
             home.gameObject.SetActive(false);
             home.gameObject.SetActive(true);
             Assert.False(home.GetComponent<Animator>().enabled);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void AndroidsLibraryJumpOpensHomeSceneOnTheLibraryPageWithTheDocksReady()
+        {
+            PlayerPrefs.SetInt("needShowOOBE", 0);
+            OpenHome(BuildHome, jumpType: "jumpLibraryScene");
+            EngineHost.Frame();
+            Assert.Equal(1f, Group("HomeScene/LibraryCanvas").alpha);
+            Assert.True(Group("HomeScene/LibraryCanvas").interactable);
+            Assert.Equal(0f, Group("HomeScene/FeatureCanvas").alpha);
+            Assert.Equal(1, WalleXData.GetInstance().mCurrentState.HomeType);
+
+            // The docks skip their load cooldown: they take a click once the scene's fade-in ends.
+            EngineHost.RunFor(0.6f);
+            FooterControllerV3.Instance.OnStoreButtonPressed();
+            EngineHost.RunFor(0.6f);
+            Assert.Single(Launches());
             Assert.Empty(EngineHost.Errors);
         }
     }

@@ -15,8 +15,7 @@ namespace Launcher.Tests
             PlayerPrefs.SetInt("needShowOOBE", 0);
             AndroidSide.Answer("getStringByName", "operation_guidance_tutorial", "Tutorial");
             AndroidSide.Answer("getStringByName", "local_video_name", "Videos");
-            StartManager(library);
-            BuildHome();
+            OpenHome(BuildHome, library);
             EngineHost.Frame();
         }
 
@@ -63,8 +62,7 @@ namespace Launcher.Tests
         [Fact]
         public void OlderAppCardsFollowTheLibraryAndAClickLaunchesTheApp()
         {
-            StartManager(LibraryJson("com.example.maps", "1600000008000", "com.example.news", "1600000009000"));
-            FeatureCanvasController canvas = BuildOldHome();
+            FeatureCanvasController canvas = OpenHome(BuildOldHome, LibraryJson("com.example.maps", "1600000008000", "com.example.news", "1600000009000"));
             EngineHost.Frame();
             // The older library canvas hands its first page on to these cards.
             canvas.SetLeftPanels();
@@ -80,8 +78,7 @@ namespace Launcher.Tests
         [Fact]
         public void OlderVideoCardShowsTheLastVideoAndAClickResumesIt()
         {
-            StartManager();
-            FeatureCanvasController canvas = BuildOldHome();
+            FeatureCanvasController canvas = OpenHome(BuildOldHome);
             EngineHost.Frame();
             // The recent-video reply, as the video service's answer hands it on.
             WalleXData.GetInstance().SetRecentVideoHttpResponse("{\"code\":0,\"msg\":\"ok\",\"data\":[{\"objType\":1,\"objId\":\"V42\","

@@ -26,8 +26,7 @@ namespace Launcher.Tests
 
         private static FeatureCanvasController StartOldHome(int apps)
         {
-            StartManager();
-            FeatureCanvasController canvas = BuildOldHome();
+            FeatureCanvasController canvas = OpenHome(BuildOldHome);
             AndroidSide.Answer("getStringByName", "feature_more_apps", "MoreApps");
             AndroidSide.Answer("getStringByName", "feature_more_games", "MoreGames");
             EngineHost.Frame();
