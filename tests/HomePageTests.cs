@@ -23,6 +23,7 @@ namespace Launcher.Tests
             // The first visit plays the intro.
             Assert.True(home.GetComponent<Animator>().enabled);
             EngineHost.RunFor(1.2f);
+            // No tutorial is owed, so HomeScene stays.
             Assert.Equal(new[] { "HomeScene" }, EngineHost.LoadedScenes);
 
             FooterControllerV3.Instance.OnLibraryButtonPressed();
@@ -34,6 +35,7 @@ namespace Launcher.Tests
             Assert.Equal(1, WalleXData.GetInstance().mCurrentState.HomeType);
 
             EngineHost.RunFor(0.6f);
+            // The back key (the app button) leaves the library.
             ShortPress(ButtonType.AppButton);
             EngineHost.RunFor(0.6f);
             Assert.Equal(1f, homePage.alpha);
