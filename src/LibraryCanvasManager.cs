@@ -77,6 +77,7 @@ public class LibraryCanvasManager : MonoBehaviour {
 
 	private void Awake() {
         VRLog.i(TAG, "Awake");
+        sInstance = this;
     }
 	
 	private void Start() {
@@ -123,8 +124,8 @@ public class LibraryCanvasManager : MonoBehaviour {
 	}
 	
 	public void InitData() {
-		// The singleton is set to this scene instance here, so GetInstance returns the placed
-		// component once Start has run.
+		// The singleton is set to this scene instance in Awake and here, so GetInstance returns the
+		// placed component even to scripts that start before this one.
 		sInstance = this;
 		mLibDataManager = LibraryDataManager.GetInstance();
         mLibOperationManager.SetOperationState((WalleXData.GetInstance().mCurrentState.HomeType == WalleXData.CURRENT_STATE_HOME) ? 1 : 0);
