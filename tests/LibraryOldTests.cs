@@ -1,0 +1,88 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Launcher.Tests
+{
+    public class LibraryOldTests : LibraryKit
+    {
+        private const int PANELS = 15;
+
+        /// <summary>The older HomeScene: library canvas with 15 current and 15 cached cards, its dot bar, the featured canvas hidden.</summary>
+        private static void BuildOldLibrary()
+        {
+            Make("FeatureCanvas/RecentAppText", typeof(Text));
+            Make("FeatureCanvas/RecentVideoText", typeof(Text));
+            Make("FeatureCanvas/DockBar/ProjectionEntryButton");
+            FeatureCanvasController feature = Add<FeatureCanvasController>("FeatureCanvas");
+            Set(feature, "mLastOpenedAppsPanels", new Transform[0]);
+            feature.gameObject.SetActive(false);
+
+            // A prefab asset: active itself, but held by an inactive object so that it is no live object.
+            LibraryDockController dot = Make("Prefabs/Dot", typeof(Image), typeof(LibraryDockController)).GetComponent<LibraryDockController>();
+            GameObject.Find("Prefabs").SetActive(false);
+            Set(dot, "normalColor", Color.black);
+            Set(dot, "hightlightColor", Color.white);
+            Set(Add<LibraryDockBarController>("LibraryCanvas/DockBar"), "dot", dot.gameObject);
+
+            LibraryCanvasController library = Add<LibraryCanvasController>("LibraryCanvas");
+            Set(library, "mCurrentPanels", Panels("Current"));
+            Set(library, "mCachedPanels", Panels("Cached"));
+        }
+
+        private static LibPanelController[] Panels(string page)
+        {
+            return Enumerable.Range(0, PANELS).Select(i =>
+            {
+                string panel = "LibraryCanvas/" + page + "/Panel" + i;
+                Make(panel + "/InfoBar/Title", typeof(Text));
+                Make(panel + "/InfoBar/Delete");
+                Make(panel + "/InfoBar", typeof(Animator));
+                Make(panel + "/PostImage/Image", typeof(Image));
+                return Make(panel, typeof(Animator), typeof(LibPanelController)).GetComponent<LibPanelController>();
+            }).ToArray();
+        }
+
+        private static string[] Titles()
+        {
+            return Enumerable.Range(0, PANELS).Select(i => GameObject.Find("LibraryCanvas/Current/Panel" + i)
+                .GetComponent<LibPanelController>().GetTitle()).ToArray();
+        }
+
+        private static Color[] Dots()
+        {
+            Transform bar = GameObject.Find("LibraryCanvas/DockBar").transform;
+            return Enumerable.Range(0, bar.childCount).Select(i => bar.GetChild(i).GetComponent<Image>().color).ToArray();
+        }
+
+        [Fact]
+        public void OlderLibraryShowsPagesOfFifteenAndUninstallsAConfirmedCard()
+        {
+            BuildManager();
+            EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse", LibraryJson(Apps(18)));
+            WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;
+            BuildOldLibrary();
+            EngineHost.Frames(2);
+            Assert.Equal(Enumerable.Range(3, PANELS).Reverse().Select(i => "App" + i), Titles());
+            Assert.Equal(new[] { Color.white, Color.black }, Dots());
+
+            Headset.Controller(1).Swipe(Headset.SwipeDirection.Left);
+            EngineHost.RunFor(1.5f);
+            string[] page2 = { "App2", "App1", "App0", "Video", "Guide" };
+            Assert.Equal(page2.Concat(Enumerable.Repeat("", 10)), Titles());
+            Assert.Equal(new[] { Color.black, Color.white }, Dots());
+
+            LibPanelController app1 = GameObject.Find("LibraryCanvas/Current/Panel1").GetComponent<LibPanelController>();
+            app1.DeleteClicked();
+            app1.YesClicked();
+            EngineHost.RunFor(1f);
+            JavaCall uninstall = Sent("request").Single(c => "UNINSTAL_APP".Equals(c.Args[0]));
+            Assert.Equal("com.app1", uninstall.Args[1]);
+            Assert.Equal(new[] { "App2", "App0", "Video", "Guide" }.Concat(Enumerable.Repeat("", 11)), Titles());
+            Assert.False(GameObject.Find("LibraryCanvas/Current/Panel4").GetComponent<LibPanelController>().IsAvailable());
+            Assert.Empty(EngineHost.Errors);
+        }
+    }
+}
