@@ -33,7 +33,85 @@ namespace Launcher.Tests
             EngineHost.RunFor(0.6f);
             JavaCall launch = Sent("request").Single(c => "LAUNCH_APP".Equals(c.Args[0]));
             Assert.Equal("{\"appType\":\"Native\",\"param\":[\"com.app0\"]}", launch.Args[1]);
-            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void SwipesTurnOnePageAtATimeThroughThreePagesAndBack()
+        {
+            BuildManager();
+            EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse", LibraryJson(Apps(40)));
+            WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;
+            BuildLibrary();
+            EngineHost.RunFor(1.5f);
+            Text pageText = GameObject.Find("PageNaviPanel/PageDetail").GetComponent<Text>();
+            string[] page1 = Enumerable.Range(24, 16).Reverse().Select(i => "App" + i).ToArray();
+            string[] page2 = Enumerable.Range(8, 16).Reverse().Select(i => "App" + i).ToArray();
+            string[] page3 = Enumerable.Range(0, 8).Reverse().Select(i => "App" + i).Concat(new[] { "Video", "Guide" }).ToArray();
+
+            // A second swipe while the page slides is dropped.
+            Headset.Controller(1).Swipe(Headset.SwipeDirection.Left);
+            Headset.Controller(1).Swipe(Headset.SwipeDirection.Left);
+            EngineHost.RunFor(1.5f);
+            Assert.Equal(page2, ShownCards());
+            Assert.Equal("2/3", pageText.text);
+            Headset.Controller(1).Swipe(Headset.SwipeDirection.Left);
+            EngineHost.RunFor(1.5f);
+            Assert.Equal(page3, ShownCards());
+            Assert.Equal("3/3", pageText.text);
+            Headset.Controller(1).Swipe(Headset.SwipeDirection.Left);
+            EngineHost.RunFor(1.5f);
+            Assert.Equal("3/3", pageText.text);
+
+            Headset.Controller(1).Swipe(Headset.SwipeDirection.Right);
+            EngineHost.RunFor(1.5f);
+            Assert.Equal(page2, ShownCards());
+            Headset.Controller(1).Swipe(Headset.SwipeDirection.Right);
+            EngineHost.RunFor(1.5f);
+            Assert.Equal(page1, ShownCards());
+            Assert.Equal("1/3", pageText.text);
+            // Each swipe taken while idle is reported, the one on the last page too; the dropped one is not.
+            Assert.Equal(5, Sent("requestReportData").Count(c => "event_library_flip".Equals(c.Args[1]) && 2.Equals(c.Args[2])));
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        private static GameObject Card(string name)
+        {
+            return Enumerable.Range(1, 16).Select(i => GameObject.Find("Library/CurrentPage/LibCard" + i))
+                .First(card => card.transform.Find("CardDescriptionPanel/CardDescription").GetComponent<Text>().text == name);
+        }
+
+        [Fact]
+        public void CardClicksFollowWhatThePackageIs()
+        {
+            BuildManager();
+            AndroidSide.Answer("getDegreeType", "com.sky", "6DOF");
+            AndroidSide.Answer("getStringByName", "controller_connect_toast", "Connect a controller");
+            AndroidSide.Answer("request", true);
+            EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse", "{\"LibraryContents\":["
+                + "{\"packageName\":\"com.sky\",\"appName\":\"Sky\",\"lastOpenedTime\":\"1001\",\"installedTime\":\"1\"},"
+                + "{\"packageName\":\"com.galvorio.vrvirtualscreen\",\"appName\":\"Screen\",\"lastOpenedTime\":\"1000\",\"installedTime\":\"1\"}]}");
+            WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;
+            BuildLibrary();
+            EngineHost.RunFor(1.5f);
+
+            // A 6DoF app without a Nolo controller only tells the user to connect one.
+            EngineHost.PointerClick(Card("Sky"));
+            Assert.Equal("Connect a controller", GameObject.Find("Toast/Background/Text").GetComponent<Text>().text);
+            // The virtual screen opens only with a valid VR service.
+            EngineHost.PointerClick(Card("Screen"));
+            EngineHost.RunFor(1f);
+            Assert.Empty(Sent("request").Where(c => "LAUNCH_APP".Equals(c.Args[0])));
+
+            EngineHost.PointerClick(Card("Video"));
+            EngineHost.RunFor(0.6f);
+            JavaCall launch = Sent("request").Single(c => "LAUNCH_APP".Equals(c.Args[0]));
+            Assert.Equal("{\"appType\":\"Local\",\"param\":[\"\"]}", launch.Args[1]);
+
+            EngineHost.PointerClick(Card("Guide"));
+            EngineHost.RunFor(1f);
+            Assert.Contains(Sent("setCurrentScene"), c => "OOBESimpleScene".Equals(c.Args[0]));
+            Assert.Empty(EngineHost.Errors);
         }
     }
 }
