@@ -1,3 +1,4 @@
+using HVRCORE;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
@@ -58,7 +59,30 @@ namespace Launcher.Tests
             Assert.Equal(new[] { "中国", "Chess", "北京", "Maps", "Video", "Guide" }, ShownCards());
             Assert.Equal(0, PlayerPrefs.GetInt("libraryCurrentSort"));
             Assert.Equal(1, PlayerPrefs.GetInt("libraryDefaultOrder"));
+            Choose("recentUsedSort");
+            Assert.Equal(new[] { "Guide", "Video", "Maps", "北京", "Chess", "中国" }, ShownCards());
+            Assert.Equal(2, PlayerPrefs.GetInt("libraryDefaultOrder"));
             Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void OpenOptionsCloseOnAKeyReleasedAwayFromThem()
+        {
+            StartLibrary();
+            Headset.Controller(1).Available = true;
+            GameObject panel = GameObject.Find("Library/SortPanel");
+            EngineHost.PointerClick(GameObject.Find("Library/SortPanel/SortButton"));
+            EngineHost.PointerEnter(panel);
+            Headset.Controller(1).Press(ButtonType.TriggerButton);
+            Headset.Controller(1).Release(ButtonType.TriggerButton);
+            EngineHost.Frames(3);
+            Assert.NotNull(GameObject.Find("Library/SortPanel/SortOptions"));
+
+            EngineHost.PointerExit(panel);
+            Headset.Controller(1).Press(ButtonType.TriggerButton);
+            Headset.Controller(1).Release(ButtonType.TriggerButton);
+            EngineHost.Frames(3);
+            Assert.Null(GameObject.Find("Library/SortPanel/SortOptions"));
         }
 
         [Fact]
