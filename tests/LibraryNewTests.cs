@@ -12,6 +12,9 @@ namespace Launcher.Tests
         public void LibraryShowsSixteenCardsAPageTurnsPagesAndLaunchesAClickedCard()
         {
             BuildManager();
+            // A PNG's signature and header: an icon of 210 x 118.
+            byte[] icon = { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 210, 0, 0, 0, 118 };
+            AndroidSide.Answer("getAppIconStream", "com.app17", icon);
             EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse", LibraryJson(Apps(18)));
             WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;
             BuildLibrary();
@@ -19,6 +22,7 @@ namespace Launcher.Tests
 
             // Recently opened first: App17 .. App2 on page 1, then App1, App0 and the two built-in cards.
             Assert.Equal(Enumerable.Range(2, 16).Reverse().Select(i => "App" + i), ShownCards());
+            Assert.Equal(210, GameObject.Find("CurrentPage/LibCard1").GetComponent<LibraryCardManager>().GetCardForegroundImage().width);
             Text pageText = GameObject.Find("Library/Operation/NaviPanel/PageNaviPanel/PageDetail").GetComponent<Text>();
             Assert.Equal("1/2", pageText.text);
             Assert.Null(GameObject.Find("PageNaviPanel/PrePageButton"));

@@ -84,5 +84,60 @@ namespace Launcher.Tests
             Assert.False(GameObject.Find("LibraryCanvas/Current/Panel4").GetComponent<LibPanelController>().IsAvailable());
             Assert.Empty(EngineHost.Errors);
         }
+
+        private static LibPanelController Panel(int i)
+        {
+            return GameObject.Find("LibraryCanvas/Current/Panel" + i).GetComponent<LibPanelController>();
+        }
+
+        [Fact]
+        public void OlderLibraryTurnsBackAndLaunchesOnlyAvailableCards()
+        {
+            BuildManager();
+            AndroidSide.Answer("request", true);
+            EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse", LibraryJson(Apps(18)));
+            WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;
+            BuildOldLibrary();
+            EngineHost.Frames(2);
+            string[] page1 = Titles();
+
+            // A right swipe on the first page turns nothing.
+            Headset.Controller(1).Swipe(Headset.SwipeDirection.Right);
+            EngineHost.RunFor(1.5f);
+            Assert.Equal(page1, Titles());
+            Headset.Controller(1).Swipe(Headset.SwipeDirection.Left);
+            EngineHost.RunFor(1.5f);
+            EngineHost.PointerClick(Panel(10).gameObject);
+            Headset.Controller(1).Swipe(Headset.SwipeDirection.Right);
+            EngineHost.RunFor(1.5f);
+            Assert.Equal(page1, Titles());
+            Assert.Equal(new[] { Color.white, Color.black }, Dots());
+
+            EngineHost.PointerClick(Panel(0).gameObject);
+            EngineHost.RunFor(0.6f);
+            JavaCall launch = Sent("request").Single(c => "LAUNCH_APP".Equals(c.Args[0]));
+            Assert.Equal("{\"appType\":\"Native\",\"param\":[\"com.app17\"]}", launch.Args[1]);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void OlderTutorialCardHidesTheHomeCanvasesAndOpensTheTutorial()
+        {
+            BuildManager();
+            EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse", LibraryJson(Apps(2)));
+            WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;
+            BuildOldLibrary();
+            Set(Add<FooterController>("Footer"), "mDockControllers", new FooterDockController[0]);
+            EngineHost.Frames(2);
+            Assert.Equal(new[] { "App1", "App0", "Video", "Guide", "" }, Titles()[..5]);
+            Assert.Equal(0, GameObject.Find("LibraryCanvas/DockBar").transform.childCount);
+
+            EngineHost.PointerClick(Panel(3).gameObject);
+            EngineHost.RunFor(1f);
+            Assert.Null(GameObject.Find("LibraryCanvas"));
+            Assert.Null(GameObject.Find("Footer"));
+            Assert.Contains(Sent("setCurrentScene"), c => "OOBESimpleScene".Equals(c.Args[0]));
+            Assert.Empty(EngineHost.Errors);
+        }
     }
 }
