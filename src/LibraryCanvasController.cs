@@ -532,8 +532,8 @@ public class LibraryCanvasController : MonoBehaviour
             for (int i = currentPage * PANEL_PER_PAGE; i < currentPage * PANEL_PER_PAGE + PANEL_PER_PAGE; i++)
             {
                 // The last page can be partly filled, so indices past the end of the list become
-                // empty, unavailable cards.
-                if (i > mWalleXData.LibItems.Count - 1)
+                // empty, unavailable cards, as do the slots freed by an uninstall.
+                if (i > mWalleXData.LibItems.Count - 1 || mDeleteFlag[i])
                 {
                     mCachedPanels[i - currentPage * PANEL_PER_PAGE].SetAvailable(false);
                     mCachedPanels[i - currentPage * PANEL_PER_PAGE].SetSprite(mEmptySprite, Define.PANEL_UNABAILABLE_COLOR);

@@ -121,6 +121,37 @@ namespace Launcher.Tests
         }
 
         [Fact]
+        public void UninstalledCardStaysGoneAfterPagingAwayAndBack()
+        {
+            BuildManager();
+            EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse", LibraryJson(Apps(40)));
+            WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;
+            BuildOldLibrary();
+            EngineHost.Frames(2);
+            Swipe(Headset.SwipeDirection.Left, 2);
+            Panel(0).YesClicked();
+            EngineHost.RunFor(1f);
+            string[] page3 = Enumerable.Range(0, 9).Reverse().Select(i => "App" + i).Concat(new[] { "Video", "Guide" })
+                .Concat(Enumerable.Repeat("", 4)).ToArray();
+            Assert.Equal(page3, Titles());
+
+            Swipe(Headset.SwipeDirection.Right, 2);
+            Swipe(Headset.SwipeDirection.Left, 2);
+            Assert.Equal(page3, Titles());
+            Assert.False(Panel(11).IsAvailable());
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        private static void Swipe(Headset.SwipeDirection direction, int times)
+        {
+            for (int i = 0; i < times; i++)
+            {
+                Headset.Controller(1).Swipe(direction);
+                EngineHost.RunFor(1.5f);
+            }
+        }
+
+        [Fact]
         public void OlderTutorialCardHidesTheHomeCanvasesAndOpensTheTutorial()
         {
             BuildManager();
