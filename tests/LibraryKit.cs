@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using HVRCORE;
 using StandIn;
@@ -25,8 +24,11 @@ namespace Launcher.Tests
             return Enumerable.Range(0, count).Select(i => "App" + i).ToArray();
         }
 
-        /// <summary>ManagerScene as the library reaches it, started on a resume whose jump type is used up.</summary>
-        protected static void BuildManager()
+        /// <summary>
+        /// ManagerScene as the library reaches it (started on a resume whose jump type is used up), the library json
+        /// from Android delivered to it, and the library page the one showing.
+        /// </summary>
+        protected static void BuildManager(string libraryJson)
         {
             AndroidSide.Answer("getJumpTypeWithUseState", "jumpTypeUsed");
             AndroidSide.Answer("getStringByName", "local_video_name", "Video");
@@ -46,10 +48,15 @@ namespace Launcher.Tests
             ConfirmableToast confirm = Add<ConfirmableToast>("ConfirmableToast");
             Set(confirm, "buttonText", Add<Text>("ConfirmableToast/Background/Button"));
             Set(confirm, "buttonTransform", confirm.transform.Find("Background/Button"));
+            EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse", libraryJson);
+            WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;
         }
 
-        /// <summary>The new library canvas of HomeScene: three pages of 16 cards, navigation, sort panel.</summary>
-        protected static LibraryCanvasManager BuildLibrary()
+        /// <summary>
+        /// The new library canvas of HomeScene: three pages of 16 cards, navigation, sort panel. The sort panel starts
+        /// first: LibraryCanvasManager.Start reads the list the panel's Start sorts.
+        /// </summary>
+        protected static void BuildLibrary()
         {
             foreach (string option in new[] { "recentUsedSort", "instalTimeSort", "nameSort" })
             {
@@ -78,7 +85,6 @@ namespace Launcher.Tests
             Set(manager, "mCurrentPageManager", BuildPage("CurrentPage", 1f));
             Set(manager, "mLeftCachePageManager", BuildPage("LeftPage", 0f));
             Set(manager, "mRightCachePageManager", BuildPage("RightPage", 0f));
-            return manager;
         }
 
         private static Button Button(string path)

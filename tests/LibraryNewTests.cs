@@ -11,12 +11,10 @@ namespace Launcher.Tests
         [Fact]
         public void LibraryShowsSixteenCardsAPageTurnsPagesAndLaunchesAClickedCard()
         {
-            BuildManager();
             // A PNG's signature and header: an icon of 210 x 118.
             byte[] icon = { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 210, 0, 0, 0, 118 };
             AndroidSide.Answer("getAppIconStream", "com.app17", icon);
-            EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse", LibraryJson(Apps(18)));
-            WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;
+            BuildManager(LibraryJson(Apps(18)));
             BuildLibrary();
             EngineHost.RunFor(1.5f);
 
@@ -43,9 +41,7 @@ namespace Launcher.Tests
         [Fact]
         public void SwipesTurnOnePageAtATimeThroughThreePagesAndBack()
         {
-            BuildManager();
-            EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse", LibraryJson(Apps(40)));
-            WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;
+            BuildManager(LibraryJson(Apps(40)));
             BuildLibrary();
             EngineHost.RunFor(1.5f);
             Text pageText = GameObject.Find("PageNaviPanel/PageDetail").GetComponent<Text>();
@@ -88,14 +84,12 @@ namespace Launcher.Tests
         [Fact]
         public void CardClicksFollowWhatThePackageIs()
         {
-            BuildManager();
             AndroidSide.Answer("getDegreeType", "com.sky", "6DOF");
             AndroidSide.Answer("getStringByName", "controller_connect_toast", "Connect a controller");
             AndroidSide.Answer("request", true);
-            EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse", "{\"LibraryContents\":["
+            BuildManager("{\"LibraryContents\":["
                 + "{\"packageName\":\"com.sky\",\"appName\":\"Sky\",\"lastOpenedTime\":\"1001\",\"installedTime\":\"1\"},"
                 + "{\"packageName\":\"com.galvorio.vrvirtualscreen\",\"appName\":\"Screen\",\"lastOpenedTime\":\"1000\",\"installedTime\":\"1\"}]}");
-            WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;
             BuildLibrary();
             EngineHost.RunFor(1.5f);
 

@@ -60,9 +60,7 @@ namespace Launcher.Tests
         [Fact]
         public void OlderLibraryShowsPagesOfFifteenAndUninstallsAConfirmedCard()
         {
-            BuildManager();
-            EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse", LibraryJson(Apps(18)));
-            WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;
+            BuildManager(LibraryJson(Apps(18)));
             BuildOldLibrary();
             EngineHost.Frames(2);
             Assert.Equal(Enumerable.Range(3, PANELS).Reverse().Select(i => "App" + i), Titles());
@@ -93,10 +91,8 @@ namespace Launcher.Tests
         [Fact]
         public void OlderLibraryTurnsBackAndLaunchesOnlyAvailableCards()
         {
-            BuildManager();
             AndroidSide.Answer("request", true);
-            EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse", LibraryJson(Apps(18)));
-            WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;
+            BuildManager(LibraryJson(Apps(18)));
             BuildOldLibrary();
             EngineHost.Frames(2);
             string[] page1 = Titles();
@@ -123,9 +119,7 @@ namespace Launcher.Tests
         [Fact]
         public void UninstalledCardStaysGoneAfterPagingAwayAndBack()
         {
-            BuildManager();
-            EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse", LibraryJson(Apps(40)));
-            WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;
+            BuildManager(LibraryJson(Apps(40)));
             BuildOldLibrary();
             EngineHost.Frames(2);
             Swipe(Headset.SwipeDirection.Left, 2);
@@ -154,9 +148,7 @@ namespace Launcher.Tests
         [Fact]
         public void OlderTutorialCardHidesTheHomeCanvasesAndOpensTheTutorial()
         {
-            BuildManager();
-            EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse", LibraryJson(Apps(2)));
-            WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;
+            BuildManager(LibraryJson(Apps(2)));
             BuildOldLibrary();
             Set(Add<FooterController>("Footer"), "mDockControllers", new FooterDockController[0]);
             EngineHost.Frames(2);

@@ -8,19 +8,16 @@ namespace Launcher.Tests
 {
     public class LibrarySortTests : LibraryKit
     {
-        private static readonly string[] NAMES = { "Maps", "北京", "Chess", "中国" };
-
         private static void StartLibrary()
         {
-            BuildManager();
-            string[] pinyin = { "maps", "beijing", "chess", "zhongguo", "video", "guide" };
+            // Four apps and the two built-in cards, with the pinyin Android gives for each name.
             string[] names = { "Maps", "北京", "Chess", "中国", "Video", "Guide" };
+            string[] pinyin = { "maps", "beijing", "chess", "zhongguo", "video", "guide" };
             for (int i = 0; i < names.Length; i++)
             {
                 AndroidSide.Answer("getPinyin", names[i], pinyin[i]);
             }
-            EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse", LibraryJson(NAMES));
-            WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;
+            BuildManager(LibraryJson(names[..4]));
             BuildLibrary();
             EngineHost.RunFor(0.5f);
         }
