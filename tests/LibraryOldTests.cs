@@ -10,7 +10,10 @@ namespace Launcher.Tests
     {
         private const int PANELS = 15;
 
-        /// <summary>The older HomeScene: library canvas with 15 current and 15 cached cards, its dot bar, the featured canvas hidden.</summary>
+        /// <summary>
+        /// The older HomeScene: library canvas with 15 current and 15 cached cards and its dot bar; the featured canvas is
+        /// hidden behind the library page before it starts.
+        /// </summary>
         private static void BuildOldLibrary()
         {
             Make("FeatureCanvas/RecentAppText", typeof(Text));
@@ -48,7 +51,7 @@ namespace Launcher.Tests
         private static string[] Titles()
         {
             return Enumerable.Range(0, PANELS).Select(i => GameObject.Find("LibraryCanvas/Current/Panel" + i)
-                .GetComponent<LibPanelController>().GetTitle()).ToArray();
+                .transform.Find("InfoBar/Title").GetComponent<Text>().text).ToArray();
         }
 
         private static Color[] Dots()
