@@ -49,6 +49,7 @@ namespace Launcher.Tests
             Set(confirm, "buttonText", Add<Text>("ConfirmableToast/Background/Button"));
             Set(confirm, "buttonTransform", confirm.transform.Find("Background/Button"));
             EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse", libraryJson);
+            // The home page state the library reads, as HomeScene's switch to the library page leaves it.
             WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;
         }
 
