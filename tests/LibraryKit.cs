@@ -115,6 +115,16 @@ namespace Launcher.Tests
             return manager;
         }
 
+        /// <summary>Swipes on the first controller's touchpad, waiting for each page turn to end.</summary>
+        protected static void Swipe(Headset.SwipeDirection direction, int times = 1)
+        {
+            for (int i = 0; i < times; i++)
+            {
+                Headset.Controller(1).Swipe(direction);
+                EngineHost.RunFor(1.5f);
+            }
+        }
+
         /// <summary>The app names the shown cards of the current page read, in slot order.</summary>
         protected static string[] ShownCards()
         {

@@ -55,19 +55,15 @@ namespace Launcher.Tests
             EngineHost.RunFor(1.5f);
             Assert.Equal(page2, ShownCards());
             Assert.Equal("2/3", pageText.text);
-            Headset.Controller(1).Swipe(Headset.SwipeDirection.Left);
-            EngineHost.RunFor(1.5f);
+            Swipe(Headset.SwipeDirection.Left);
             Assert.Equal(page3, ShownCards());
             Assert.Equal("3/3", pageText.text);
-            Headset.Controller(1).Swipe(Headset.SwipeDirection.Left);
-            EngineHost.RunFor(1.5f);
+            Swipe(Headset.SwipeDirection.Left);
             Assert.Equal("3/3", pageText.text);
 
-            Headset.Controller(1).Swipe(Headset.SwipeDirection.Right);
-            EngineHost.RunFor(1.5f);
+            Swipe(Headset.SwipeDirection.Right);
             Assert.Equal(page2, ShownCards());
-            Headset.Controller(1).Swipe(Headset.SwipeDirection.Right);
-            EngineHost.RunFor(1.5f);
+            Swipe(Headset.SwipeDirection.Right);
             Assert.Equal(page1, ShownCards());
             Assert.Equal("1/3", pageText.text);
             // Each swipe taken while idle is reported, the one on the last page too; the dropped one is not.

@@ -69,8 +69,7 @@ namespace Launcher.Tests
             Assert.Equal(Enumerable.Range(3, PANELS).Reverse().Select(i => "App" + i), Titles());
             Assert.Equal(new[] { Color.white, Color.black }, Dots());
 
-            Headset.Controller(1).Swipe(Headset.SwipeDirection.Left);
-            EngineHost.RunFor(1.5f);
+            Swipe(Headset.SwipeDirection.Left);
             string[] page2 = { "App2", "App1", "App0", "Video", "Guide" };
             Assert.Equal(page2.Concat(Enumerable.Repeat("", 10)), Titles());
             Assert.Equal(new[] { Color.black, Color.white }, Dots());
@@ -101,14 +100,11 @@ namespace Launcher.Tests
             string[] page1 = Titles();
 
             // A right swipe on the first page turns nothing.
-            Headset.Controller(1).Swipe(Headset.SwipeDirection.Right);
-            EngineHost.RunFor(1.5f);
+            Swipe(Headset.SwipeDirection.Right);
             Assert.Equal(page1, Titles());
-            Headset.Controller(1).Swipe(Headset.SwipeDirection.Left);
-            EngineHost.RunFor(1.5f);
+            Swipe(Headset.SwipeDirection.Left);
             EngineHost.PointerClick(Panel(10).gameObject);
-            Headset.Controller(1).Swipe(Headset.SwipeDirection.Right);
-            EngineHost.RunFor(1.5f);
+            Swipe(Headset.SwipeDirection.Right);
             Assert.Equal(page1, Titles());
             Assert.Equal(new[] { Color.white, Color.black }, Dots());
 
@@ -137,15 +133,6 @@ namespace Launcher.Tests
             Assert.Equal(page3, Titles());
             Assert.False(Panel(11).IsAvailable());
             Assert.Empty(EngineHost.Errors);
-        }
-
-        private static void Swipe(Headset.SwipeDirection direction, int times)
-        {
-            for (int i = 0; i < times; i++)
-            {
-                Headset.Controller(1).Swipe(direction);
-                EngineHost.RunFor(1.5f);
-            }
         }
 
         [Fact]
