@@ -3,26 +3,26 @@
 namespace HVRCORE
 {
     /// <summary>
-    /// Controller buttons. Each name is its own button here: pressing one does not press the names the
-    /// other SDK generations give the same key.
+    /// Controller buttons. The SDK generations give one key several names: those names share a value here, so
+    /// pressing one presses them all.
     /// </summary>
     public enum ButtonType
     {
         CONTROLLER_BUTTON_NONE,
-        AppButton,
-        BT_HOME,
-        Back,
-        CONTROLLER_BUTTON_MENU,
-        CONTROLLER_BUTTON_TRIGGER,
-        Grip,
-        HVR_BUTTON_APP,
-        HVR_BUTTON_HOME,
-        HVR_BUTTON_TOUCHPAD,
         HomeButton,
-        RedButton,
+        BT_HOME = HomeButton,
+        HVR_BUTTON_HOME = HomeButton,
+        AppButton,
+        Back = AppButton,
+        HVR_BUTTON_APP = AppButton,
+        CONTROLLER_BUTTON_MENU = AppButton,
+        TriggerButton,
+        Trigger = TriggerButton,
+        CONTROLLER_BUTTON_TRIGGER = TriggerButton,
         Touchpad,
-        Trigger,
-        TriggerButton
+        HVR_BUTTON_TOUCHPAD = Touchpad,
+        Grip,
+        RedButton
     }
 
     /// <summary>
