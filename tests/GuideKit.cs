@@ -1,0 +1,82 @@
+using System.Linq;
+using System.Threading;
+using HVRCORE;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Launcher.Tests
+{
+    /// <summary>
+    /// ManagerScene as it holds the launcher's singletons (scene manager with its fade, buttons, app launcher,
+    /// environment, controller models, confirmable toast), and the controller inputs the tutorials read.
+    /// </summary>
+    public abstract class GuideKit : SceneKit
+    {
+        protected static Headset.HandController Pad
+        {
+            get { return Headset.Controller(1); }
+        }
+
+        /// <summary>
+        /// Starts ManagerScene on a resume whose saved jump stack (top first) names the scene showing, so the
+        /// manager keeps it. The first controller is connected.
+        /// </summary>
+        protected static WalleXSceneManager ManagerScene(string savedStack)
+        {
+            Pad.Available = true;
+            Pad.Present = true;
+            AndroidSide.Answer("getSaveStack", savedStack);
+            AndroidSide.Answer("getJumpTypeWithUseState", "jumpTypeUsed");
+            Make("WalleXSceneManager/Fading", typeof(Image), typeof(FadingController));
+            WalleXSceneManager manager = Add<WalleXSceneManager>("WalleXSceneManager");
+            Make("ButtonUtils", typeof(ButtonUtils));
+            Make("AppLauncher", typeof(AppLauncher));
+            Make("EnviromentController", typeof(EnviromentController));
+            Controller3Dof dof = Add<Controller3Dof>("Controller3Dof");
+            Set(dof, "rightHandler", Make("Controller3Dof/Right", typeof(HVRController)).transform);
+            Set(dof, "leftHandler", Make("Controller3Dof/Left", typeof(HVRController)).transform);
+            ConfirmableToast toast = Toast<ConfirmableToast>("ConfirmableToast");
+            Set(toast, "buttonText", Make("ConfirmableToast/Button/Text", typeof(Text)).GetComponent<Text>());
+            Set(toast, "buttonTransform", Make("ConfirmableToast/Button").transform);
+            EngineHost.Frame();
+            return manager;
+        }
+
+        /// <summary>A toast with the Background (Image) and Background/Text children BaseToast finds.</summary>
+        protected static T Toast<T>(string name) where T : BaseToast
+        {
+            Make(name + "/Background", typeof(Image));
+            Make(name + "/Background/Text", typeof(Text));
+            return Add<T>(name);
+        }
+
+        /// <summary>A short press: down in the next frame, up in the one after.</summary>
+        protected static void Tap(ButtonType button)
+        {
+            Pad.Press(button);
+            Pad.Release(button);
+            EngineHost.Frames(3);
+        }
+
+        /// <summary>A press held over a second (ButtonUtils times it with the clock), then let go.</summary>
+        protected static void Hold(ButtonType button)
+        {
+            Pad.Press(button);
+            EngineHost.Frame();
+            Thread.Sleep(1100);
+            EngineHost.Frame();
+            Pad.Release(button);
+            EngineHost.Frames(2);
+        }
+
+        /// <summary>The launcher told Android it shows HomeScene and, once the held load is let through, loaded it.</summary>
+        protected static void AssertWentHome()
+        {
+            EngineHost.Frames(110);
+            Assert.Equal("HomeScene", Sent("setCurrentScene").Last().Args[0]);
+            Assert.Contains("HomeScene", EngineHost.LoadedScenes);
+        }
+    }
+}
