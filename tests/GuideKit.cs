@@ -71,10 +71,10 @@ namespace Launcher.Tests
             EngineHost.Frames(2);
         }
 
-        /// <summary>The launcher told Android it shows HomeScene and, once the held load is let through, loaded it.</summary>
+        /// <summary>The launcher told Android it shows HomeScene and, after its fade and the held load, loaded it.</summary>
         protected static void AssertWentHome()
         {
-            EngineHost.Frames(110);
+            EngineHost.Frames(150);
             Assert.Equal("HomeScene", Sent("setCurrentScene").Last().Args[0]);
             Assert.Contains("HomeScene", EngineHost.LoadedScenes);
         }
