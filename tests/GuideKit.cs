@@ -4,6 +4,7 @@ using HVRCORE;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Video;
 using Xunit;
 
 namespace Launcher.Tests
@@ -50,6 +51,35 @@ namespace Launcher.Tests
             Make(name + "/Background", typeof(Image));
             Make(name + "/Background/Text", typeof(Text));
             return Add<T>(name);
+        }
+
+        /// <summary>The animator entering a state whose SimpleOobeBeheviour names this page and step.</summary>
+        protected static void Enter(Animator animator, int page, int step)
+        {
+            SimpleOobeBeheviour state = new SimpleOobeBeheviour();
+            Set(state, "page", page);
+            Set(state, "step", step);
+            state.OnStateEnter(animator, default(AnimatorStateInfo), 0);
+            EngineHost.Frame();
+        }
+
+        /// <summary>The tutorials' animation container: a VideoPlayerController showing one VideoPlayer.</summary>
+        protected static VideoPlayerController Player(string path)
+        {
+            VideoPlayer video = Add<VideoPlayer>(path + "/Player");
+            VideoPlayerController player = Add<VideoPlayerController>(path);
+            Set(player, "videoPlayer", video);
+            Set(player, "rawImage", video.gameObject.AddComponent<RawImage>());
+            return player;
+        }
+
+        /// <summary>A done mark (Image + DoneMark) that follows the given text.</summary>
+        protected static DoneMark Mark(string path, Text followed)
+        {
+            DoneMark mark = Add<DoneMark>(path);
+            mark.gameObject.AddComponent<Image>();
+            Set(mark, "FollowedText", followed);
+            return mark;
         }
 
         /// <summary>A short press: down in the next frame, up in the one after.</summary>

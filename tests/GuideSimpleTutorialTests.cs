@@ -12,26 +12,13 @@ namespace Launcher.Tests
     {
         private const string ROOT = "Simple/Oobe/";
 
-        /// <summary>The animator entering a state whose SimpleOobeBeheviour names this page and step.</summary>
-        internal static void Enter(Animator animator, int page, int step)
-        {
-            SimpleOobeBeheviour state = new SimpleOobeBeheviour();
-            Set(state, "page", page);
-            Set(state, "step", step);
-            state.OnStateEnter(animator, default(AnimatorStateInfo), 0);
-            EngineHost.Frame();
-        }
-
         /// <summary>A tutorial page with its description texts, done mark and the shared animation player.</summary>
         private static T Page<T>(string name, GameObject player) where T : MonoBehaviour
         {
             string path = ROOT + name;
             Text text = Add<Text>(path + "/Description/Text");
-            DoneMark mark = Add<DoneMark>(path + "/Done");
-            mark.gameObject.AddComponent<Image>();
-            Set(mark, "FollowedText", text);
             T page = Add<T>(path);
-            Set(page, "doneMark", mark);
+            Set(page, "doneMark", Mark(path + "/Done", text));
             Set(page, "textDescription", text);
             Set(page, "textPageNumber", Add<Text>(path + "/Description/Number"));
             Set(page, "animationContainer", player);
@@ -46,10 +33,8 @@ namespace Launcher.Tests
             GameObject root = Make("Simple/Oobe");
             root.SetActive(false);
             Animator animator = root.AddComponent<Animator>();
-            video = Add<VideoPlayer>(ROOT + "Animation/Player");
-            VideoPlayerController player = Add<VideoPlayerController>(ROOT + "Animation");
-            Set(player, "videoPlayer", video);
-            Set(player, "rawImage", video.gameObject.AddComponent<RawImage>());
+            VideoPlayerController player = Player(ROOT + "Animation");
+            video = player.transform.Find("Player").GetComponent<VideoPlayer>();
 
             PageOne one = Page<PageOne>("PageOne", player.gameObject);
             Set(one, "infoTransform", Make(ROOT + "PageOne/Info").transform);
