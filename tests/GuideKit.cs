@@ -82,6 +82,16 @@ namespace Launcher.Tests
             return mark;
         }
 
+        /// <summary>The tutorials' exit button, root/PanelExit/Exit, with the label and hover image it finds.</summary>
+        protected static PreviousPageOobe ExitButton(string root)
+        {
+            Make(root + "PanelExit/Exit/Text", typeof(Text));
+            Make(root + "PanelExit/Exit/Exit_Hover", typeof(Image));
+            PreviousPageOobe exit = Add<PreviousPageOobe>(root + "PanelExit/Exit");
+            exit.gameObject.AddComponent<Animator>();
+            return exit;
+        }
+
         /// <summary>A short press: down in the next frame, up in the one after.</summary>
         protected static void Tap(ButtonType button)
         {

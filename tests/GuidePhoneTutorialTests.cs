@@ -17,16 +17,6 @@ namespace Launcher.Tests
             return GameObject.Find("Phone").transform.Find("Oobe/" + path).gameObject;
         }
 
-        /// <summary>The exit button under PanelExit, with the label and hover image it finds.</summary>
-        private static PreviousPageOobe Exit()
-        {
-            Make(ROOT + "PanelExit/Exit/Text", typeof(Text));
-            Make(ROOT + "PanelExit/Exit/Exit_Hover", typeof(Image));
-            PreviousPageOobe exit = Add<PreviousPageOobe>(ROOT + "PanelExit/Exit");
-            exit.gameObject.AddComponent<Animator>();
-            return exit;
-        }
-
         /// <summary>PhoneOobeSimpleScene's first part: PhoneOobeManager and its one page, PagePhone.</summary>
         private static PhoneOobeManager PhoneScene(out VideoPlayer video)
         {
@@ -60,7 +50,7 @@ namespace Launcher.Tests
             Set(page, "posterFrame", Make(PAGE + "Frame"));
             Set(page, "animationContainer", player.gameObject);
 
-            PreviousPageOobe exit = Exit();
+            PreviousPageOobe exit = ExitButton(ROOT);
             PhoneOobeManager manager = Add<PhoneOobeManager>("Phone/Oobe");
             Set(manager, "animationContainer", player.gameObject);
             Set(manager, "pagesTransform", new[] { page.transform, exit.transform });
@@ -133,7 +123,7 @@ namespace Launcher.Tests
             GameObject root = Make("Phone/Oobe");
             root.SetActive(false);
             root.AddComponent<Animator>();
-            PreviousPageOobe exit = Exit();
+            PreviousPageOobe exit = ExitButton(ROOT);
             const string PAGE = ROOT + "PageFour/";
             Make(PAGE + "PhoneRecenter");
             Make(PAGE + "PhoneOver");
