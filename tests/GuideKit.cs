@@ -21,15 +21,15 @@ namespace Launcher.Tests
         }
 
         /// <summary>
-        /// Starts ManagerScene on a resume whose saved jump stack (top first) names the scene showing, so the
-        /// manager keeps it. The first controller is connected.
+        /// Starts ManagerScene with the saved jump stack (top first) and jump type Android gives; by default a
+        /// resume, on which the manager keeps the scene showing. The first controller is connected.
         /// </summary>
-        protected static WalleXSceneManager ManagerScene(string savedStack)
+        protected static WalleXSceneManager ManagerScene(string savedStack, string jumpType = "jumpTypeUsed")
         {
             Pad.Available = true;
             Pad.Present = true;
             AndroidSide.Answer("getSaveStack", savedStack);
-            AndroidSide.Answer("getJumpTypeWithUseState", "jumpTypeUsed");
+            AndroidSide.Answer("getJumpTypeWithUseState", jumpType);
             Make("WalleXSceneManager/Fading", typeof(Image), typeof(FadingController));
             WalleXSceneManager manager = Add<WalleXSceneManager>("WalleXSceneManager");
             Make("ButtonUtils", typeof(ButtonUtils));
