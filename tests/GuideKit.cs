@@ -38,7 +38,7 @@ namespace Launcher.Tests
             Controller3Dof dof = Add<Controller3Dof>("Controller3Dof");
             Set(dof, "rightHandler", Make("Controller3Dof/Right", typeof(HVRController)).transform);
             Set(dof, "leftHandler", Make("Controller3Dof/Left", typeof(HVRController)).transform);
-            ConfirmableToast toast = Toast<ConfirmableToast>("ConfirmableToast");
+            ConfirmableToast toast = MakeToast<ConfirmableToast>("ConfirmableToast");
             Set(toast, "buttonText", Make("ConfirmableToast/Button/Text", typeof(Text)).GetComponent<Text>());
             Set(toast, "buttonTransform", Make("ConfirmableToast/Button").transform);
             EngineHost.Frame();
@@ -46,7 +46,7 @@ namespace Launcher.Tests
         }
 
         /// <summary>A toast with the Background (Image) and Background/Text children BaseToast finds.</summary>
-        protected static T Toast<T>(string name) where T : BaseToast
+        protected static T MakeToast<T>(string name) where T : BaseToast
         {
             Make(name + "/Background", typeof(Image));
             Make(name + "/Background/Text", typeof(Text));
