@@ -139,5 +139,28 @@ namespace Launcher.Tests
             AssertWentHome();
             Assert.Empty(EngineHost.Errors);
         }
+
+        [Fact]
+        public void ATutorialLeftMidwayResumesAtItsPageAndTheExitButtonEndsItFromThere()
+        {
+            AndroidSide.Answer("getStringByName", "operation_guidance_quit", "Quit");
+            WalleXData.GetInstance().mCurrentState.OobePage = (int)OOBEManager.PageStep.HelmetRotateControlTutorial;
+            OOBEManager manager = OobeScene();
+            AssertPage(manager, OOBEManager.PageStep.HelmetRotateControlTutorial);
+            Assert.Equal(0f, GameObject.Find("WalleXSceneManager/Fading").GetComponent<Image>().color.a, 3);
+
+            GameObject exit = GameObject.Find("OOBE/Exit");
+            Text label = exit.transform.Find("Text").GetComponent<Text>();
+            EngineHost.PointerEnter(exit);
+            Assert.True(label.gameObject.activeSelf);
+            Assert.Equal("Quit", label.text);
+            EngineHost.PointerExit(exit);
+            Assert.False(label.gameObject.activeSelf);
+
+            EngineHost.PointerClick(exit);
+            Assert.Equal(0, WalleXData.GetInstance().mCurrentState.OobePage);
+            Assert.Equal(0, PlayerPrefs.GetInt("needShowOOBE", 1));
+            AssertWentHome();
+        }
     }
 }

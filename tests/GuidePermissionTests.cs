@@ -149,5 +149,18 @@ namespace Launcher.Tests
             Assert.Single(Sent("onPermissionConfirmClicked"));
             Assert.Empty(Sent("onPermissionCancelClicked"));
         }
+
+        [Fact]
+        public void OnAndroidQCancelTellsAndroidAtOnceAndGoesHome()
+        {
+            AndroidSide.Answer("getPermissionRequestType", 1);
+            AndroidSide.Answer("isAndroidEqualAboveQ", true);
+            PermissionScene();
+            EngineHost.RunFor(0.6f);
+            Part("Review").GetComponent<PermissionReviewBoardManager>().OnCancelClicked();
+            Assert.Single(Sent("onPermissionCancelClicked"));
+            AssertWentHome();
+            Assert.DoesNotContain("PermissionScene", EngineHost.LoadedScenes);
+        }
     }
 }

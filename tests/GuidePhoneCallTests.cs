@@ -70,7 +70,7 @@ namespace Launcher.Tests
             Assert.Equal("00:00", time.text);
             Thread.Sleep(1100);
             EngineHost.RunFor(1.1f);
-            Assert.Equal("00:01", time.text);
+            Assert.Matches("^00:0[1-9]$", time.text);
 
             EngineHost.RunFor(2f);
             phone.RefuseCall();

@@ -29,6 +29,7 @@ namespace Launcher.Tests
                 Set(page, "mButton", Add<Text>(path + "/Left/Text"));
                 Set(page, "mButton1", Add<Text>(path + "/Right/Text"));
             }
+            Set(mPages[2].GetComponent<ProjectionTipsPage>(), "mDescriptionWithNum", true);
             Set(manager, "mPageTransform", Array.ConvertAll(mPages, p => p.transform));
             EngineHost.Frame();
             return manager;
@@ -76,6 +77,7 @@ namespace Launcher.Tests
             manager.SetToNextPage();
             AssertShown(3);
             Assert.Equal("Start", Label(3, "Right/Text"));
+            Assert.Contains(Sent("getStringByName"), c => c.Args.SequenceEqual(new object[] { "text_projectionscreentextoperationinfo", 1, 2, 3 }));
             Assert.Empty(Sent("requestDataStorage"));
 
             manager.SetToNextPage();
