@@ -228,8 +228,8 @@ public class LibraryCanvasManager : MonoBehaviour {
 	/// <summary>
 	/// 预加载第二页缓存页的卡片图像
 	/// 
-	/// 第二页的卡片从全局索引 CARDS_IN_PAGE 开始
-	/// 故 CARDS_IN_PAGE + cacheCardNum
+	/// 第二页的卡片从全局索引 LIBRARY_CARD_PER_PAGE 开始
+	/// 故 LIBRARY_CARD_PER_PAGE + cacheCardNum
 	/// </summary>
 	/// <returns></returns>
 	private IEnumerator InitPreCachePageCoroutine() {
