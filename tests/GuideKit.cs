@@ -30,27 +30,9 @@ namespace Launcher.Tests
             Pad.Present = true;
             AndroidSide.Answer("getSaveStack", savedStack);
             AndroidSide.Answer("getJumpTypeWithUseState", jumpType);
-            Make("WalleXSceneManager/Fading", typeof(Image), typeof(FadingController));
-            WalleXSceneManager manager = Add<WalleXSceneManager>("WalleXSceneManager");
-            Make("ButtonUtils", typeof(ButtonUtils));
-            Make("AppLauncher", typeof(AppLauncher));
-            Make("EnviromentController", typeof(EnviromentController));
-            Controller3Dof dof = Add<Controller3Dof>("Controller3Dof");
-            Set(dof, "rightHandler", Make("Controller3Dof/Right", typeof(HVRController)).transform);
-            Set(dof, "leftHandler", Make("Controller3Dof/Left", typeof(HVRController)).transform);
-            ConfirmableToast toast = MakeToast<ConfirmableToast>("ConfirmableToast");
-            Set(toast, "buttonText", Make("ConfirmableToast/Button/Text", typeof(Text)).GetComponent<Text>());
-            Set(toast, "buttonTransform", Make("ConfirmableToast/Button").transform);
+            WalleXSceneManager manager = BuildManagerObjects();
             EngineHost.Frame();
             return manager;
-        }
-
-        /// <summary>A toast with the Background (Image) and Background/Text children BaseToast finds.</summary>
-        protected static T MakeToast<T>(string name) where T : BaseToast
-        {
-            Make(name + "/Background", typeof(Image));
-            Make(name + "/Background/Text", typeof(Text));
-            return Add<T>(name);
         }
 
         /// <summary>The animator entering a state whose SimpleOobeBeheviour names this page and step.</summary>

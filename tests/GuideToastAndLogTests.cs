@@ -18,7 +18,7 @@ namespace Launcher.Tests
             AndroidSide.Answer("getStringByName", "toast_reinssert_marker_ok", "OK");
             AndroidSide.Answer("getStringByName", "toast_end_call_reinsert_marker", "End the call, then insert the marker");
             GuidePhoneCallTests.PhoneScene();
-            GameObject toast = MakeToast<Toast>("Toast").gameObject;
+            GameObject toast = GameObject.Find("Toast");
             EngineHost.Frame();
             Assert.False(toast.transform.Find("Background").gameObject.activeSelf);
 
@@ -34,7 +34,7 @@ namespace Launcher.Tests
 
             // A Nolo marker inserted during a call: the toast asks to end the call first and the call view hides.
             GameObject confirmable = GameObject.Find("ConfirmableToast");
-            Assert.Equal("OK", confirmable.transform.Find("Button/Text").GetComponent<Text>().text);
+            Assert.Equal("OK", confirmable.transform.Find("Background/Button/Text").GetComponent<Text>().text);
             EngineHost.SendMessage("WalleXSceneManager", "OnNoloInInvalidScene", "");
             EngineHost.RunFor(5f);
             Assert.True(ConfirmableToast.Instance.IsShowing());

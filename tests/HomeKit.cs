@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using HVRCORE;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
@@ -49,22 +48,7 @@ namespace Launcher.Tests
             AndroidSide.Answer("getJumpTypeWithUseState", jumpType);
             AndroidSide.Answer("request", "LAUNCH_APP", true);
 
-            Make("WalleXSceneManager/Fading", typeof(Image), typeof(FadingController));
-            Make("WalleXSceneManager", typeof(WalleXSceneManager));
-            Make("AppLauncher", typeof(AppLauncher));
-            Make("EnviromentController", typeof(EnviromentController));
-            Make("ButtonUtils", typeof(ButtonUtils));
-            Make("CacheSpritesScript", typeof(CacheSpritesScript));
-            Make("Controller3Dof/Right", typeof(HVRController));
-            Make("Controller3Dof/Left", typeof(HVRController));
-            Controller3Dof dof = Add<Controller3Dof>("Controller3Dof");
-            Set(dof, "audioSource", Add<AudioSource>("Controller3Dof"));
-            Set(dof, "rightHandler", GameObject.Find("Controller3Dof/Right").transform);
-            Set(dof, "leftHandler", GameObject.Find("Controller3Dof/Left").transform);
-            MakeToast<Toast>("Toast");
-            ConfirmableToast confirm = MakeToast<ConfirmableToast>("ConfirmableToast");
-            Set(confirm, "buttonText", Add<Text>("ConfirmableToast/Background/Button"));
-            Set(confirm, "buttonTransform", GameObject.Find("ConfirmableToast/Background/Button").transform);
+            BuildManagerObjects();
 
             T home = default(T);
             EngineHost.SceneLoaded += scene =>
@@ -79,13 +63,6 @@ namespace Launcher.Tests
                 library ?? LibraryJson("com.example.app7", "1600000005000")));
             RunUntilLoaded(WalleXSceneManager.HOME_SCENE);
             return home;
-        }
-
-        private static T MakeToast<T>(string path) where T : Component
-        {
-            Make(path + "/Background/Text", typeof(Text));
-            Make(path + "/Background", typeof(Image));
-            return Add<T>(path);
         }
 
         protected static void RunUntilLoaded(string scene)
@@ -263,13 +240,6 @@ namespace Launcher.Tests
         protected static List<string> Launches()
         {
             return Sent("request").Where(c => "LAUNCH_APP".Equals(c.Args[0])).Select(c => (string)c.Args[1]).ToList();
-        }
-
-        protected static void ShortPress(ButtonType button)
-        {
-            Headset.Controller(1).Press(button);
-            Headset.Controller(1).Release(button);
-            EngineHost.Frames(2);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.Linq;
-using HVRCORE;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
@@ -33,21 +32,7 @@ namespace Launcher.Tests
             AndroidSide.Answer("getJumpTypeWithUseState", "jumpTypeUsed");
             AndroidSide.Answer("getStringByName", "local_video_name", "Video");
             AndroidSide.Answer("getStringByName", "operation_guidance_tutorial", "Guide");
-            Make("WalleXSceneManager/Fading", typeof(Image), typeof(FadingController));
-            Make("WalleXSceneManager", typeof(WalleXSceneManager), typeof(AppLauncher), typeof(EnviromentController),
-                typeof(ButtonUtils), typeof(CacheSpritesScript));
-            Controller3Dof controller = Add<Controller3Dof>("Controller3Dof");
-            Set(controller, "audioSource", controller.gameObject.AddComponent<AudioSource>());
-            Set(controller, "rightHandler", Make("Controller3Dof/Right", typeof(HVRController)).transform);
-            Set(controller, "leftHandler", Make("Controller3Dof/Left", typeof(HVRController)).transform);
-            Make("Toast/Background/Text", typeof(Text));
-            Make("Toast/Background", typeof(Image));
-            Add<Toast>("Toast");
-            Make("ConfirmableToast/Background/Text", typeof(Text));
-            Make("ConfirmableToast/Background", typeof(Image));
-            ConfirmableToast confirm = Add<ConfirmableToast>("ConfirmableToast");
-            Set(confirm, "buttonText", Add<Text>("ConfirmableToast/Background/Button"));
-            Set(confirm, "buttonTransform", confirm.transform.Find("Background/Button"));
+            BuildManagerObjects();
             EngineHost.SendMessage("WalleXSceneManager", "OnLibraryResponse", libraryJson);
             // The home page state the library reads, as HomeScene's switch to the library page leaves it.
             WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;

@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Threading;
-using HVRCORE;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,9 +10,7 @@ namespace Launcher.Tests
     {
         protected static WalleXSceneManager BuildManagerScene()
         {
-            Make("WalleXSceneManager/Fading", typeof(Image), typeof(FadingController));
-            WalleXSceneManager manager = Add<WalleXSceneManager>("WalleXSceneManager");
-            Add<ButtonUtils>("ButtonUtils");
+            WalleXSceneManager manager = BuildManagerObjects();
 
             // 168 frames of logo at one frame a frame: the 5.6 s the manager waits for it.
             StartCutController cut = Add<StartCutController>("StartCut");
@@ -26,23 +22,8 @@ namespace Launcher.Tests
 
             MakeReadyCanvas("ReadyCanvas").AddComponent<ReadyCanvasController>();
 
-            Add<AppLauncher>("AppLauncher");
-            Add<CacheSpritesScript>("CacheSpritesScript");
-            Add<EnviromentController>("EnviromentController");
-
-            Controller3Dof dof = Add<Controller3Dof>("Controller3Dof");
-            Set(dof, "audioSource", Add<AudioSource>("Controller3Dof"));
-            Set(dof, "hoverSound", new AudioClip());
-            Set(dof, "clickSound", new AudioClip());
-            Set(dof, "rightHandler", Make("Controller3Dof/Right", typeof(HVRController)).transform);
-            Set(dof, "leftHandler", Make("Controller3Dof/Left", typeof(HVRController)).transform);
-
-            Make("ConfirmableToast/Background", typeof(Image));
-            Make("ConfirmableToast/Background/Text", typeof(Text));
-            GameObject button = Make("ConfirmableToast/Background/Button/Text", typeof(Text));
-            ConfirmableToast toast = Add<ConfirmableToast>("ConfirmableToast");
-            Set(toast, "buttonText", button.GetComponent<Text>());
-            Set(toast, "buttonTransform", (RectTransform)button.transform.parent);
+            Set(Controller3Dof.Instance, "hoverSound", new AudioClip());
+            Set(Controller3Dof.Instance, "clickSound", new AudioClip());
             return manager;
         }
 
@@ -96,23 +77,6 @@ namespace Launcher.Tests
             EngineHost.RunFor(5.6f + 0.6f);
             LongPressHome();
             EngineHost.RunFor(5f);
-        }
-
-        protected static void ShortPressHome(int controller = 1)
-        {
-            Headset.Controller(controller).Press(ButtonType.HomeButton);
-            Headset.Controller(controller).Release(ButtonType.HomeButton);
-            EngineHost.Frames(2);
-        }
-
-        protected static void LongPressHome(int controller = 1)
-        {
-            Headset.Controller(controller).Press(ButtonType.HomeButton);
-            EngineHost.Frame();
-            Thread.Sleep(1100);
-            EngineHost.Frame();
-            Headset.Controller(controller).Release(ButtonType.HomeButton);
-            EngineHost.Frame();
         }
 
         /// <summary>The last value Android got from a one-argument call, e.g. saveJumpStack.</summary>

@@ -1,3 +1,4 @@
+using HVRCORE;
 using StandIn;
 using Xunit;
 
@@ -67,7 +68,7 @@ namespace Launcher.Tests
             EngineHost.RunFor(2f);
             Assert.Equal(new[] { "SettingsSceneQ" }, EngineHost.LoadedScenes);
 
-            ShortPressHome();
+            ShortPress(ButtonType.HomeButton);
             EngineHost.RunFor(2f);
             Assert.Equal(new[] { "HomeScene" }, EngineHost.LoadedScenes);
             Assert.Empty(EngineHost.Errors);
@@ -84,7 +85,7 @@ namespace Launcher.Tests
             EngineHost.RunFor(5.6f + 0.6f);
 
             // A short press neither recentres the ready canvas nor leaves it for home.
-            ShortPressHome(2);
+            ShortPress(ButtonType.HomeButton, 2);
             EngineHost.RunFor(1f);
             Assert.True(ReadyCanvasController.Instance.gameObject.activeSelf);
             Assert.Empty(EngineHost.LoadedScenes);

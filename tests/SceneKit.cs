@@ -2,8 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using HVRCORE;
 using StandIn;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine, the headset and the launcher's singletons are process-wide, as on the headset: tests run one at a time.
@@ -107,6 +110,69 @@ namespace Launcher.Tests
                 }
             }
             throw new MissingFieldException(target.GetType().Name, field);
+        }
+
+        /// <summary>
+        /// ManagerScene's singletons as the scene holds them: the scene manager with its "Fading" child, button utils,
+        /// app launcher, sprite cache, environment, the controller models and the two toasts. They start at the next frame.
+        /// </summary>
+        protected static WalleXSceneManager BuildManagerObjects()
+        {
+            Make("WalleXSceneManager/Fading", typeof(Image), typeof(FadingController));
+            WalleXSceneManager manager = Add<WalleXSceneManager>("WalleXSceneManager");
+            Add<ButtonUtils>("ButtonUtils");
+            Add<AppLauncher>("AppLauncher");
+            Add<CacheSpritesScript>("CacheSpritesScript");
+            Add<EnviromentController>("EnviromentController");
+            ControllerModels();
+            MakeToast<Toast>("Toast");
+            ConfirmableToast confirm = MakeToast<ConfirmableToast>("ConfirmableToast");
+            Text button = Add<Text>("ConfirmableToast/Background/Button/Text");
+            Set(confirm, "buttonText", button);
+            Set(confirm, "buttonTransform", button.transform.parent);
+            return manager;
+        }
+
+        /// <summary>Controller3Dof, whose sounds the buttons play, with its sound and the two hand models.</summary>
+        protected static Controller3Dof ControllerModels()
+        {
+            Controller3Dof dof = Add<Controller3Dof>("Controller3Dof");
+            Set(dof, "audioSource", Add<AudioSource>("Controller3Dof"));
+            Set(dof, "rightHandler", Make("Controller3Dof/Right", typeof(HVRController)).transform);
+            Set(dof, "leftHandler", Make("Controller3Dof/Left", typeof(HVRController)).transform);
+            return dof;
+        }
+
+        /// <summary>A toast with the Background (Image) and Background/Text children BaseToast finds.</summary>
+        protected static T MakeToast<T>(string name) where T : BaseToast
+        {
+            Make(name + "/Background", typeof(Image));
+            Make(name + "/Background/Text", typeof(Text));
+            return Add<T>(name);
+        }
+
+        /// <summary>A short press of a controller's button: down and up in the next two frames.</summary>
+        protected static void ShortPress(ButtonType button, int controller = 1)
+        {
+            Headset.Controller(controller).Press(button);
+            Headset.Controller(controller).Release(button);
+            EngineHost.Frames(2);
+        }
+
+        /// <summary>Holds Home on a controller past a second (ButtonUtils times it with the clock), then lets go.</summary>
+        protected static void LongPressHome(int controller = 1)
+        {
+            Headset.Controller(controller).Press(ButtonType.HomeButton);
+            EngineHost.Frame();
+            Thread.Sleep(1100);
+            EngineHost.Frame();
+            Headset.Controller(controller).Release(ButtonType.HomeButton);
+            EngineHost.Frame();
+        }
+
+        protected static Sprite NewSprite()
+        {
+            return Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), new Vector2(0f, 0f), 100f);
         }
 
         /// <summary>The Android calls of one method, in order.</summary>

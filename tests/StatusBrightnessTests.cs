@@ -53,7 +53,7 @@ namespace Launcher.Tests
         // The quick settings' brightness tile under the layout group that BrightnessVersionController shows.
         private GameObject BrightnessQ(bool halliday)
         {
-            Controllers();
+            ControllerModels();
             GameObject root = Hidden("Settings");
             BrightnessVersionController version = Add<BrightnessVersionController>("Settings/Version");
             Set(version, "mTransformGroup", new[] { Make("Settings/Version/Vr2").transform, Make("Settings/Version/Halliday").transform });
@@ -145,7 +145,7 @@ namespace Launcher.Tests
         [Fact]
         public void OlderBrightnessShowsWhatAndroidReadsBack()
         {
-            Controllers();
+            ControllerModels();
             GameObject root = Hidden("Settings");
             mPath = "Settings/Brightness";
             BrightnessController b = Add<BrightnessController>(mPath);

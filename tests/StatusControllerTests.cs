@@ -95,7 +95,7 @@ namespace Launcher.Tests
         [Fact]
         public void LeftHandToggleIsGreyedAndDisabledWhileTheControllerIsNotOk()
         {
-            Controllers();
+            ControllerModels();
             Headset.Controller(1).Status = ControllerStatus.CONTROLLER_STATUS_OK;
             Make("Settings/StatusBar/Controller", typeof(Image), typeof(ControllerController));
             LeftHandUIController left = Add<LeftHandUIController>("Settings/LeftHand");

@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -10,49 +8,6 @@ namespace Launcher.Tests
     /// <summary>Builds the status bar's and quick settings' objects as their scenes hold them.</summary>
     public abstract class StatusKit : SceneKit
     {
-        private static readonly Dictionary<string, GameObject> sRoots = new Dictionary<string, GameObject>();
-
-        protected StatusKit()
-        {
-            sRoots.Clear();
-        }
-
-        /// <summary>As SceneKit's Make, but it also finds the roots held inactive here (GameObject.Find does not).</summary>
-        protected static new GameObject Make(string path, params Type[] scripts)
-        {
-            string root = path.Split('/')[0];
-            if (GameObject.Find(root) == null && sRoots.TryGetValue(root, out GameObject hidden) && hidden != null)
-            {
-                Transform t = hidden.transform;
-                foreach (string name in path.Split('/').Skip(1))
-                {
-                    Transform child = t.Find(name);
-                    if (child == null)
-                    {
-                        child = new GameObject(name).transform;
-                        child.SetParent(t);
-                    }
-                    t = child;
-                }
-                foreach (Type script in scripts)
-                {
-                    t.gameObject.AddComponent(script);
-                }
-                return t.gameObject;
-            }
-            return SceneKit.Make(path, scripts);
-        }
-
-        protected static new T Add<T>(string path) where T : Component
-        {
-            return Make(path, typeof(T)).GetComponent<T>();
-        }
-
-        protected static Sprite NewSprite()
-        {
-            return Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0f, 0f), 100f);
-        }
-
         protected static Sprite[] NewSprites(int count)
         {
             return Enumerable.Range(0, count).Select(i => NewSprite()).ToArray();
@@ -73,7 +28,6 @@ namespace Launcher.Tests
         {
             GameObject go = Make(root);
             go.SetActive(false);
-            sRoots[root] = go;
             return go;
         }
 
@@ -82,17 +36,6 @@ namespace Launcher.Tests
         {
             Txt(path + "/Text");
             return Make(path).transform;
-        }
-
-        /// <summary>Controller3Dof, whose hover sound every settings button plays.</summary>
-        protected static void Controllers()
-        {
-            GameObject root = Hidden("Controllers");
-            Controller3Dof c = Add<Controller3Dof>("Controllers/Controller3Dof");
-            Set(c, "audioSource", Make("Controllers/Controller3Dof", typeof(AudioSource)).GetComponent<AudioSource>());
-            Set(c, "rightHandler", Make("Controllers/Right", typeof(HVRCORE.HVRController)).transform);
-            Set(c, "leftHandler", Make("Controllers/Left", typeof(HVRCORE.HVRController)).transform);
-            root.SetActive(true);
         }
 
         protected static int Arg(JavaCall call, int index)

@@ -85,7 +85,7 @@ namespace Launcher.Tests
         [Fact]
         public void OlderDoNotDisturbFlipsOnlyWhenAcceptedAndOffersTheOtherMode()
         {
-            Controllers();
+            ControllerModels();
             AndroidSide.Answer("getStringByName", "settings_enable_do_not_disturb", "Enable");
             AndroidSide.Answer("getStringByName", "settings_disable_do_not_disturb", "Disable");
             AndroidSide.Answer("requestSettings", "evt_set_no_disturb", 0);
@@ -161,7 +161,7 @@ namespace Launcher.Tests
         [Fact]
         public void MusicStaysOnWhenTheReadFailsAndOnlyExactOnTextsTurnItOn()
         {
-            Controllers();
+            ControllerModels();
             AndroidSide.Answer("requestSettings", "evt_get_bgm", -1);
             BGMUIController bgm = Music();
             Image icon = bgm.GetComponent<Image>();
