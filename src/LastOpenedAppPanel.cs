@@ -87,7 +87,7 @@ public class LastOpenedAppPanel : MonoBehaviour, IPointerEnterHandler, IPointerE
 
     private Animator animator;
 
-    private bool isAvailable = true;
+    private bool isAvailable = false;
 
     // cool down for avoid multi click.
     private float coolDown = 0f;

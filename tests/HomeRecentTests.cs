@@ -60,6 +60,19 @@ namespace Launcher.Tests
         }
 
         [Fact]
+        public void EmptyCardLaunchesNothingAndHomeStays()
+        {
+            // One app and the two built-in cards leave the fourth card without data.
+            StartHome(LibraryJson("com.example.maps", "1600000009000"));
+
+            EngineHost.PointerClick(GameObject.Find(RECENT + "3/Panel"));
+            EngineHost.RunFor(0.6f);
+            Assert.Empty(Launches());
+            Assert.Contains(WalleXSceneManager.HOME_SCENE, EngineHost.LoadedScenes);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
         public void OlderAppCardsFollowTheLibraryAndAClickLaunchesTheApp()
         {
             FeatureCanvasController canvas = OpenHome(BuildOldHome, LibraryJson("com.example.maps", "1600000008000", "com.example.news", "1600000009000"));
