@@ -39,7 +39,7 @@ namespace Launcher.Tests
         [Fact]
         public void PhoneBatteryAndChargingFollowAndroidsCallbacks()
         {
-            Headset.HelmetModel = HelmetModel.Walle;
+            Headset.HelmetModel = (HelmetModel)2;
             AndroidSide.Answer("getPhoneBattery", 80);
             AndroidSide.Answer("getStringResourcesByName", "signalbar_battery_percentage_phone", "Phone battery");
             GameObject root = BatteryQ();
@@ -104,7 +104,7 @@ namespace Launcher.Tests
         [Fact]
         public void CallbacksWithUnreadableTextKeepTheLastState()
         {
-            Headset.HelmetModel = HelmetModel.Walle;
+            Headset.HelmetModel = (HelmetModel)2;
             AndroidSide.Answer("getPhoneBattery", 50);
             AndroidSide.Answer("requestSettings", "evt_get_battery_charge_status", 1);
             GameObject root = BatteryQ();

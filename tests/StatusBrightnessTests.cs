@@ -117,7 +117,7 @@ namespace Launcher.Tests
         [Fact]
         public void HallidayBrightnessStopsAtFour()
         {
-            Headset.HelmetModel = HelmetModel.HVR_HELMET_SECOND_GEN;
+            Headset.HelmetModel = (HelmetModel)2;
             AndroidSide.Answer("requestSettings", "evt_get_brightness", 3);
             BrightnessQ(true).SetActive(true);
             EngineHost.RunFor(0.1f);

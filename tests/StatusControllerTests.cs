@@ -120,9 +120,10 @@ namespace Launcher.Tests
         }
 
         [Fact]
-        public void NewerLeftHandToggleFollowsTheRunningStatus()
+        public void NewerClassesReadOneWorkingControllerAlike()
         {
-            Headset.Controller(1).Status = ControllerStatus.HVR_CONTROLLER_STATUS_RUNNING;
+            Headset.Controller(1).Status = ControllerStatus.Ready;
+            Signal().SetActive(true);
             GameObject root = Hidden("Settings");
             ControllerControllerQ status = Add<ControllerControllerQ>("Settings/StatusBar/Controller");
             Make("Settings/StatusBar/Controller", typeof(Image));
@@ -137,10 +138,11 @@ namespace Launcher.Tests
             Set(status, "mLeftHandButton", left.transform);
             root.SetActive(true);
             EngineHost.Frame();
+            Assert.Same(mConnected, Icon("SignalCanvas/Controller").sprite);
             Assert.Equal(Define.SETTINGS_UI_STATUS_BAR_ON_COLOR, Icon("Settings/StatusBar/Controller").color);
             Assert.True(left.enabled);
 
-            Headset.Controller(1).Status = ControllerStatus.Ready;
+            Headset.Controller(1).Status = ControllerStatus.NotConnected;
             EngineHost.RunFor(5f);
             Assert.Equal(Define.SETTINGS_UI_OFF_COLOR, Icon("Settings/StatusBar/Controller").color);
             Assert.Equal(Define.SETTINGS_UI_OFF_COLOR, Icon("Settings/LeftHand").color);

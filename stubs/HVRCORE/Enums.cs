@@ -26,7 +26,9 @@ namespace HVRCORE
     }
 
     /// <summary>
-    /// Controller states. The default (0) is NotInitialized, the state of a controller nobody set up.
+    /// Controller states. The default (0) is NotInitialized, the state of a controller nobody set up. The SDK
+    /// generations' names for a working controller (Ready, CONTROLLER_STATUS_OK, HVR_CONTROLLER_STATUS_RUNNING)
+    /// share a value, as the button names do.
     /// </summary>
     public enum ControllerStatus
     {
@@ -35,20 +37,22 @@ namespace HVRCORE
         Scanning,
         PairNotSupported,
         Ready,
-        CONTROLLER_STATUS_OK,
-        HVR_CONTROLLER_STATUS_RUNNING,
+        CONTROLLER_STATUS_OK = Ready,
+        HVR_CONTROLLER_STATUS_RUNNING = Ready,
         kControllerStatus3Dof
     }
 
     /// <summary>
-    /// Helmet models. The launcher's own log lines read "1 means Walle" for HELMET_WALLE and Walle, and list
-    /// HVR_HELMET_FIRST_GEN, HVR_HELMET_SECOND_GEN from 1 on; 0 is no model.
+    /// Helmet models; 0 is no model. The launcher's own log lines read "1 means Walle, 2 means WalleX" for
+    /// HELMET_WALLE and Walle, and list the older SDK's models as HVR_HELMET_FIRST_GEN, HVR_HELMET_SECOND_GEN,
+    /// HVR_HELMET_NOT_FOUND, HVR_HELMET_UNKNOWN, an enum from 0: the second generation is 1, Walle (the Vr2
+    /// helmet). Model 2, WalleX, is Halliday and has no name the launcher uses.
     /// </summary>
     public enum HelmetModel
     {
         HELMET_WALLE = 1,
         Walle = 1,
-        HVR_HELMET_SECOND_GEN = 2
+        HVR_HELMET_SECOND_GEN = Walle
     }
 
     public enum StatusCode
