@@ -341,14 +341,17 @@ public class FeatureCanvasController : MonoBehaviour
     public void SetLogicTabToVisualFeatureTopOrBottomPage(int visualFeaturePage, int logicTabPage)
     {      
         VRLog.d(TAG, "enter the setting the  logicTabPage: " + logicTabPage + " to  visualFeaturePage: " + visualFeaturePage);        
+        // A slot past the tab's list holds no card, so no card of another tab stays in the page.
+        for (int i = 0; i < CARD_NUM_PER_PAGE; i++)
+        {
+            mWalleXData.FeaturedCards[(visualFeaturePage == VISUAL_FEATURE_PAGE_NUM_0) ? i : (i + CARD_NUM_PER_PAGE)] = null;
+        }
         switch (logicTabPage)
         {
             case LOGIC_TAB_PAGE_NUM_0:
                 //videos page
                 for (int i = 0; i < CARD_NUM_PER_PAGE; i++)
                 {
-                    // With fewer than four items, the slots between the last item and slot 4 keep
-                    // whatever card they held before.
                     if (i < Mathf.Min(mWalleXData.GetVideosPageList().Count, CARD_NUM_PER_PAGE - 1))
                     {
                         VRLog.d(TAG, "because the logicTabPage is " + LOGIC_TAB_PAGE_NUM_0 + ", the feature page: " + visualFeaturePage

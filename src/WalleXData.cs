@@ -340,6 +340,7 @@ public class WalleXData
 
         VRLog.i(TAG, "Save data to WallexData");
         mAppsPageList.Clear();
+        mGamesPageList.Clear();
         for (int i = 0; i < data.list.Length; i++)
         {
             FeaturedPanelAppItem item = data.list[i];
@@ -348,6 +349,10 @@ public class WalleXData
             if (item.logo != null || item.icon != null || (item.vrImgs != null && item.vrImgs.Length > 0))
             {
                 mAppsPageList.Add(item);
+                if (item.isGame)
+                {
+                    mGamesPageList.Add(item);
+                }
 
                 VRLog.i(TAG, "get the response json data details, and have added into the"
                     + " List, apps " + i + ": fpi.name : " + item.name + " fpi.appId : "

@@ -213,13 +213,16 @@ namespace Launcher.Tests
             return GameObject.Find("HomeScene/FeatureCanvas/DotBar/" + name).GetComponent<Button>();
         }
 
-        /// <summary>The featured apps' json as Android sends it: count, list of FeaturedPanelAppItem, rtnCode.</summary>
-        protected static string FeaturedJson(int count)
+        /// <summary>
+        /// The featured apps' json as Android sends it: count, list of FeaturedPanelAppItem (the apps, then the games
+        /// named "Game 0"... with isGame set), rtnCode.
+        /// </summary>
+        protected static string FeaturedJson(int count, int games = 0)
         {
-            IEnumerable<string> items = Enumerable.Range(0, count).Select(i =>
-                "{\"logo\":\"\",\"icon\":\"\",\"name\":\"App " + i + "\",\"package\":\"com.example.app" + i
-                + "\",\"appDetailID\":\"C10" + i + "\",\"stars\":4.0,\"isGame\":false}");
-            return "{\"count\":" + count + ",\"list\":[" + string.Join(",", items) + "],\"rtnCode\":0}";
+            IEnumerable<string> items = Enumerable.Range(0, count + games).Select(i =>
+                "{\"logo\":\"\",\"icon\":\"\",\"name\":\"" + (i < count ? "App " + i : "Game " + (i - count)) + "\",\"package\":\"com.example.app" + i
+                + "\",\"appDetailID\":\"C10" + i + "\",\"stars\":4.0,\"isGame\":" + (i >= count ? "true" : "false") + "}");
+            return "{\"count\":" + (count + games) + ",\"list\":[" + string.Join(",", items) + "],\"rtnCode\":0}";
         }
 
         /// <summary>The library json Android sends to OnLibraryResponse: each app's package, name (its last part) and times.</summary>

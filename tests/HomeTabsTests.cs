@@ -24,13 +24,13 @@ namespace Launcher.Tests
             return GameObject.Find("HomeScene/FeatureCanvas/DotBar/" + tab + "/Text").GetComponent<Text>();
         }
 
-        private static FeatureCanvasController StartOldHome(int apps)
+        private static FeatureCanvasController StartOldHome(int apps, int games = 0)
         {
             FeatureCanvasController canvas = OpenHome(BuildOldHome);
             AndroidSide.Answer("getStringByName", "feature_more_apps", "MoreApps");
             AndroidSide.Answer("getStringByName", "feature_more_games", "MoreGames");
             EngineHost.Frame();
-            Assert.True(EngineHost.SendMessage("FeatureCanvas", "OnFeaturedAppDataReceived", FeaturedJson(apps)));
+            Assert.True(EngineHost.SendMessage("FeatureCanvas", "OnFeaturedAppDataReceived", FeaturedJson(apps, games)));
             return canvas;
         }
 
@@ -59,15 +59,15 @@ namespace Launcher.Tests
         }
 
         // gaps.md B2: each page holds five cards, so a tab change writes the bottom page's five slots (5..9) of the
-        // ten featured cards and throws on none of them.
+        // ten featured cards and throws on none of them. C1: each tab shows its own cards and no other tab's.
         [Fact]
         public void SwipesStepThroughTheTabsFillingTheFiveBottomSlotsOfEach()
         {
-            StartOldHome(9);
+            StartOldHome(9, 3);
 
             Headset.Controller(1).Swipe(Headset.SwipeDirection.Left);
             EngineHost.Frames(2);
-            Assert.Equal(new[] { "", "", "", "", "MoreGames" }, Titles(5));
+            Assert.Equal(new[] { "Game 0", "Game 1", "Game 2", "", "MoreGames" }, Titles(5));
             // A swipe within the turn's cooldown is ignored.
             Headset.Controller(1).Swipe(Headset.SwipeDirection.Left);
             EngineHost.Frames(2);
@@ -84,6 +84,16 @@ namespace Launcher.Tests
             Headset.Controller(1).Swipe(Headset.SwipeDirection.Left);
             EngineHost.Frames(2);
             Assert.Equal(1f, TabText("AppTabPage").color.a);
+
+            // Back to the games, then the videos, which have no feed: no app card stays behind.
+            EngineHost.RunFor(1.1f);
+            Headset.Controller(1).Swipe(Headset.SwipeDirection.Right);
+            EngineHost.Frames(2);
+            Assert.Equal(new[] { "Game 0", "Game 1", "Game 2", "", "MoreGames" }, Titles(5));
+            EngineHost.RunFor(1.1f);
+            Headset.Controller(1).Swipe(Headset.SwipeDirection.Right);
+            EngineHost.Frames(2);
+            Assert.Equal(new[] { "", "", "", "" }, Titles(5).Take(4));
             Assert.Empty(EngineHost.Errors);
         }
 
