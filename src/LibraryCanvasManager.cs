@@ -98,14 +98,16 @@ public class LibraryCanvasManager : MonoBehaviour {
 		}
 		if (HVRControllerWrapper.GetFirstController().IsTouchpadSwipeLeft()) {
             TurnToNextPage();
-			if (Application.platform == RuntimePlatform.Android) {
+			// A turn that started holds the operation lock; a refused one leaves it idle and is
+			// not reported.
+			if (Application.platform == RuntimePlatform.Android && !mLibOperationManager.IsOperationIdle()) {
 				// Swipe flips are reported only on Android, tagged with LIBRARY_SWIPE_FLIP so they
 				// can be told apart from other flip sources.
 				UserExperienceDataBridge.GetInstance().RequestReportData("event_library_flip", LIBRARY_SWIPE_FLIP);
 			}
         } else if (HVRControllerWrapper.GetFirstController().IsTouchpadSwipeRight()) {
             TurnToPreviousPage();
-			if (Application.platform == RuntimePlatform.Android) {
+			if (Application.platform == RuntimePlatform.Android && !mLibOperationManager.IsOperationIdle()) {
 				UserExperienceDataBridge.GetInstance().RequestReportData("event_library_flip", LIBRARY_SWIPE_FLIP);
 			}
         }
@@ -158,6 +160,8 @@ public class LibraryCanvasManager : MonoBehaviour {
 	private IEnumerator LoadLibraryCanvasCoroutine() {
 		// open the page navigator and back to home navigator at first
 		InitNaviPanel();
+		// lock operation, so no page turn moves the page id while the pages fill
+		mLibOperationManager.SetOperationState(1);
 		
 		// init first page information
 		mTotalPageNum = PageStateCalculator.GetTotalPageNumOfCards(mCardNum);
@@ -172,6 +176,8 @@ public class LibraryCanvasManager : MonoBehaviour {
 		// second round to load navi
 		LoadPageNaviBar(mCurrentPageId, mTotalPageNum);
 		LoadBackNaviPanel();
+		// remove operation lock, kept only while the home page shows
+		mLibOperationManager.SetOperationState((WalleXData.GetInstance().mCurrentState.HomeType == WalleXData.CURRENT_STATE_HOME) ? 1 : 0);
 	}
 
 	/// <summary>

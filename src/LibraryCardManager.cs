@@ -229,10 +229,11 @@ public class LibraryCardManager : MonoBehaviour,
     /// <param name="cardData"> card data </param>
     public void SetCardData(CardData cardData)
     {
-        // A null value is ignored and the previous card data is kept. PresentCard still clears the
-        // label for null, so the label and the data can then disagree.
+        // A null value clears the card data along with the label PresentCard clears, so an
+        // emptied slot keeps no app to launch or delete.
         if (cardData == null)
         {
+            mCardData = null;
             return;
         }
 
@@ -555,7 +556,7 @@ public class LibraryCardManager : MonoBehaviour,
         // it about Y, so the card tilts toward the cursor. Dividing by scale keeps the tilt the
         // same for scaled cards. Example: delta.y = 0.2 at scale 1 gives 0.2 * 15 = 3 degrees
         // about X.
-        transform.localRotation = Quaternion.Euler(new Vector3(delta.y * ROTATE_DELTA / scaleX, delta.x * ROTATE_DELTA / scaleY, 0f));
+        transform.localRotation = Quaternion.Euler(new Vector3(delta.y * ROTATE_DELTA / scaleY, delta.x * ROTATE_DELTA / scaleX, 0f));
         // The UV offset starts at 1 and shifts by 0.14 per unit of pointer distance; w is set to
         // HOVER_SCALE (0.9), while the resting offset keeps w at 1. Example: delta.x = 0.5 at
         // scale 1 gives x = 1 + 0.07 = 1.07.

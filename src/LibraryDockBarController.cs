@@ -30,9 +30,8 @@ public class LibraryDockBarController : MonoBehaviour
 
     public void SetBar(int totalNumber, int currentPage)
     {
-        // Clamping allows an index equal to totalNumber. That index matches no dot, so in that
-        // case none would be highlighted.
-        currentPage = Mathf.Clamp(currentPage, 0, totalNumber);
+        // Clamping to the last dot keeps one dot highlighted even for an index past the last page.
+        currentPage = Mathf.Clamp(currentPage, 0, totalNumber - 1);
         // The dots are rebuilt only when the page count changes; otherwise the existing dots are
         // just recoloured.
         bool needReset = this.totalNumber == totalNumber ? false : true;

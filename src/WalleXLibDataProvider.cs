@@ -134,10 +134,8 @@ public class WalleXLibDataProvider
                 {
                     string receivedLastOpenedTime = card.lastOpenedTime;
                     string savedLastOpenedTime = PlayerPrefs.GetString("opened_time_" + packageName, HIGH_PRIORITY_CARDS[packageName].ToString());
-                    // Ordinal string comparison. It matches numeric order only when both
-                    // timestamps have the same number of digits, as millisecond times do, not the
-                    // short defaults.
-                    string larger = receivedLastOpenedTime.CompareTo(savedLastOpenedTime) >= 0 ? receivedLastOpenedTime : savedLastOpenedTime;
+                    // Compared as numbers, so a real millisecond time outranks the short defaults.
+                    string larger = long.Parse(receivedLastOpenedTime) >= long.Parse(savedLastOpenedTime) ? receivedLastOpenedTime : savedLastOpenedTime;
                     PlayerPrefs.SetString("opened_time_" + packageName, larger);
                     card.lastOpenedTime = larger;
                 }

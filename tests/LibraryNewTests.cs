@@ -43,11 +43,16 @@ namespace Launcher.Tests
         {
             BuildManager(LibraryJson(Apps(40)));
             BuildLibrary();
-            EngineHost.RunFor(1.5f);
-            Text pageText = GameObject.Find("PageNaviPanel/PageDetail").GetComponent<Text>();
             string[] page1 = Enumerable.Range(24, 16).Reverse().Select(i => "App" + i).ToArray();
             string[] page2 = Enumerable.Range(8, 16).Reverse().Select(i => "App" + i).ToArray();
             string[] page3 = Enumerable.Range(0, 8).Reverse().Select(i => "App" + i).Concat(new[] { "Video", "Guide" }).ToArray();
+
+            // A swipe while the pages still load is dropped, and the pages fill as they should.
+            EngineHost.Frames(3);
+            Swipe(Headset.SwipeDirection.Left);
+            Text pageText = GameObject.Find("PageNaviPanel/PageDetail").GetComponent<Text>();
+            Assert.Equal(page1, ShownCards());
+            Assert.Equal("1/3", pageText.text);
 
             // A second swipe while the page slides is dropped.
             Headset.Controller(1).Swipe(Headset.SwipeDirection.Left);
@@ -66,9 +71,23 @@ namespace Launcher.Tests
             Swipe(Headset.SwipeDirection.Right);
             Assert.Equal(page1, ShownCards());
             Assert.Equal("1/3", pageText.text);
-            // Each swipe taken while idle is reported, the one on the last page too; the dropped one is not.
-            Assert.Equal(5, Sent("requestReportData").Count(c => "event_library_flip".Equals(c.Args[1]) && 2.Equals(c.Args[2])));
+            // Each swipe that turns a page is reported; the dropped ones and the one refused on the last page are not.
+            Assert.Equal(4, Sent("requestReportData").Count(c => "event_library_flip".Equals(c.Args[1]) && 2.Equals(c.Args[2])));
             Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void AnOpenedVideoAppWithNoSavedTimeLeadsTheRecentOrder()
+        {
+            // No time is saved for the video app: it was not installed when the library was first visited.
+            BuildManager("{\"LibraryContents\":["
+                + "{\"packageName\":\"com.sky\",\"appName\":\"Sky\",\"lastOpenedTime\":\"1699990000000\",\"installedTime\":\"1\"},"
+                + "{\"packageName\":\"com.galvorio.himovie.vr\",\"appName\":\"Movies\",\"lastOpenedTime\":\"1699999000000\",\"installedTime\":\"1\"}]}");
+            BuildLibrary();
+            EngineHost.RunFor(1.5f);
+
+            Assert.Equal(new[] { "Movies", "Sky", "Video", "Guide" }, ShownCards());
+            Assert.Equal("1699999000000", PlayerPrefs.GetString("opened_time_com.galvorio.himovie.vr"));
         }
 
         private static GameObject Card(string name)
