@@ -19,7 +19,20 @@ namespace UnityEngine.UI
             get { return transform as RectTransform; }
         }
 
-        // Without a material of its own, a graphic uses one default material shared by all.
+        // The one default material shared by all graphics.
+        public virtual Material defaultMaterial
+        {
+            get
+            {
+                if (sDefaultMaterial == null)
+                {
+                    sDefaultMaterial = new Material(Shader.Find("UI/Default"));
+                }
+                return sDefaultMaterial;
+            }
+        }
+
+        // Without a material of its own, a graphic uses the default material.
         public virtual Material material
         {
             get
@@ -28,11 +41,7 @@ namespace UnityEngine.UI
                 {
                     return mMaterial;
                 }
-                if (sDefaultMaterial == null)
-                {
-                    sDefaultMaterial = new Material(Shader.Find("UI/Default"));
-                }
-                return sDefaultMaterial;
+                return defaultMaterial;
             }
             set
             {
