@@ -65,8 +65,8 @@ public class FifthSequenceFrame : MonoBehaviour
     {
         int currentFrame = 0;
         // One sprite per rendered frame. After the last sprite, one frame passes with no change
-        // before the loop wraps to 0. With loop false the coroutine ends at once.
-        while (loop)
+        // before the loop wraps to 0. With loop false the sprites are shown once.
+        while (loop || currentFrame < frameAnimation.Length)
         {
             if (currentFrame >= frameAnimation.Length)
             {

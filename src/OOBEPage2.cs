@@ -73,15 +73,15 @@ public class OOBEPage2 : MonoBehaviour
         }
 
 
-        // The controller is fetched again every frame rather than cached. The result is assumed
-        // non-null, and an unavailable controller just skips input for that frame.
+        // The controller is fetched again every frame rather than cached. A missing or
+        // unavailable controller just skips input for that frame.
         IController iController = HVRControllerWrapper.GetFirstController();
-        if (iController.IsAvailable())
+        if (iController != null && iController.IsAvailable())
         {
             iController.GetTriggerData(ref mGetTriggerData);
 
             if (OOBEManager.Instance.GetPageNumber() == OOBEManager.PageStep.AdjustPupilDistanceTutorial
-                && (iController.IsButtonDown(HVRCORE.ButtonType.CONTROLLER_BUTTON_NONE) || ButtonUtils.Instance.HomeButtonShortOrLongPressed() == 1 || ButtonUtils.Instance.BackButtonShortOrLongPressed() == 1 || ButtonUtils.Instance.TriggerButtonShortOrLongPressed() == 1 || iController.IsButtonDown(HVRCORE.ButtonType.CONTROLLER_BUTTON_TRIGGER) || iController.IsButtonDown(HVRCORE.ButtonType.CONTROLLER_BUTTON_MENU)))
+                && (iController.IsButtonDown(HVRCORE.ButtonType.HVR_BUTTON_TOUCHPAD) || ButtonUtils.Instance.HomeButtonShortOrLongPressed() == 1 || ButtonUtils.Instance.BackButtonShortOrLongPressed() == 1 || ButtonUtils.Instance.TriggerButtonShortOrLongPressed() == 1 || iController.IsButtonDown(HVRCORE.ButtonType.CONTROLLER_BUTTON_TRIGGER) || iController.IsButtonDown(HVRCORE.ButtonType.CONTROLLER_BUTTON_MENU)))
             {
                 // Input is ignored until the intro coroutine finishes. The flag is cleared before
                 // the call so a button held over several frames advances only once.

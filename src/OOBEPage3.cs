@@ -72,16 +72,16 @@ public class OOBEPage3 : MonoBehaviour
             PageThreePlayWords();
         }
 
-        // A controller that is not available skips all input handling this frame. No page change
-        // can happen without it.
+        // A controller that is missing or not available skips all input handling this frame. No
+        // page change can happen without it.
         IController iController = HVRControllerWrapper.GetFirstController();
-        if (iController.IsAvailable())
+        if (iController != null && iController.IsAvailable())
         {
             // The trigger value read here is not used by this page's advance condition.
             iController.GetTriggerData(ref mGetTriggerData);
 
             if (OOBEManager.Instance.GetPageNumber() == OOBEManager.PageStep.JoystickKeyIntroFrontview
-                && (iController.IsButtonDown(HVRCORE.ButtonType.CONTROLLER_BUTTON_NONE) || ButtonUtils.Instance.HomeButtonShortOrLongPressed() == 1 || ButtonUtils.Instance.BackButtonShortOrLongPressed() == 1 || ButtonUtils.Instance.TriggerButtonShortOrLongPressed() == 1 || iController.IsButtonDown(HVRCORE.ButtonType.CONTROLLER_BUTTON_TRIGGER) || iController.IsButtonDown(HVRCORE.ButtonType.CONTROLLER_BUTTON_MENU)))
+                && (iController.IsButtonDown(HVRCORE.ButtonType.HVR_BUTTON_TOUCHPAD) || ButtonUtils.Instance.HomeButtonShortOrLongPressed() == 1 || ButtonUtils.Instance.BackButtonShortOrLongPressed() == 1 || ButtonUtils.Instance.TriggerButtonShortOrLongPressed() == 1 || iController.IsButtonDown(HVRCORE.ButtonType.CONTROLLER_BUTTON_TRIGGER) || iController.IsButtonDown(HVRCORE.ButtonType.CONTROLLER_BUTTON_MENU)))
             {
                 // Input is accepted only after mWaitTextEffectEndTime has passed. Clearing
                 // mStageSwitchNextPage first makes a held button count once.

@@ -60,12 +60,12 @@ public class OOBEPage4 : MonoBehaviour
         }
 
         IController iController = HVRControllerWrapper.GetFirstController();
-        if (iController.IsAvailable())
+        if (iController != null && iController.IsAvailable())
         {
             iController.GetTriggerData(ref mGetTriggerData);
 
             if (OOBEManager.Instance.GetPageNumber() == OOBEManager.PageStep.JoystickKeyIntroSideview
-                && (iController.IsButtonDown(HVRCORE.ButtonType.CONTROLLER_BUTTON_NONE) || ButtonUtils.Instance.HomeButtonShortOrLongPressed() == 1 || ButtonUtils.Instance.BackButtonShortOrLongPressed() == 1 || ButtonUtils.Instance.TriggerButtonShortOrLongPressed() == 1 || iController.IsButtonDown(HVRCORE.ButtonType.CONTROLLER_BUTTON_TRIGGER) || iController.IsButtonDown(HVRCORE.ButtonType.CONTROLLER_BUTTON_MENU)))
+                && (iController.IsButtonDown(HVRCORE.ButtonType.HVR_BUTTON_TOUCHPAD) || ButtonUtils.Instance.HomeButtonShortOrLongPressed() == 1 || ButtonUtils.Instance.BackButtonShortOrLongPressed() == 1 || ButtonUtils.Instance.TriggerButtonShortOrLongPressed() == 1 || iController.IsButtonDown(HVRCORE.ButtonType.CONTROLLER_BUTTON_TRIGGER) || iController.IsButtonDown(HVRCORE.ButtonType.CONTROLLER_BUTTON_MENU)))
             {
                 // A press before the intro wait ends is dropped rather than queued. The user must
                 // press again later.

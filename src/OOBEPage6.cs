@@ -127,8 +127,7 @@ public class OOBEPage6 : MonoBehaviour
         mAnimatorOfPageSix = transform.GetComponent<Animator>();
         mAnimatorOfPageSixExt = transform.Find("LineTwo").GetComponent<Animator>();
 
-        // The controller is cached once here. Update calls iController.IsAvailable() without a
-        // null check, so a null controller at Start leads to a NullReferenceException every frame.
+        // The controller is cached once here. While it is null, Update fetches it again.
         iController = HVRControllerWrapper.GetFirstController();
         if (iController == null || !iController.IsAvailable())
             Debug.LogError("Controller handle is null");
@@ -142,7 +141,9 @@ public class OOBEPage6 : MonoBehaviour
             PageSixPlay();
         }
 
-        if (iController.IsAvailable())
+        if (iController == null)
+            iController = HVRControllerWrapper.GetFirstController();
+        if (iController != null && iController.IsAvailable())
         {
             // Swipes are checked every frame, so each frame the controller reports a swipe adds a
             // trigger and a count.
@@ -165,9 +166,9 @@ public class OOBEPage6 : MonoBehaviour
             }
 
             iController.GetTriggerData(ref mGetTriggerData);
-            // A full trigger value of exactly 1 counts as a press along with the button check.
+            // A full trigger value of exactly 1 counts as a press along with the touchpad.
             if (OOBEManager.Instance.GetPageNumber() == OOBEManager.PageStep.JoystickTouchpadSlideTutorial
-                && (iController.IsButtonDown(HVRCORE.ButtonType.CONTROLLER_BUTTON_NONE) || mGetTriggerData == 1))
+                && (iController.IsButtonDown(HVRCORE.ButtonType.HVR_BUTTON_TOUCHPAD) || mGetTriggerData == 1))
             {
                 // All four conditions must hold. A press before a swipe, or before mSatisfy is
                 // set, is ignored until a later press.

@@ -136,8 +136,7 @@ public class OOBEPage8 : MonoBehaviour
     {
         VRLog.d(TAG, "Entered OOBE page eight: Central View Tutorial", true);
 
-        // Taken once in Start. Update calls IsAvailable on it every frame, so this must return an
-        // object.
+        // Taken once in Start. While it is null, Update fetches it again.
         iController = HVRControllerWrapper.GetFirstController();
         mOobeTextEffect = transform.Find("Text").GetComponent<OOBETextFadeInEffect>();
         mAnimatorOfPageEight = transform.GetComponent<Animator>();
@@ -171,7 +170,9 @@ public class OOBEPage8 : MonoBehaviour
         }
 
         // Switch 2: Press the red key and change the image (play the clavicle tutorial)
-        if ((iController.IsAvailable()) && (OOBEManager.Instance.GetPageNumber() == OOBEManager.PageStep.CentralViewTutorial) && (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == 2) && !mStageSwitchBetweenPlayWordsAndWaitToNext && mStageSwitchNextPage)
+        if (iController == null)
+            iController = HVRControllerWrapper.GetFirstController();
+        if ((iController != null && iController.IsAvailable()) && (OOBEManager.Instance.GetPageNumber() == OOBEManager.PageStep.CentralViewTutorial) && (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == 2) && !mStageSwitchBetweenPlayWordsAndWaitToNext && mStageSwitchNextPage)
         {
             mStageSwitchNextPage = false;
             PageEightClickToNextPage();

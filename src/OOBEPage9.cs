@@ -149,7 +149,7 @@ public class OOBEPage9 : MonoBehaviour
         HVRCORE.IController iController = HVRControllerWrapper.GetFirstController();
         // Accepts only a result of 1 from HomeButtonShortOrLongPressed, and only after the intro
         // coroutine has cleared its flag.
-        if ((iController.IsAvailable()) && (OOBEManager.Instance.GetPageNumber() == OOBEManager.PageStep.HomepageTutorial) && (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == 1) && !mStageSwitchBetweenPlayWordsAndWaitToNext && mStageSwitchNextPage)
+        if ((iController != null && iController.IsAvailable()) && (OOBEManager.Instance.GetPageNumber() == OOBEManager.PageStep.HomepageTutorial) && (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == 1) && !mStageSwitchBetweenPlayWordsAndWaitToNext && mStageSwitchNextPage)
         {
             // Cleared before the call, so a held key cannot start a second page change.
             mStageSwitchNextPage = false;

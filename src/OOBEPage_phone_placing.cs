@@ -61,7 +61,7 @@ public class OOBEPage_phone_placing : MonoBehaviour
         }
         
         IController iController = HVRControllerWrapper.GetFirstController();
-        if (iController.IsAvailable())
+        if (iController != null && iController.IsAvailable())
         {
 
             iController.GetTriggerData(ref mGetTriggerData);
@@ -92,6 +92,7 @@ public class OOBEPage_phone_placing : MonoBehaviour
 
     private IEnumerator PagePhonePlacementPlayWordsCoroutine()
     {
+        mOobeTextEffectSentenceOne.PlayTextEffect();
         yield return new WaitForSeconds(mProcessingTime);
         mStageSwitchBetweenPlayWordsAndWaitToNext = false;
     }

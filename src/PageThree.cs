@@ -217,7 +217,7 @@ public class PageThree : MonoBehaviour, IPageController
                 StepFifthInteraction();
                 break;
             case 8:
-                videoPlayerController.Play(FIFTH_UP_HANDLE, false);
+                videoPlayerController.Play(FIFTH_UP_HANDLE_REPEAT, false);
                 TextFade();
                 postersContainer.gameObject.SetActive(false);
                 // The flash spot appears only after a short delay, once the repeated animation has

@@ -65,7 +65,7 @@ public class PageTwo : MonoBehaviour, IPageController
 
                 textPageNumber.color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
                 StartCoroutine(Utils.CycleColor(textPageNumber, new Color(1.0f, 1.0f, 1.0f, 0.0f), new Color(1.0f, 1.0f, 1.0f, 1.0f), ALPHA_DURATION));
-                StartCoroutine(DelayShow(DELAY_TIME));
+                StartCoroutine("DelayShow", DELAY_TIME);
                 break;
             case 1:
                 ShowStepTwo();
@@ -74,9 +74,10 @@ public class PageTwo : MonoBehaviour, IPageController
                 doneMark.HideMark();
                 StartCoroutine(Utils.CycleColor(textDescription, Color.white, Define.WHITE_TRANSPARENT, ALPHA_DURATION));
                 StartCoroutine(Utils.CycleColor(textPageNumber, Color.white, Define.WHITE_TRANSPARENT, ALPHA_DURATION));
+                StopCoroutine("DelayShow");
                 sideText.SetActive(false);
-                // The text fades out and the side hint is hidden before the left-rotate animation
-                // plays.
+                // The text fades out and the side hint is hidden (a pending show is stopped) before
+                // the left-rotate animation plays.
                 videoPlayerController.Play(LEFT_ROTATE_HANDLE, false);
                 break;
             case 3:

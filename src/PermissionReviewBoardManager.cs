@@ -78,7 +78,7 @@ public class PermissionReviewBoardManager : BoardManager {
             indexCount++;
             if (!string.IsNullOrEmpty(item.Trim())) {
                 if (indexCount % 2 == 1) {
-                    if (indexCount == dialogData.REVIEW_PERMISSIONS_KEY_REVIEWED_PERMISSION_GROUPS.Length - 1) {
+                    if (indexCount == dialogData.REVIEW_PERMISSIONS_KEY_UNREVIEW_PERMISSION_GROUPS.Length + dialogData.REVIEW_PERMISSIONS_KEY_REVIEWED_PERMISSION_GROUPS.Length - 1) {
                         stringBuilder.Append(item);
                     } else {
                         stringBuilder.Append(item + "\n");

@@ -119,11 +119,11 @@ public class PhoneController : MonoBehaviour {
     private void UpdatePhoneStateFromAndroid() {
         VRLog.d(TAG, "UpdatePhoneStateFromAndroid");
 
-        // A null result leaves mStateList unchanged, so later reads see the previous state or
-        // null.
+        // A null or empty result leaves mStateList unchanged, so later reads see the previous
+        // state or null.
         string jsonOfPhoneState = ConnectAndroid.GetPhoneStateListInJsonFormat();
 
-        if (jsonOfPhoneState == null) {
+        if (string.IsNullOrEmpty(jsonOfPhoneState)) {
             VRLog.w(TAG, "UpdatePhoneStateFromAndroid jsonOfPhoneState null");
             return;
         }
@@ -251,6 +251,10 @@ public class PhoneController : MonoBehaviour {
 
     // pick the main phone number from the state list, keep the current one if it is still there.
     private void GetMainPhoneFromList() {
+        if (mStateList == null) {
+            VRLog.w(TAG, "GetMainPhoneFromList failed, state list is null.");
+            return;
+        }
         string mFirstNumber = null;
         string mFirstName = null;
 
@@ -351,7 +355,7 @@ public class PhoneController : MonoBehaviour {
             UpdatePhoneStateFromAndroid();
 
             GetMainPhoneFromList();
-            // mRingingCount is not recounted here, so this checks the count from before the pause.
+            mRingingCount = GetRingingPhoneCount();
             if (mRingingCount == 0) {
                 QuitPhoneScene();
                 return;

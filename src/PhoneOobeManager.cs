@@ -137,7 +137,7 @@ public class PhoneOobeManager : MonoBehaviour, IShowPage, IFinishOobe
         if (Application.platform == RuntimePlatform.Android)
         {
             // User experience data report
-            UserExperienceDataBridge.GetInstance().RequestReportPhoneOobeNext(PAGE_NUMBER, step);
+            UserExperienceDataBridge.GetInstance().RequestReportPhoneOobeNext(page, step);
         }
 
 

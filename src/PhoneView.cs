@@ -103,10 +103,14 @@ public class PhoneView : MonoBehaviour {
 
     #endregion
 
+    // the avatar the scene gives, shown for a contact without a photo
+    private Texture mDefaultAvatar;
+
     #region MonoBehavior Methods
 
     void Awake() {
         AudioSourceManager.Instance.Init(gameObject);
+        mDefaultAvatar = mAvatar.material.GetTexture(POSTER_TEXTURE);
     }
 
     void Start() {
@@ -289,12 +293,14 @@ public class PhoneView : MonoBehaviour {
             mRefuseButton.localPosition = new Vector3(mRefuseButton.localPosition.x, BUTTON_Y, 0);
             mAnswerButton.localPosition = new Vector3(mAnswerButton.localPosition.x, BUTTON_Y, 0);
 
-            // Without a photo the avatar material keeps its previous texture, but the photo object
-            // is still shown.
+            // Without a photo the avatar material gets back the scene's avatar; a photo shown
+            // before is destroyed.
             Texture2D picContact = GetContactPhoto(phoneState.incomingNumber);
-            if(picContact != null) {
-                 mAvatar.material.SetTexture(POSTER_TEXTURE, picContact);
+            Texture shownPhoto = mAvatar.material.GetTexture(POSTER_TEXTURE);
+            if (shownPhoto != mDefaultAvatar) {
+                Destroy(shownPhoto);
             }
+            mAvatar.material.SetTexture(POSTER_TEXTURE, picContact != null ? picContact : mDefaultAvatar);
 
             mPhoto.gameObject.SetActive(true);
         } else {
@@ -363,6 +369,7 @@ public class PhoneView : MonoBehaviour {
             pic.SetPixels(picSmallTemp.GetPixels());
             pic.wrapMode = TextureWrapMode.Clamp;
             pic.Apply();
+            Destroy(picSmallTemp);
 
             return pic;
         }

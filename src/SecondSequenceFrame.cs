@@ -41,7 +41,7 @@ public class SecondSequenceFrame : MonoBehaviour
     private IEnumerator ShowAnimationCoroutine(bool loop = true)
     {
         int currentFrame = 0;
-        while(loop)
+        while(loop || currentFrame < frameAnimation.Length)
         {
             // At the end of the array, one frame is spent only on the reset, so the sequence
             // pauses one frame before starting again.

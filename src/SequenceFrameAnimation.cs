@@ -207,7 +207,7 @@ public class SequenceFrameAnimation : MonoBehaviour, IAnimation
 	public void SetPosition(Vector3 vector)
 	{	
 		this.position = vector;
-		this.spriteContainer.rectTransform.localPosition = this.position;
+		this.transform.localPosition = this.position;
 	}
 
 	/// <summary>
@@ -233,7 +233,11 @@ public class SequenceFrameAnimation : MonoBehaviour, IAnimation
     /// </summary>
     void ReSize()
 	{
-		this.spriteContainer.SetNativeSize();
+		// A SpriteRenderer takes its sprite's size by itself; only an Image is resized.
+		if (this.spriteContainer != null)
+		{
+			this.spriteContainer.SetNativeSize();
+		}
 	}
 
 	#region FacadeMethod
@@ -308,13 +312,13 @@ public class SequenceFrameAnimation : MonoBehaviour, IAnimation
 
 		if (isLoop)
 		{
-			// The end test runs before ticking, so the last frame is shown for one full interval
-			// before isEnd is set.
-			if (ticked >= this.spriteFrameCollection[frameIndex].Frames.Length - 1)
+			// The end test runs before ticking: once the tick after the last frame has shown
+			// frame zero again, isEnd is set.
+			if (ticked >= this.spriteFrameCollection[frameIndex].Frames.Length)
 			{
 				this.isEnd = true;
-				// Resetting ticked restarts the loop; the modulo below keeps the index in range
-				// either way.
+				// Resetting ticked to frame zero, which is showing, restarts the loop; the modulo
+				// below keeps the index in range either way.
 				this.ticked = 0;
 			}
 			else

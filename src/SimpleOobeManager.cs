@@ -276,8 +276,9 @@ public class SimpleOobeManager : MonoBehaviour, IShowPage
         {
             oobeAnimator.SetTrigger("CardSelected");
         }
-        // A long home press or a completed touchpad hold both count as recentering.
-        if (IsRecentered() || ChangeFillAmount())
+        // A long home press or a completed touchpad hold both count as recentering. The hold is
+        // timed in FixedUpdate alone.
+        if (IsRecentered() || circleTimer > CIRCLE_FILL_TIME)
         {
             oobeAnimator.SetTrigger("Recentered");
         }

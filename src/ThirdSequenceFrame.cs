@@ -41,7 +41,7 @@ public class ThirdSequenceFrame : MonoBehaviour
     private IEnumerator ShowAnimationCoroutine(bool loop = true)
     {
         int currentFrame = 0;
-        while (loop)
+        while (loop || currentFrame < frameAnimation.Length)
         {
             // Wrapping uses its own frame, so there is one extra frame on the last sprite before
             // frame 0.

@@ -169,9 +169,10 @@ public class TitleSceneManager : MonoBehaviour
         float serviceMsgHeight = this.mAgreementServiceMsg.preferredHeight;
         float panelWidth = this.mPanel.sizeDelta.x;
         float panelHeight = titleHeight + subTitleHeight + launcherMsgHeight + screenMsgHeight + serviceMsgHeight + LAYOUT_SPACE_HEIGHT;
-        // Matches the state in which the carrier notice follows confirmed common terms. Its three
-        // message fields are emptied, so only the title and subtitle are counted.
-        if (ConnectAndroid.GetPermissionConfirm() && !ConnectAndroid.GetCarrierPermissionConfirm())
+        // Matches the states in which the carrier notice shows: after confirmed common terms or on
+        // a device free of them. Its three message fields are emptied, so only the title and
+        // subtitle are counted.
+        if ((ConnectAndroid.GetPermissionConfirm() || ConnectAndroid.IsFreeOfCommonPermissionDeclare()) && !ConnectAndroid.GetCarrierPermissionConfirm())
         {
             panelHeight = titleHeight + subTitleHeight + CARRIER_LAYOUT_SPACE_HEIGHT;
         }

@@ -151,6 +151,7 @@ public class VideoPlayerController : MonoBehaviour, IAnimation {
                 if (currentVideoPlayer != videoPlayers[i]) {
                     if (videoPlayers[i].gameObject.activeSelf) {
                         rawImages[i].enabled = false;
+                        videoPlayers[i].Stop();
                     }
                 } else {
                     rawImages[i].enabled = true;
@@ -208,6 +209,7 @@ public class VideoPlayerController : MonoBehaviour, IAnimation {
 
         // Returns the texture to Unity's temporary pool.
         RenderTexture.ReleaseTemporary(renderTexture);
+        renderTexture = null;
     }
 
     public void CreateSingleVideoCanvas() {
@@ -261,7 +263,7 @@ public class VideoPlayerController : MonoBehaviour, IAnimation {
         }
 
         // There is a single renderTexture field, so the texture of the clip played before is
-        // released even though it belonged to another player.
+        // released even though it belonged to another player, which Play has stopped.
         if (renderTexture != null) {
             RenderTexture.ReleaseTemporary(renderTexture);
         }
@@ -282,7 +284,10 @@ public class VideoPlayerController : MonoBehaviour, IAnimation {
         //texture给material
 
         if (enableMaterial) {
-            // A new material is created on every call.
+            // A new material is created on every call; the one made before is destroyed.
+            if (rawImages[index].material != rawImages[index].defaultMaterial) {
+                Destroy(rawImages[index].material);
+            }
             Material m = new Material(Shader.Find("Unlit/Transparent"));
             rawImages[index].material = m;
             m.SetTexture("_MainTex", renderTexture);

@@ -86,15 +86,16 @@ namespace Launcher.Tests
             AssertPage(manager, OOBEManager.PageStep.WelcomePage);
             Assert.Equal(0.9f, fade.color.a, 3);
 
+            // The pages' continue text asks for the touchpad.
             Tap(ButtonType.HVR_BUTTON_TOUCHPAD);
             AssertPage(manager, OOBEManager.PageStep.AdjustPupilDistanceTutorial);
-            Tap(ButtonType.CONTROLLER_BUTTON_TRIGGER);
+            Tap(ButtonType.HVR_BUTTON_TOUCHPAD);
             AssertPage(manager, OOBEManager.PageStep.PhonePlacingTutorial);
             Tap(ButtonType.HVR_BUTTON_APP);
             AssertPage(manager, OOBEManager.PageStep.JoystickKeyIntroFrontview);
-            Tap(ButtonType.CONTROLLER_BUTTON_MENU);
+            Tap(ButtonType.HVR_BUTTON_TOUCHPAD);
             AssertPage(manager, OOBEManager.PageStep.JoystickKeyIntroSideview);
-            Tap(ButtonType.TriggerButton);
+            Tap(ButtonType.HVR_BUTTON_TOUCHPAD);
             AssertPage(manager, OOBEManager.PageStep.JoystickRotateControlTutorial);
 
             // Turning the controller to and fro lifts the dark veil until the page moves on by itself.
@@ -111,12 +112,12 @@ namespace Launcher.Tests
             EngineHost.Frame();
             Animator slide = mPages[6].GetComponent<Animator>();
             Assert.True(slide.GetBool("ClickToNextPageTriggerRight"));
-            Tap(ButtonType.CONTROLLER_BUTTON_NONE);
+            Tap(ButtonType.HVR_BUTTON_TOUCHPAD);
             AssertPage(manager, OOBEManager.PageStep.JoystickTouchpadSlideTutorial);
             new OOBEPage6_RightSlide { mLeftOrRightSwipe = "right" }.OnStateExit(slide, default(AnimatorStateInfo), 0);
             Assert.Equal("2", mPages[6].transform.Find("Theme/Text").GetComponent<Text>().text);
             EngineHost.Frame();
-            Tap(ButtonType.CONTROLLER_BUTTON_NONE);
+            Tap(ButtonType.HVR_BUTTON_TOUCHPAD);
             AssertPage(manager, OOBEManager.PageStep.HelmetRotateControlTutorial);
 
             for (int i = 0; i < 8; i++)

@@ -19,6 +19,7 @@ namespace Launcher.Tests
         {
             ManagerScene(" PhoneScene HomeScene");
             GameObject phone = Make("Phone");
+            phone.SetActive(false);
             PhoneView view = phone.AddComponent<PhoneView>();
             view.mText = Add<Text>("Phone/VRPhone/Hud");
             view.mMainPhone = Make("Phone/VRPhone/Main").transform;
@@ -27,6 +28,8 @@ namespace Launcher.Tests
             view.mTime = Add<Text>("Phone/VRPhone/Main/Time");
             view.mPhoto = Make("Phone/VRPhone/Main/Photo").transform;
             view.mAvatar = Add<Image>("Phone/VRPhone/Main/Photo/Avatar");
+            view.mAvatar.material = new Material(Shader.Find("UI/Avatar"));
+            view.mAvatar.material.SetTexture("_PosterTex", new Texture2D(72, 72));
             view.mRefuseButton = (RectTransform)Make("Phone/VRPhone/Main/Refuse").transform;
             view.mAnswerButton = (RectTransform)Make("Phone/VRPhone/Main/Answer").transform;
             view.mAnotherPhone = Make("Phone/VRPhone/Another").transform;
@@ -35,6 +38,7 @@ namespace Launcher.Tests
             view.mMainPhone.gameObject.SetActive(false);
             view.mAnotherPhone.gameObject.SetActive(false);
             PhoneController controller = phone.AddComponent<PhoneController>();
+            phone.SetActive(true);
             EngineHost.Frame();
             return controller;
         }
@@ -106,14 +110,45 @@ namespace Launcher.Tests
             Assert.False(WentHome());
         }
 
-        [Fact]
-        public void WithNoCallTheSceneLeavesAfterFiveSeconds()
+        [Theory]
+        [InlineData(IDLE)]
+        [InlineData("")]
+        public void WithNoCallOrNoStateFromAndroidTheSceneLeavesAfterFiveSeconds(string state)
         {
-            AndroidSide.Answer("getPhoneStateListInJsonFormat", IDLE);
+            AndroidSide.Answer("getPhoneStateListInJsonFormat", state);
             PhoneScene();
             EngineHost.RunFor(4.5f);
             Assert.False(WentHome());
             AssertWentHome();
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void ACallEndedWhileTheLauncherWasPausedEndsTheSceneOnResume()
+        {
+            AndroidSide.Answer("getPhoneStateListInJsonFormat", RINGING);
+            PhoneScene();
+            EngineHost.Pause(true);
+            AndroidSide.Answer("getPhoneStateListInJsonFormat", IDLE);
+            EngineHost.Pause(false);
+            AssertWentHome();
+        }
+
+        [Fact]
+        public void AContactWithoutAPhotoShowsTheSceneAvatarNotThePreviousCallersPhoto()
+        {
+            AndroidSide.Answer("getContactImage", "10086", new Texture2D(48, 48).EncodeToPNG());
+            AndroidSide.Answer("getPhoneStateListInJsonFormat", RINGING);
+            PhoneScene();
+            Material avatar = Part("Main/Photo/Avatar").GetComponent<Image>().material;
+            Assert.Equal(48, avatar.GetTexture("_PosterTex").width);
+
+            string dad = "{\"state\":1,\"incomings\":[{\"incomingNumber\":\"10010\",\"incomingName\":\"Dad\"}]}";
+            AndroidSide.Answer("getPhoneStateListInJsonFormat", dad);
+            EngineHost.SendMessage("Phone", "TelephoneHangUp", dad);
+            EngineHost.RunFor(0.6f);
+            Assert.Equal("Dad", Part("Main/Name").GetComponent<Text>().text);
+            Assert.Equal(72, avatar.GetTexture("_PosterTex").width);
         }
     }
 }

@@ -82,7 +82,7 @@ namespace Launcher.Tests
             Assert.Equal("1/6", Part("Page/Number").GetComponent<Text>().text);
             Assert.Equal("Swipe", Part("Page/Description/Text").GetComponent<Text>().text);
             Assert.True(Part("Page/Group").activeSelf);
-            Assert.Equal(new object[] { 2, 0 }, Sent("requestReportPhoneOobeNext").Last().Args.Skip(1));
+            Assert.Equal(new object[] { 0, 0 }, Sent("requestReportPhoneOobeNext").Last().Args.Skip(1));
 
             Pad.Swipe(Headset.SwipeDirection.Left);
             EngineHost.Frame();

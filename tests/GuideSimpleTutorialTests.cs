@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using HVRCORE;
 using StandIn;
@@ -144,7 +145,10 @@ namespace Launcher.Tests
             Assert.Equal(0f, fill.fillAmount);
             Assert.False(animator.GetBool("Recentered"));
             Pad.Press(ButtonType.Touchpad);
-            EngineHost.RunFor(2.5f);
+            EngineHost.RunFor(1.5f);
+            Assert.Equal(0.75f, fill.fillAmount, 2);
+            Assert.False(animator.GetBool("Recentered"));
+            EngineHost.RunFor(1f);
             Assert.True(animator.GetBool("Recentered"));
             Pad.Release(ButtonType.Touchpad);
 
@@ -155,6 +159,32 @@ namespace Launcher.Tests
             Tap(ButtonType.HomeButton);
             AssertWentHome();
             Assert.False(WalleXData.GetInstance().NeedShowOOBE);
+        }
+
+        [Fact]
+        public void AFrameAnimationOnASpriteRendererStartsAndPlaysItsFrames()
+        {
+            GameObject frames = Make("Frames", typeof(SpriteRenderer));
+            frames.SetActive(false);
+            SequenceFrameAnimation animation = frames.AddComponent<SequenceFrameAnimation>();
+            Type collectionType = typeof(SequenceFrameAnimation).Assembly.GetType("SpriteFrameCollection");
+            Array collections = Array.CreateInstance(collectionType, 1);
+            Sprite[] sprites = { NewSprite(), NewSprite(), NewSprite() };
+            object collection = Activator.CreateInstance(collectionType, true);
+            Set(collection, "Frames", sprites);
+            Set(collection, "FrameSpeed", 0.05f);
+            collections.SetValue(collection, 0);
+            Set(animation, "spriteFrameCollection", collections);
+            frames.SetActive(true);
+            SpriteRenderer renderer = frames.GetComponent<SpriteRenderer>();
+            Assert.Same(sprites[0], renderer.sprite);
+
+            animation.SetPosition(new Vector3(0f, -30f, 0f));
+            animation.Play(0, true);
+            Assert.Equal(-30f, frames.transform.localPosition.y);
+            EngineHost.Frames(2);
+            Assert.Same(sprites[1], renderer.sprite);
+            Assert.Empty(EngineHost.Errors);
         }
     }
 }
