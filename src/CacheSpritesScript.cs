@@ -42,9 +42,8 @@ public class CacheSpritesScript : MonoBehaviour {
 			VRLog.w(TAG, "Add to dictionary entry param failed");
 			return;
 		}
-		// Add throws when the url is already present; there is no duplicate check here, unlike
-		// SetTextureToDictionary.
-		mSpritesDictionary.Add(url, sprite);
+		// Two cards may download one url at once: the later sprite takes the url's entry.
+		mSpritesDictionary[url] = sprite;
 	}
 
 	private System.Collections.Generic.Dictionary<string, Sprite> mSpritesDictionary = 
@@ -146,10 +145,10 @@ public class CacheSpritesScript : MonoBehaviour {
 	}
 
 	private void SaveNativeFile(byte[] bytes, string path) {
-		FileStream _file = new FileStream(path, FileMode.Create);
-		_file.Write(bytes, 0, bytes.Length);
-		_file.Flush();
-		_file.Close();
+		using (FileStream _file = new FileStream(path, FileMode.Create)) {
+			_file.Write(bytes, 0, bytes.Length);
+			_file.Flush();
+		}
 	}
 
 	private Texture2D GetTextureFromFile(string url) {
@@ -199,14 +198,13 @@ public class CacheSpritesScript : MonoBehaviour {
 	}
 
 	private byte[] ReadFile(string filePath) {
-		FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-		fileStream.Seek(0, SeekOrigin.Begin);
-		byte[] bytes = new byte[fileStream.Length];
-		// A single Read call is relied on to fill the buffer with the whole file.
-		fileStream.Read(bytes, 0, bytes.Length);
-		fileStream.Close();
-
-		return bytes;
+		using (FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read)) {
+			fileStream.Seek(0, SeekOrigin.Begin);
+			byte[] bytes = new byte[fileStream.Length];
+			// A single Read call is relied on to fill the buffer with the whole file.
+			fileStream.Read(bytes, 0, bytes.Length);
+			return bytes;
+		}
 	}
 
 	private string PathForFile(string filename, string dic) {

@@ -24,12 +24,10 @@ public class CarouselController : MonoBehaviour{
             if(Application.platform == RuntimePlatform.Android)
             {
                 mController = HVRControllerWrapper.GetFirstController();
-                // Returning early leaves the animator position unset when no controller is
-                // available.
+                // Without a controller the carousel still needs its position on the animator below.
                 if (mController == null || !mController.IsAvailable())
                 {
-                    VRLog.w(TAG, "mController is not available failed, returns");
-                    return;
+                    VRLog.w(TAG, "mController is not available");
                 }
             }
 

@@ -68,6 +68,6 @@ public class FeatureDotBarController : MonoBehaviour {
     {
         VideoTabPageText.color = new Color(VideoTabPageText.color.r, VideoTabPageText.color.g, VideoTabPageText.color.b, alpha1);
         GameTabPageText.color = new Color(GameTabPageText.color.r, GameTabPageText.color.g, GameTabPageText.color.b, alpha2);
-        AppTabPageText.color = new Color(GameTabPageText.color.r, GameTabPageText.color.g, GameTabPageText.color.b, alpha3);
+        AppTabPageText.color = new Color(AppTabPageText.color.r, AppTabPageText.color.g, AppTabPageText.color.b, alpha3);
     }
 }

@@ -90,6 +90,14 @@ public class FeaturedPanelController : MonoBehaviour, IPointerEnterHandler, IPoi
     /// </summary>
     public void ResetData(FeaturedCardData data = null)
     {
+        // A poster download still running is for the card's previous data: it is dropped, so its
+        // poster stays off this data and this data's poster is downloaded.
+        if (mPicWWW != null)
+        {
+            mPicWWW.Dispose();
+            mPicWWW = null;
+            mIsDownloading = false;
+        }
         if (data == null)
         {
             VRLog.w("FeaturedPanelController single panel", "data == null");
@@ -167,8 +175,8 @@ public class FeaturedPanelController : MonoBehaviour, IPointerEnterHandler, IPoi
     }
 
     /// <summary>
-    /// Only one download runs per card at a time; a request made while one is pending is dropped,
-    /// and the card keeps its current sprite until that download ends.
+    /// Only one download runs per card at a time; ResetData drops one still pending for the card's
+    /// previous data.
     /// </summary>
     public void GetSpritesFromCache(string url)
     {
@@ -176,6 +184,7 @@ public class FeaturedPanelController : MonoBehaviour, IPointerEnterHandler, IPoi
         if (sprite != null)
         {
             mPosterImage.sprite = sprite;
+            mFailedIcon.gameObject.SetActive(false);
         }
         else
         {
@@ -219,12 +228,19 @@ public class FeaturedPanelController : MonoBehaviour, IPointerEnterHandler, IPoi
     {
         Debug.Log("begin to download feature pic from " + url + " " + "feature index:" + mIndex);
         mPicWWW = new WWW(url);
+        WWW picWWW = mPicWWW;
         yield return mPicWWW;
+        // ResetData dropped (and disposed) this download when the card got new data.
+        if (picWWW != mPicWWW)
+        {
+            yield break;
+        }
         // On error mIsDownloading stays true, so GetSpritesFromCache will not retry for this card
         // until ResetSprite clears it.
         if (mPicWWW.error != null)
         {
             Debug.Log(mPicWWW.error);
+            mPicWWW.Dispose();
             mPicWWW = null;
             mFailedIcon.gameObject.SetActive(true);
             yield break;
@@ -256,6 +272,7 @@ public class FeaturedPanelController : MonoBehaviour, IPointerEnterHandler, IPoi
         // The WWW is released as soon as the sprite exists, so its buffer is not held for the
         // card's lifetime.
         mPicWWW.Dispose();
+        Destroy(texture);
         texture = null;
         mipmapTexture = null;
         mPicWWW = null;

@@ -30,7 +30,7 @@ public class FeaturedPanelControllerV3 : MonoBehaviour
     [FormerlySerializedAs("DefaultSprite")]
     private Sprite defaultSprite;
     [SerializeField]
-    [FormerlySerializedAs("DefaultSprite")]
+    [FormerlySerializedAs("ReportPosition")]
     private int reportPosition;
 
     private readonly int mIsFocusHash = Animator.StringToHash("isFocus");
@@ -110,6 +110,9 @@ public class FeaturedPanelControllerV3 : MonoBehaviour
     public void ResetData(FeaturedCardData data = null)
     {
         VRLog.i(TAG, "┌─────────Individual panel────────" + mIndex);
+        // Downloads still running are for the card's previous data: dropped here, each ends
+        // without touching this card (see DownloadTexturesCoroutine).
+        mPicWww = mPicWwwBackground = null;
 
         if (data == null)
         {
@@ -257,27 +260,41 @@ public class FeaturedPanelControllerV3 : MonoBehaviour
     {
         VRLog.d(TAG, "Begin to download feature pic from " + url + " feature index:" + mIndex + ", isFront : " + isFront, true);
 
+        // Each download keeps its own request: one that ResetData dropped for new card data only
+        // releases it.
+        WWW picWww = new WWW(url);
         if (isFront)
         {
-            mPicWww = new WWW(url);
+            mPicWww = picWww;
             yield return mPicWww;
+            if (picWww != mPicWww)
+            {
+                picWww.Dispose();
+                yield break;
+            }
             if (mPicWww.error != null)
             {
                 VRLog.d(TAG, "DownloadTexturesCoroutine failed : " + mPicWww.error, true);
-                // The failed request is cleared without Dispose, and the downloading flag stays
-                // set.
+                mPicWww.Dispose();
                 mPicWww = null;
+                mIsDownloading = false;
                 mFailedIcon.gameObject.SetActive(true);
                 yield break;
             }
         }
         else
         {
-            mPicWwwBackground = new WWW(url);
+            mPicWwwBackground = picWww;
             yield return mPicWwwBackground;
+            if (picWww != mPicWwwBackground)
+            {
+                picWww.Dispose();
+                yield break;
+            }
             if (mPicWwwBackground.error != null)
             {
                 VRLog.d(TAG, "DownloadTexturesCoroutine failed : " + mPicWwwBackground.error, true);
+                mPicWwwBackground.Dispose();
                 mPicWwwBackground = null;
                 mFailedIcon.gameObject.SetActive(true);
                 yield break;
@@ -291,6 +308,7 @@ public class FeaturedPanelControllerV3 : MonoBehaviour
         mipmapTexture.SetPixels(texture.GetPixels());
         mipmapTexture.wrapMode = TextureWrapMode.Clamp;
         mipmapTexture.Apply(true);
+        Destroy(texture);
         CacheSpritesScript.Instance.SetTextureToDictionary(url, mipmapTexture);
         // Reads the texture back through the cache, which now hits. It passes isFront as true, but
         // the cached path ignores that flag.
@@ -476,6 +494,8 @@ public class FeaturedPanelControllerV3 : MonoBehaviour
 
     public void OnDestroy()
     {
+        Destroy(mPosterImage.material);
+        Destroy(mPosterBackgroundImage.material);
         if (mPicWww != null)
         {
             mPicWww.Dispose();

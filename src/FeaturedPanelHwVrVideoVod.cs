@@ -5,7 +5,7 @@ using System.Collections;
 
 /// <summary>
 /// One video entry. Fields typed object[] or ArrayList[] are not filled by JsonUtility, so only the
-/// plain string, int and double fields and picture carry data after parsing.
+/// plain string and int fields and picture carry data after parsing.
 /// </summary>
 [System.Serializable]
 public class FeaturedPanelHwVrVideoVod   {
@@ -15,7 +15,7 @@ public class FeaturedPanelHwVrVideoVod   {
 	public  int  payType ;
 	public  string  categoryType  ;
 	public ArrayList[] spVodId  ;
-	public  double  vodName  ;
+	public  string  vodName  ;
 	public  string  vodType   ;
 	public  string  summary   ;
 	public  FeaturedPanelHwVrVideoPictures  picture   ;

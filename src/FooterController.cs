@@ -123,8 +123,9 @@ public class FooterController : MonoBehaviour
 
     IEnumerator SwitchMenuCoroutine()
     {
-        // Settings is skipped while a fade runs, before the click sound and dock highlight change.
-        if (mNextDock == DockType.SETTINGS && FadingController.Instance.IsFading()) {
+        // A scene-changing dock is skipped while a fade runs, before the click sound, dock
+        // highlight and home canvas change.
+        if ((mNextDock == DockType.SETTINGS || mNextDock == DockType.STORE || mNextDock == DockType.VIDEO) && FadingController.Instance.IsFading()) {
             yield break;
         }
         Controller3Dof.Instance.PlayClickSound();

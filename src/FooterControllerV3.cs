@@ -174,9 +174,10 @@ public class FooterControllerV3 : MonoBehaviour {
     }
 
     private IEnumerator SwitchMenuCoroutine() {
-        // A settings switch during a fade is dropped before the click sound and dock highlight,
-        // but the cooldown has already been re-armed.
-        if (mNextDock == DockType.SETTINGS && FadingController.Instance.IsFading()) {
+        // Every dock that comes here leaves the home page, which no fade lets through: a switch
+        // during a fade is dropped before the click sound, dock highlight and selection, but the
+        // cooldown has already been re-armed.
+        if (FadingController.Instance.IsFading()) {
             yield break;
         }
 
@@ -188,8 +189,7 @@ public class FooterControllerV3 : MonoBehaviour {
 
         VRLog.i(TAG, mCurrentSelectedDock + "->" + mNextDock);
 
-        // Selection is committed before the fade check below, so a switch skipped because of a
-        // fade still leaves this dock marked as current.
+        // No fade runs here (checked above), so the switch below goes ahead.
         mCurrentSelectedDock = mNextDock;
 
         switch (mNextDock) {

@@ -157,6 +157,13 @@ public class LastOpenedAppPanel : MonoBehaviour, IPointerEnterHandler, IPointerE
         builtInForeImageMap = map;
     }
 
+    // The materials Awake made for this panel go with it.
+    private void OnDestroy()
+    {
+        Destroy(posterBackgroundImage.material);
+        Destroy(posterForegroundImage.material);
+    }
+
     private void Update()
     {
         if (coolDown > 0)
@@ -180,6 +187,13 @@ public class LastOpenedAppPanel : MonoBehaviour, IPointerEnterHandler, IPointerE
     /// <param name="itemData">Lib item data</param>
     public void SetPanelData(LibItem itemData)
     {
+        // Built-in image loads still pending are for the previous package: they are dropped, so
+        // that package's image is neither cached under nor shown for this one.
+        if (itemData.packageName != mPackageName)
+        {
+            backgroundImageRequest = null;
+            foregroundImageRequest = null;
+        }
         // as for last open App, should be not null
         mPackageName = itemData.packageName;
 
@@ -444,8 +458,8 @@ public class LastOpenedAppPanel : MonoBehaviour, IPointerEnterHandler, IPointerE
                 Texture2D tex = backgroundImageRequest.asset as Texture2D;
                 tex.wrapMode = TextureWrapMode.Clamp;
 
-                // The result is cached under the current mPackageName. If SetPanelData ran again
-                // before the load finished, the texture is stored under the newer package.
+                // The result is cached under the current mPackageName, the package it was loaded
+                // for (SetPanelData drops the load when the package changes).
                 CacheSpritesScript.Instance.CacheTexture(mPackageName + BACK_CACHE_SUFFIX, tex);
                 posterBackgroundImage.material.SetTexture(POSTER_TEXTURE_KEY, tex);
                 posterBackgroundImage.material.SetVector(POSTER_UV_KEY, initBackGroundUvOffset);

@@ -123,6 +123,8 @@ public class LastOpenedVideoPanelController : MonoBehaviour, IPointerEnterHandle
         failedIconTransform.gameObject.SetActive(false);
 
         picWWW.Dispose();
+        picWWW = null;
+        Destroy(texture);
         texture = null;
         mipmapTexture = null;
         mIsDownloading = false;

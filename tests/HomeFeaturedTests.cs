@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,12 +20,52 @@ namespace Launcher.Tests
             return Enumerable.Range(0, 9).Select(i => Card(i).GetComponent<FeaturedPanelControllerV3>().GetAvailable()).ToArray();
         }
 
-        private static void StartHome(int apps)
+        private static int BackgroundWidth(int card)
+        {
+            return Card(card).transform.Find("PostImage/BackgroundImage").GetComponent<Image>().material.GetTexture("_PosterTex").width;
+        }
+
+        private static void StartHome(int apps, string poster = "")
         {
             PlayerPrefs.SetInt("needShowOOBE", 0);
             OpenHome(BuildHome);
             EngineHost.Frame();
-            Assert.True(EngineHost.SendMessage("CarouselPanel", "OnFeaturedAppDataReceived", FeaturedJson(apps)));
+            Assert.True(EngineHost.SendMessage("CarouselPanel", "OnFeaturedAppDataReceived", FeaturedJson(apps, 0, poster)));
+        }
+
+        // The data comes again while the cards' first posters download: each card ends with its new poster, and the
+        // download for its old data, ending later, neither lands on it nor fails.
+        [Fact]
+        public void CardsRefilledDuringAPosterDownloadKeepTheNewPosters()
+        {
+            using (PosterServer server = new PosterServer("3x"))
+            {
+                StartHome(9, server.Url + "3x");
+                Assert.True(EngineHost.SendMessage("CarouselPanel", "OnFeaturedAppDataReceived", FeaturedJson(9, 0, server.Url + "5x")));
+                RunUntil(() => Enumerable.Range(0, 9).All(i => BackgroundWidth(i) == 5));
+
+                server.Release();
+                RunUntil(() => server.Answered == 18);
+                EngineHost.Frames(3);
+                Thread.Sleep(100);
+                EngineHost.Frames(3);
+                Assert.Equal(Enumerable.Repeat(5, 9), Enumerable.Range(0, 9).Select(BackgroundWidth));
+                Assert.Empty(EngineHost.Errors);
+            }
+        }
+
+        [Fact]
+        public void CarouselSlotsTellTheAnimatorTheirPositionsWithNoControllerConnected()
+        {
+            PlayerPrefs.SetInt("needShowOOBE", 0);
+            OpenHome(() =>
+            {
+                Headset.Controller(1).Available = false;
+                return BuildHome();
+            });
+            EngineHost.Frame();
+            Assert.All(Enumerable.Range(0, 9), i => Assert.Contains(GameObject.Find(CAROUSEL + "/Card" + i).GetComponent<Animator>().parameters,
+                p => p.name == "CarouselPosition"));
         }
 
         [Fact]

@@ -81,15 +81,34 @@ namespace Launcher.Tests
         }
 
         [Fact]
-        public void OlderFooterSwapsTheHomeAndLibraryCanvasesThenOpensSettings()
+        public void StoreDockPressedDuringAFadeIsDroppedAndOpensTheStoreAfterIt()
         {
-            FeatureCanvasController home = OpenHome(BuildOldHome);
-            GameObject library = Make("HomeScene/LibraryCanvas");
+            StartHome();
+            EngineHost.RunFor(1.1f);
+            FadingController.Instance.FadeIn(0.5f);
+            FooterControllerV3.Instance.OnStoreButtonPressed();
+            EngineHost.Frame();
+            Assert.False(GameObject.Find("HomeScene/Footer/Store").GetComponent<Animator>().GetBool("isSelected"));
+
+            // Not taken for a second press of a dock already open.
+            EngineHost.RunFor(1.1f);
+            FooterControllerV3.Instance.OnStoreButtonPressed();
+            EngineHost.RunFor(0.6f);
+            Assert.Equal(new[] { "{\"appType\":\"Store\",\"param\":[]}" }, Launches());
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        /// <summary>The older HomeScene with its footer (home, library, store and settings docks) and a hidden library canvas.</summary>
+        private static FooterController StartOldHome(out FeatureCanvasController home, out GameObject library)
+        {
+            home = OpenHome(BuildOldHome);
+            library = Make("HomeScene/LibraryCanvas");
             library.SetActive(false);
             FooterDockController[] docks =
             {
                 Dock("HomeScene/Footer/Home", DockType.HOME, "dock_home"),
                 Dock("HomeScene/Footer/Library", DockType.LIBRARY, "dock_library"),
+                Dock("HomeScene/Footer/Store", DockType.STORE, "dock_store"),
                 Dock("HomeScene/Footer/Settings", DockType.SETTINGS, "dock_settings"),
             };
             FooterController footer = Add<FooterController>("HomeScene/Footer");
@@ -97,6 +116,13 @@ namespace Launcher.Tests
             Set(footer, "mHomeCanvas", home.transform);
             Set(footer, "mLibCanvas", library.transform);
             EngineHost.RunFor(1.1f);
+            return footer;
+        }
+
+        [Fact]
+        public void OlderFooterSwapsTheHomeAndLibraryCanvasesThenOpensSettings()
+        {
+            FooterController footer = StartOldHome(out FeatureCanvasController home, out GameObject library);
 
             footer.OnLibraryButtonPressed();
             EngineHost.RunFor(0.4f);
@@ -115,6 +141,22 @@ namespace Launcher.Tests
             footer.OnSettingsButtonPressed();
             RunUntilLoaded(WalleXSceneManager.SETTINGS_SCENE);
             Assert.False(home.gameObject.activeSelf);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void OlderStoreDockPressedDuringAFadeKeepsHomeAndOpensTheStoreAfterIt()
+        {
+            FooterController footer = StartOldHome(out FeatureCanvasController home, out GameObject library);
+            FadingController.Instance.FadeIn(0.5f);
+            footer.OnStoreButtonPressed();
+            EngineHost.RunFor(0.4f);
+            Assert.True(home.gameObject.activeSelf);
+
+            EngineHost.RunFor(0.7f);
+            footer.OnStoreButtonPressed();
+            EngineHost.RunFor(0.9f);
+            Assert.Equal(new[] { "{\"appType\":\"Store\",\"param\":[]}" }, Launches());
             Assert.Empty(EngineHost.Errors);
         }
     }

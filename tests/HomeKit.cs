@@ -1,5 +1,11 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
@@ -63,6 +69,100 @@ namespace Launcher.Tests
                 library ?? LibraryJson("com.example.app7", "1600000005000")));
             RunUntilLoaded(WalleXSceneManager.HOME_SCENE);
             return home;
+        }
+
+        /// <summary>Runs frames, a few milliseconds apart, until the condition holds (downloads end on other threads).</summary>
+        protected static void RunUntil(Func<bool> condition)
+        {
+            for (int i = 0; i < 400 && !condition(); i++)
+            {
+                EngineHost.Frame();
+                Thread.Sleep(5);
+            }
+            Assert.True(condition());
+        }
+
+        /// <summary>
+        /// The posters' image server, on this machine: Url + "5x0.png" answers a PNG of 5 by 5 pixels (the number
+        /// before the x); the names beginning with the held prefix are answered only after Release.
+        /// </summary>
+        protected sealed class PosterServer : IDisposable
+        {
+            private readonly HttpListener mListener = new HttpListener();
+            private readonly TaskCompletionSource<bool> mRelease = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            private readonly string mHeld;
+            private readonly string mFolder = Guid.NewGuid().ToString("N");
+            private int mAnswered;
+
+            public PosterServer(string held = null)
+            {
+                mHeld = held;
+                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                Url = "http://127.0.0.1:" + port + "/" + mFolder + "/";
+                mListener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                mListener.Start();
+                Task.Run(async () =>
+                {
+                    while (true)
+                    {
+                        HttpListenerContext context = await mListener.GetContextAsync();
+                        _ = Task.Run(() => Answer(context));
+                    }
+                });
+            }
+
+            public string Url { get; }
+
+            /// <summary>The requests answered so far (held ones included, once released).</summary>
+            public int Answered
+            {
+                get { return Volatile.Read(ref mAnswered); }
+            }
+
+            private async Task Answer(HttpListenerContext context)
+            {
+                string name = context.Request.Url.Segments.Last();
+                if (mHeld != null && name.StartsWith(mHeld))
+                {
+                    await mRelease.Task;
+                }
+                int size = int.Parse(name.Split('x')[0]);
+                byte[] png = new Texture2D(size, size).EncodeToPNG();
+                try
+                {
+                    context.Response.ContentType = "image/png";
+                    await context.Response.OutputStream.WriteAsync(png, 0, png.Length);
+                    context.Response.Close();
+                }
+                catch (Exception)
+                {
+                    // The launcher dropped the download.
+                }
+                Interlocked.Increment(ref mAnswered);
+            }
+
+            public void Release()
+            {
+                mRelease.TrySetResult(true);
+            }
+
+            /// <summary>Stops serving and deletes the copies the launcher's texture cache saved of these posters.</summary>
+            public void Dispose()
+            {
+                Release();
+                mListener.Close();
+                string saved = Path.Combine(Path.GetDirectoryName(Application.persistentDataPath), "featured");
+                if (Directory.Exists(saved))
+                {
+                    foreach (string file in Directory.GetFiles(saved, mFolder + "*"))
+                    {
+                        File.Delete(file);
+                    }
+                }
+            }
         }
 
         protected static void RunUntilLoaded(string scene)
@@ -215,12 +315,13 @@ namespace Launcher.Tests
 
         /// <summary>
         /// The featured apps' json as Android sends it: count, list of FeaturedPanelAppItem (the apps, then the games
-        /// named "Game 0"... with isGame set), rtnCode.
+        /// named "Game 0"... with isGame set; logo and icon poster + i + ".png" when a poster is given), rtnCode.
         /// </summary>
-        protected static string FeaturedJson(int count, int games = 0)
+        protected static string FeaturedJson(int count, int games = 0, string poster = "")
         {
             IEnumerable<string> items = Enumerable.Range(0, count + games).Select(i =>
-                "{\"logo\":\"\",\"icon\":\"\",\"name\":\"" + (i < count ? "App " + i : "Game " + (i - count)) + "\",\"package\":\"com.example.app" + i
+                "{\"logo\":\"" + (poster == "" ? "" : poster + i + ".png") + "\",\"icon\":\"" + (poster == "" ? "" : poster + i + ".png")
+                + "\",\"name\":\"" + (i < count ? "App " + i : "Game " + (i - count)) + "\",\"package\":\"com.example.app" + i
                 + "\",\"appDetailID\":\"C10" + i + "\",\"stars\":4.0,\"isGame\":" + (i >= count ? "true" : "false") + "}");
             return "{\"count\":" + (count + games) + ",\"list\":[" + string.Join(",", items) + "],\"rtnCode\":0}";
         }

@@ -1,6 +1,7 @@
 using System.Linq;
 using StandIn;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Launcher.Tests
@@ -88,15 +89,38 @@ namespace Launcher.Tests
             Assert.Empty(EngineHost.Errors);
         }
 
+        /// <summary>The recent-video reply, as the video service's answer hands it on, and the card it fills.</summary>
+        private static void SetRecentVideo(FeatureCanvasController canvas, string poster)
+        {
+            WalleXData.GetInstance().SetRecentVideoHttpResponse("{\"code\":0,\"msg\":\"ok\",\"data\":[{\"objType\":1,\"objId\":\"V42\","
+                + "\"boxType\":2,\"boxId\":\"B7\",\"title\":\"Ocean\",\"poster\":\"" + poster + "\",\"playTime\":300,\"playPercent\":0.25,\"episode\":\"3\"}]}");
+            canvas.SetRightPanels();
+        }
+
+        [Fact]
+        public void OlderVideoCardDownloadsTheNextVideosPosterOnceItsSlotIsCleared()
+        {
+            using (PosterServer server = new PosterServer())
+            {
+                FeatureCanvasController canvas = OpenHome(BuildOldHome);
+                EngineHost.Frame();
+                Image poster = GameObject.Find("HomeScene/FeatureCanvas/RecentVideo0/PostImage/Image").GetComponent<Image>();
+                SetRecentVideo(canvas, server.Url + "3x0.png");
+                RunUntil(() => poster.sprite != null && poster.sprite.texture.width == 3);
+
+                CacheSpritesScript.Instance.ClearHomeCache();
+                SetRecentVideo(canvas, server.Url + "5x0.png");
+                RunUntil(() => poster.sprite.texture.width == 5);
+                Assert.Empty(EngineHost.Errors);
+            }
+        }
+
         [Fact]
         public void OlderVideoCardShowsTheLastVideoAndAClickResumesIt()
         {
             FeatureCanvasController canvas = OpenHome(BuildOldHome);
             EngineHost.Frame();
-            // The recent-video reply, as the video service's answer hands it on.
-            WalleXData.GetInstance().SetRecentVideoHttpResponse("{\"code\":0,\"msg\":\"ok\",\"data\":[{\"objType\":1,\"objId\":\"V42\","
-                + "\"boxType\":2,\"boxId\":\"B7\",\"title\":\"Ocean\",\"poster\":\"\",\"playTime\":300,\"playPercent\":0.25,\"episode\":\"3\"}]}");
-            canvas.SetRightPanels();
+            SetRecentVideo(canvas, "");
             Assert.Equal("Ocean", Title("HomeScene/FeatureCanvas/RecentVideo0"));
 
             GameObject.Find("HomeScene/FeatureCanvas/RecentVideo0").GetComponent<LastOpenedVideoPanelController>().OnClick();

@@ -24,14 +24,39 @@ namespace Launcher.Tests
             return GameObject.Find("HomeScene/FeatureCanvas/DotBar/" + tab + "/Text").GetComponent<Text>();
         }
 
-        private static FeatureCanvasController StartOldHome(int apps, int games = 0)
+        private static int PosterWidth(int panel)
+        {
+            Sprite poster = GameObject.Find("HomeScene/FeatureCanvas/Panel" + panel + "/PostImage/Image").GetComponent<Image>().sprite;
+            return poster == null ? 0 : poster.texture.width;
+        }
+
+        private static FeatureCanvasController StartOldHome(int apps, int games = 0, string poster = "")
         {
             FeatureCanvasController canvas = OpenHome(BuildOldHome);
             AndroidSide.Answer("getStringByName", "feature_more_apps", "MoreApps");
             AndroidSide.Answer("getStringByName", "feature_more_games", "MoreGames");
             EngineHost.Frame();
-            Assert.True(EngineHost.SendMessage("FeatureCanvas", "OnFeaturedAppDataReceived", FeaturedJson(apps, games)));
+            Assert.True(EngineHost.SendMessage("FeatureCanvas", "OnFeaturedAppDataReceived", FeaturedJson(apps, games, poster)));
             return canvas;
+        }
+
+        // A card refilled while its last poster still downloads shows the new data's poster (that download is dropped),
+        // and the top and bottom pages downloading one poster at once both show it.
+        [Fact]
+        public void CardsRefilledDuringAPosterDownloadShowTheNewPostersOnBothPages()
+        {
+            using (PosterServer server = new PosterServer("3x"))
+            {
+                StartOldHome(4, 0, server.Url + "3x");
+                EngineHost.PointerClick(Tab("AppTabPage").gameObject);
+                EngineHost.RunFor(1.1f);
+
+                Assert.True(EngineHost.SendMessage("FeatureCanvas", "OnFeaturedAppDataReceived", FeaturedJson(4, 0, server.Url + "5x")));
+                EngineHost.PointerClick(Tab("AppTabPage").gameObject);
+                Panel(0).GetComponent<FeaturedPanelController>().OnPageTurningAnimationCompleted();
+                RunUntil(() => PosterWidth(5) == 5 && PosterWidth(0) == 5);
+                Assert.Empty(EngineHost.Errors);
+            }
         }
 
         [Fact]
