@@ -75,23 +75,27 @@ public class ButtonUtils : MonoBehaviour
             return NO_BUTTON_PRESSED;
         }
         // The start time is recorded only when the trigger is not also down or held, so a trigger
-        // plus home combination does not begin a home press.
+        // plus home combination does not begin a home press: its start is cleared, and a press
+        // with no start is reported neither as long nor as short.
         if (BothController.IsAvailable() && BothController.IsButtonDown(HVRCORE.ButtonType.HomeButton) && !BothController.IsButtonDown(HVRCORE.ButtonType.TriggerButton) && !BothController.IsButtonPressed(HVRCORE.ButtonType.TriggerButton))
         {
             mHomeButtonTimeStampStart = DateTime.Now;
             VRLog.d(TAG, mHomeButtonTimeStampStart.ToString());
         }
+        else if (BothController.IsAvailable() && BothController.IsButtonDown(HVRCORE.ButtonType.HomeButton))
+        {
+            mHomeButtonTimeStampStart = DateTime.MinValue;
+        }
 
-        if (BothController.IsAvailable() && BothController.IsButtonPressed(HVRCORE.ButtonType.HomeButton))
+        if (BothController.IsAvailable() && BothController.IsButtonPressed(HVRCORE.ButtonType.HomeButton) && mHomeButtonTimeStampStart != DateTime.MinValue)
         {
             mHomeButtonTimeStampPressing = DateTime.Now;
             VRLog.d(TAG, mHomeButtonTimeStampPressing.ToString());
             TimeSpan timePressedPeriod = mHomeButtonTimeStampPressing - mHomeButtonTimeStampStart;
 
             mHomeButtonTimeSpan = timePressedPeriod;
-            // TimeSpan.Seconds is only the seconds part, not the total; a hold of 61 seconds has
-            // Seconds of 1, and one of 60.5 seconds has Seconds of 0.
-            if (timePressedPeriod.Seconds >= 1)
+            // TotalSeconds is the whole hold, so a hold of 60.5 seconds is still long.
+            if (timePressedPeriod.TotalSeconds >= 1)
             {
                 VRLog.d(TAG, TAG_HOME_BUTTON + Define.LONG_PRESS);
                 // Long is returned on every frame the button stays held past one second, not only
@@ -100,7 +104,7 @@ public class ButtonUtils : MonoBehaviour
             }
         }
 
-        if (BothController.IsAvailable() && BothController.IsButtonUp(HVRCORE.ButtonType.HomeButton))
+        if (BothController.IsAvailable() && BothController.IsButtonUp(HVRCORE.ButtonType.HomeButton) && mHomeButtonTimeStampStart != DateTime.MinValue)
         {
             mHomeButtonTimeStampEnd = DateTime.Now;
             VRLog.d(TAG, mHomeButtonTimeStampEnd.ToString());
@@ -108,7 +112,7 @@ public class ButtonUtils : MonoBehaviour
 
             // A release after a long hold returns no press, so a long press is never also reported
             // as short.
-            if (pressedPeriod.Seconds < 1)
+            if (pressedPeriod.TotalSeconds < 1)
             {
                 VRLog.d(TAG, TAG_HOME_BUTTON + Define.SHORT_PRESS);
                 return Define.SHORT_PRESS;
@@ -138,29 +142,33 @@ public class ButtonUtils : MonoBehaviour
             mBackButtonTimeStampStart = DateTime.Now;
             VRLog.d(TAG, "Back Button start " + mBackButtonTimeStampStart.ToString());
         }
+        else if (BothController.IsAvailable() && BothController.IsButtonDown(HVRCORE.ButtonType.AppButton))
+        {
+            mBackButtonTimeStampStart = DateTime.MinValue;
+        }
 
-        if (BothController.IsAvailable() && BothController.IsButtonPressed(HVRCORE.ButtonType.AppButton))
+        if (BothController.IsAvailable() && BothController.IsButtonPressed(HVRCORE.ButtonType.AppButton) && mBackButtonTimeStampStart != DateTime.MinValue)
         {
             mBackButtonTimeStampPressing = DateTime.Now;
             VRLog.d(TAG, "Back Button pressed " + mBackButtonTimeStampPressing.ToString());
             TimeSpan timePressedPeriod = mBackButtonTimeStampPressing - mBackButtonTimeStampStart;
             VRLog.d(TAG, "Back Button pressed time span seconds " + timePressedPeriod.Seconds.ToString());
             mBackButtonTimeSpan = timePressedPeriod;
-            if (timePressedPeriod.Seconds >= 1)
+            if (timePressedPeriod.TotalSeconds >= 1)
             {
                 VRLog.d(TAG, TAG_BACK_BUTTON + Define.LONG_PRESS);
                 return Define.LONG_PRESS;
             }
         }
 
-        if (BothController.IsAvailable() && BothController.IsButtonUp(HVRCORE.ButtonType.AppButton))
+        if (BothController.IsAvailable() && BothController.IsButtonUp(HVRCORE.ButtonType.AppButton) && mBackButtonTimeStampStart != DateTime.MinValue)
         {
             mBackButtonTimeStampEnd = DateTime.Now;
             VRLog.d(TAG, "Back Button up    " + mBackButtonTimeStampEnd.ToString());
             TimeSpan pressedPeriod = mBackButtonTimeStampEnd - mBackButtonTimeStampStart;
 
             VRLog.d(TAG, "Back Button pressed time span seconds " + pressedPeriod.Seconds.ToString());
-            if (pressedPeriod.Seconds < 1)
+            if (pressedPeriod.TotalSeconds < 1)
             {
                 VRLog.d(TAG, TAG_BACK_BUTTON + Define.SHORT_PRESS);
                 return Define.SHORT_PRESS;

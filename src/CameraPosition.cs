@@ -29,11 +29,15 @@ public class CameraPosition : MonoBehaviour {
 	void Update () {
 		// Position is fixed in the parent's space by the hand setting and is re-read every frame,
 		// so switching hands applies at once.
-		transform.position = WalleXData.GetInstance ().IsLeftHandOn ? mLeftHandPos : mRightHandPos;
+		transform.localPosition = WalleXData.GetInstance ().IsLeftHandOn ? mLeftHandPos : mRightHandPos;
 
-		// Only the rotation of the first controller is applied; its position is ignored.
-		HVRControllerWrapper.GetFirstController ().GetPosture (ref mPosture);
-		transform.rotation = mPosture.rotation;
+		// Only the rotation of the first controller is applied; its position is ignored. With no
+		// controller handle the rotation is left as it is.
+		IController controller = HVRControllerWrapper.GetFirstController ();
+		if (controller != null) {
+			controller.GetPosture (ref mPosture);
+			transform.rotation = mPosture.rotation;
+		}
 
 	}
 }

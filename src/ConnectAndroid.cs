@@ -623,7 +623,7 @@ public class ConnectAndroid
         string target = string.Empty;
         try
         {
-            target = GetInstance().GetCurrentActivity().Call<string>("getStringByName", resName);
+            target = GetInstance().GetCurrentActivity().Call<string>("getStringByName", resName) ?? resName;
         }
         catch
         {
@@ -656,7 +656,7 @@ public class ConnectAndroid
         string target = string.Empty;
         try
         {
-            target = GetInstance().GetCurrentActivity().Call<string>("getStringByName", resName, param1);
+            target = GetInstance().GetCurrentActivity().Call<string>("getStringByName", resName, param1) ?? string.Empty;
         }
         catch
         {
@@ -665,8 +665,6 @@ public class ConnectAndroid
 
         if (noBreakSpaceToggle)
         {
-            // If the host returns null this Replace throws, and the throw is outside the try
-            // block.
             target = target.Replace(' ', (char)NoBreakSpace);
         }
 
@@ -685,7 +683,7 @@ public class ConnectAndroid
         string target = string.Empty;
         try
         {
-            target = GetInstance().GetCurrentActivity().Call<string>("getStringByName", resName, param0, param1, param2);
+            target = GetInstance().GetCurrentActivity().Call<string>("getStringByName", resName, param0, param1, param2) ?? string.Empty;
         }
         catch
         {
@@ -714,7 +712,7 @@ public class ConnectAndroid
         {
             // This calls getStringResourcesByName, not getStringByName, so the host resolves it
             // through a separate method, while the failure log still names GetStringByName.
-            target = GetInstance().GetCurrentActivity().Call<string>("getStringResourcesByName", resName, parameter);
+            target = GetInstance().GetCurrentActivity().Call<string>("getStringResourcesByName", resName, parameter) ?? string.Empty;
         }
         catch
         {

@@ -56,8 +56,7 @@ public class FadingController : MonoBehaviour
 
     public void FadeIn(float fadingTime = 0.5f)
     {
-        // FadeIn stops all running fades first, but FadeOut below does not, so a FadeOut started
-        // during another fade runs alongside it and both write the colour.
+        // FadeIn and FadeOut stop all running fades first, so only one fade writes the colour.
         StopAllCoroutines();
         mIsFading = true;
         mFadeTimeStart = Time.time;
@@ -87,6 +86,7 @@ public class FadingController : MonoBehaviour
 
     public void FadeOut(float fadingTime)
     {
+        StopAllCoroutines();
         mIsFading = true;
         mFadeTimeStart = Time.time;
         StartCoroutine(FadeOutCoroutine(fadingTime));
@@ -124,6 +124,7 @@ public class FadingController : MonoBehaviour
     public void SetModeOOBE()
     {
         StopAllCoroutines();
+        mIsFading = false;
         Debug.Log("OOBE Mode");
         // This makes the overlay semi-transparent at once and cancels any fade that was running,
         // so no coroutine overwrites the colour.

@@ -69,9 +69,8 @@ public class HVRJoystickShakeDetector : MonoBehaviour
         if (mCoolDown > mCoolDownBase)
             mCoolDown -= Time.deltaTime;
 
-        // Throws if no controller was found in Start, since iController is used without a null
-        // check.
-        if (iController.IsAvailable())
+        // With no controller found in Start, nothing is tracked.
+        if (iController != null && iController.IsAvailable())
         {
             iController.GetPosture(ref mPosture);
             if (mIsTrackingShaked)

@@ -52,6 +52,7 @@ public class HVRSwipeDetector : MonoBehaviour
                     if (Input.GetKeyDown(KeyCode.Mouse0))
                     {
                         mSwipeStartPosition = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+                        mSwipeEndPosition = mSwipeStartPosition;
                         mSwipeStartTime = Time.time;
                     }
 
@@ -64,8 +65,8 @@ public class HVRSwipeDetector : MonoBehaviour
                     {
                         float deltaTime = Time.time - mSwipeStartTime;
                         Vector2 deltaPosition = mSwipeEndPosition - mSwipeStartPosition;
-                        // A click with no drag leaves deltaPosition from the previous drag; zero
-                        // elapsed time gives an infinite or NaN velocity.
+                        // A click with no drag ends where it started, so deltaPosition is zero and
+                        // no swipe is reported.
                         float velocity = deltaPosition.magnitude / deltaTime;
 
                         if ((velocity > MIN_MOUSE_MOVEMENT_VELOCITY) && (deltaPosition.magnitude > MIN_MOUSE_SWIPE_DISTANCE))
@@ -79,9 +80,9 @@ public class HVRSwipeDetector : MonoBehaviour
                             // Anything under 80 degrees from the +x axis counts as right, so
                             // upward and downward drags count as left.
                             if (angle < MAX_VALID_TOUCH_PAD_SWIPE_ANGLE_RANGE)
-                                onPanelSwipedRight();
+                                onPanelSwipedRight?.Invoke();
                             else
-                                onPanelSwipedLeft();
+                                onPanelSwipedLeft?.Invoke();
                         }
                     }
                     break;
@@ -89,9 +90,14 @@ public class HVRSwipeDetector : MonoBehaviour
             case RuntimePlatform.Android:
                 {
                     IController iController = HVRControllerWrapper.GetFirstController();
+                    if (iController == null)
+                    {
+                        break;
+                    }
                     if (iController.IsTouchpadTouchDown())
                     {
                         iController.GetTouchpadTouchPos(ref mSwipeStartPosition);
+                        mSwipeEndPosition = mSwipeStartPosition;
                         mSwipeStartTime = Time.time;
                     }
                     else if (iController.IsTouchpadTouching())
@@ -112,9 +118,9 @@ public class HVRSwipeDetector : MonoBehaviour
                             angle = Mathf.Acos(angle) * Mathf.Rad2Deg;
 
                             if (angle < MAX_VALID_TOUCH_PAD_SWIPE_ANGLE_RANGE)
-                                onPanelSwipedRight();
+                                onPanelSwipedRight?.Invoke();
                             else
-                                onPanelSwipedLeft();
+                                onPanelSwipedLeft?.Invoke();
                         }
 
                     }

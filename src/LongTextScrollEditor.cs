@@ -50,7 +50,7 @@ public class LongTextScrollEditor : MonoBehaviour, IPointerEnterHandler
         float textWidth = mTextManager.GetTextWidth();
 
         // currentTime is reset to 0 before it can pass PAGE_MOVE_TIME, so this loop never ends on
-        // its own; each pointer enter starts another endless coroutine.
+        // its own; a pointer enter stops it before starting it again.
         while (currentTime <= PAGE_MOVE_TIME)
         {
             currentTime += MoveSpeed * Time.deltaTime;
@@ -76,6 +76,7 @@ public class LongTextScrollEditor : MonoBehaviour, IPointerEnterHandler
     /// <param name="eventData"> 唤起事件的数据</param>
     public void OnPointerEnter(PointerEventData eventData)
     {
+        StopAllCoroutines();
         StartCoroutine(ScrollTextCoroutine());
     }
 }

@@ -121,9 +121,9 @@ public class NoticeManager : MonoBehaviour
         {
             this.transform.Find("NoticePanel").gameObject.SetActive(true);
             mNoticeBoardList.text = WalleXData.GetInstance().GetUpdatePackageInfo();
-            // tempColor is a copied struct and is never assigned back, so the bar colour does not
-            // change here.
+            // tempColor is a copied struct, so it is assigned back to apply the alpha.
             tempColor.a = PlayerPrefs.GetFloat("UpdateNotificationRedPointDisplay");
+            mUpdateNotificationBarInSettings.color = tempColor;
         }
         else
         {

@@ -139,10 +139,9 @@ public class ReadyCanvasController : MonoBehaviour
     {
         if (HVRControllerWrapper.IsNolo())
         {
-            // Unlike the home-press branch, this does not check needShowRecenterInfo, so a
-            // recenter reported on several frames can start the coroutine more than once before
-            // the object is destroyed.
-            if (HVRControllerWrapper.IsNoloHomeRecentered())
+            // As in the home-press branch, needShowRecenterInfo lets a recenter reported on
+            // several frames start the coroutine only once.
+            if (HVRControllerWrapper.IsNoloHomeRecentered() && needShowRecenterInfo)
             {
                 VRLog.i(TAG, "Recenter in nolo home");
                 needShowRecenterInfo = false;
@@ -215,11 +214,9 @@ public class ReadyCanvasController : MonoBehaviour
                     return;
                 }
 
-                // The Android path returns before ReportControllerType, so on device the type is
-                // never reported from here; only the editor branch reaches the report, which
-                // itself only sends on Android.
+                // Both branches go on to ReportControllerType, which sends only on Android.
                 DisplayRecenter(GetControllerType());
-                return;
+                break;
 
             case RuntimePlatform.WindowsEditor:
                 DisplayRecenter(mNewControllerType);

@@ -40,8 +40,7 @@ public class RecenterBase : MonoBehaviour
     private bool mIsStartVr = false;
 
     /// <summary>
-    /// Stays at 0 because nothing here counts it down, so only the first long press passes the == 0
-    /// check.
+    /// Set by a long press and cleared when home is released, so each long press recentres once.
     /// </summary>
     private float mReadyCooldown;
 
@@ -55,6 +54,10 @@ public class RecenterBase : MonoBehaviour
     private void Update()
     {
         VRLog.d(TAG, "Update(), m_CamCtrObj " + m_CamCtrObj.forward);
+        if (BothController.IsButtonUp(ButtonType.BT_HOME))
+        {
+            mReadyCooldown = 0;
+        }
         // Long press to recenter ob
         if (IsPresssButtonRecentered() && mReadyCooldown == 0)
         {

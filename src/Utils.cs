@@ -430,7 +430,7 @@ public class Utils
 
         } else {
 
-            rot.y = (float)-Math.Atan2(-2 * (-1 * y * z + w * x), w * w + z * z - y * y - x * x);
+            rot.y = (float)Math.Atan2(2 * (x * z + w * y), w * w + z * z - y * y - x * x);
             rot.z = (float)Math.Asin(testResult);
             rot.x = (float)Math.Atan2(2 * (-1 * y * z + w * x), w * w + z * z - y * y - x * x);
         }

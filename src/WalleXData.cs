@@ -559,19 +559,19 @@ public class WalleXData
 
 
     /// <summary>
-    /// Takes the text after key": up to the first comma, with quotes removed. A match with no comma
-    /// after it makes Substring throw.
+    /// Takes the text after key": up to the first comma or closing brace, with quotes removed. For
+    /// example, key "a" in {"b":1,"a":"x y"} gives "x y".
     /// </summary>
     public string JsonUtilForStringWithSign(string line, string key)
     {
-        string regex = @"\""" + ":" + @"\S+";
+        string regex = @"\""" + ":" + @"[^,}]*[,}]";
 
         foreach (Match match in Regex.Matches(line, key + regex))
         {
             string filteredLine = match.Value.Replace("\"", string.Empty);
             // With the quotes removed, a value that contains a colon is cut off at that colon by
             // Split.
-            filteredLine = filteredLine.Substring(0, filteredLine.IndexOf(","));
+            filteredLine = filteredLine.Substring(0, filteredLine.IndexOfAny(new char[] { ',', '}' }));
             filteredLine = filteredLine.Split(':')[1].ToString();
             return filteredLine;
         }

@@ -162,5 +162,22 @@ namespace Launcher.Tests
             Assert.Equal(0, PlayerPrefs.GetInt("needShowOOBE", 1));
             AssertWentHome();
         }
+
+        [Fact]
+        public void ATouchpadDragBeforeAnyPageListensForSwipesRaisesNoError()
+        {
+            OOBEManager manager = OobeScene();
+            Add<HVRSwipeDetector>("OOBE/Swipe");
+            AssertPage(manager, OOBEManager.PageStep.WelcomePage);
+
+            Pad.TouchDown(new Vector2(0f, 0f));
+            EngineHost.Frame();
+            Pad.TouchMove(new Vector2(40f, 0f));
+            EngineHost.Frame();
+            Pad.TouchUp();
+            EngineHost.Frames(2);
+            AssertPage(manager, OOBEManager.PageStep.WelcomePage);
+            Assert.Empty(EngineHost.Errors);
+        }
     }
 }

@@ -86,5 +86,13 @@ namespace Launcher.Tests
             Assert.Equal(" TitleScene HomeScene", LastArg("saveJumpStack"));
             Assert.Empty(EngineHost.Errors);
         }
+
+        [Fact]
+        public void SignedJsonValueIsReadWhenItIsTheLastFieldOrHoldsASpace()
+        {
+            WalleXData data = WalleXData.GetInstance();
+            Assert.Equal("-3", data.JsonUtilForStringWithSign("{\"name\":\"A\",\"offset\":\"-3\"}", "offset"));
+            Assert.Equal("Sky Race", data.JsonUtilForStringWithSign("{\"name\":\"Sky Race\",\"offset\":1}", "name"));
+        }
     }
 }

@@ -44,11 +44,13 @@ namespace Launcher.Tests
         {
             AndroidSide.Answer("getStringByName", "settings_halliday_button_lefthanded", "Left hand");
             AndroidSide.Answer("getStringByName", "settings_halliday_button_righthanded", "Right hand");
-            Transform handCamera = Make("HandCamera", typeof(Camera), typeof(CameraPosition)).transform;
+            // The camera sits in a rig that is not at the origin: the hand offset is taken in the rig's space.
+            Transform handCamera = Make("Rig/HandCamera", typeof(Camera), typeof(CameraPosition)).transform;
+            handCamera.parent.position = new Vector3(0f, 1.6f, 0f);
             LeftHandUIControllerQ hand = LeftHandQ("LeftHand");
             EngineHost.Frame();
             Assert.Equal("Right hand", HoverText.text);
-            AssertNear(new Vector3(0.25f, -0.8f, 0.3f), handCamera.position);
+            AssertNear(new Vector3(0.25f, -0.8f, 0.3f), handCamera.localPosition);
 
             EngineHost.PointerClick(hand.gameObject);
             EngineHost.Frame();
@@ -57,7 +59,7 @@ namespace Launcher.Tests
             Assert.Equal("Left hand", HoverText.text);
             Assert.Same(mLeftNormal, hand.transform.Find("LeftHand").GetComponent<Image>().sprite);
             Assert.True(HVRControllerManager.m_IsLeftHandMode);
-            AssertNear(new Vector3(-0.25f, -0.8f, 0.3f), handCamera.position);
+            AssertNear(new Vector3(-0.25f, 0.8f, 0.3f), handCamera.position);
             Assert.Empty(EngineHost.Errors);
         }
 

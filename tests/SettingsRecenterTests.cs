@@ -74,6 +74,54 @@ namespace Launcher.Tests
         }
 
         [Fact]
+        public void NoloReadyCanvasRecentresOnEachLongHomeWhileNoloIsNotAvailable()
+        {
+            AndroidSide.Answer("getPermissionConfirm", true);
+            AndroidSide.Answer("getCarrierPermissionConfirm", true);
+            AndroidSide.Answer("getNoloPermissionConfirm", true);
+            Headset.SetValue("prod_model", "nolo cv1 air");
+            Headset.Controller(1).Available = true;
+            GameObject ready = ReadyCanvas();
+            StartManager("", "jumpTypeRecover");
+            EngineHost.RunFor(0.7f);
+            Assert.True(ready.transform.Find("Panel/Nolo").gameObject.activeSelf);
+
+            Headset.HeadRotation = Quaternion.Euler(-20f, 70f, 0f);
+            LongPressHome();
+            AssertNear(UP_20, ready.transform.forward);
+            Headset.HeadRotation = Quaternion.Euler(0f, 40f, 0f);
+            LongPressHome();
+            AssertNear(new Vector3(0f, 0f, 1f), ready.transform.forward);
+            Assert.True(ready.activeSelf);
+        }
+
+        [Fact]
+        public void EulerAnglesOfTheHeadKeepYawApartFromPitch()
+        {
+            // In radians, as RecenterObject reads them.
+            Vector3 angles = Utils.GetEularAngle(Quaternion.Euler(-20f, 30f, 0f));
+            Assert.Equal(Math.PI / 6, angles.y, 3);
+            Assert.Equal(-Math.PI / 9, Utils.GetEularAngle(Quaternion.Euler(-20f, 0f, 0f)).x, 3);
+        }
+
+        [Fact]
+        public void HomeTappedWhileTheTriggerIsHeldIsNoLongPress()
+        {
+            Add<ButtonUtils>("ButtonUtils");
+            Headset.Controller(1).Available = true;
+            RecenterCanvas home = Add<RecenterCanvas>("HomeCanvas");
+            EngineHost.Frame();
+            Headset.HeadRotation = Quaternion.Euler(-20f, 60f, 0f);
+            Headset.Controller(1).Press(ButtonType.TriggerButton);
+            EngineHost.Frame();
+
+            ShortPress(ButtonType.HomeButton);
+            EngineHost.Frame();
+            Assert.Equal(0, Headset.YawResets);
+            AssertNear(new Vector3(0f, 0f, 1f), home.transform.forward);
+        }
+
+        [Fact]
         public void RelocateResetsYawSendsRelocateAndGoesBack()
         {
             StartManager(" SettingsSceneQ HomeScene");

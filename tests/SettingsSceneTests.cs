@@ -104,6 +104,23 @@ namespace Launcher.Tests
         }
 
         [Fact]
+        public void ControllerBackTappedWhileTheTriggerIsHeldIsNoPress()
+        {
+            StartManager(" SettingsSceneQ HomeScene");
+            Headset.Controller(1).Available = true;
+            GameObject more = SettingsScene();
+            EngineHost.RunFor(1.1f);
+            EngineHost.PointerClick(GameObject.Find("SettingsCanvas/More"));
+            Headset.Controller(1).Press(ButtonType.TriggerButton);
+            EngineHost.Frame();
+
+            ShortPress(ButtonType.AppButton);
+            EngineHost.Frames(20);
+            Assert.True(more.activeSelf);
+            Assert.Empty(Sent("setCurrentScene"));
+        }
+
+        [Fact]
         public void OlderBackTogglesMoreOnlyAfterItsCooldown()
         {
             GameObject more = Make("SettingsCanvas/MorePanel");
