@@ -14,34 +14,34 @@ public class Define
     public const string NEED_SHOW_WARNING_PERSISTENCE_KEY = "needShowWarning";
     public const string WALLEX_PACKAGE_NAME = "com.galvorio.vrlauncherx";
 
-    public static readonly Color SETTINGS_UI_STATUS_BAR_ON_COLOR = new Color(255 / (float)255, 255 / (float)255, 255 / (float)255, 255 / (float)255);
-    public static readonly Color SETTINGS_UI_ON_COLOR = new Color((0 / (float)255), (108 / (float)255), (222 / (float)255), (255 / (float)255));
-    public static readonly Color SETTINGS_UI_BG_NOT_FOCUS_COLOR = new Color((1f), (1f), (1f), (0.15f));
-    public static readonly Color SETTINGS_UI_BG_FOCUS_COLOR = new Color((1f), (1f), (1f), (0.05f));
-    public static readonly Color SETTINGS_UI_WHITE_COLOR_NEW = new Color((150 / (float)255), (150 / (float)255), (150 / (float)255), (0.1f));
-    public static readonly Color SETTINGS_UI_OFF_COLOR = new Color((150 / (float)255), (150 / (float)255), (150 / (float)255), (255 / (float)255));
-    public static readonly Color SETTINGS_UI_WHITE_COLOR = new Color((255 / (float)255), (255 / (float)255), (255 / (float)255), (255 / (float)255));
+    public static readonly Color SETTINGS_UI_STATUS_BAR_ON_COLOR = new Color(255 / 255f, 255 / 255f, 255 / 255f, 255 / 255f);
+    public static readonly Color SETTINGS_UI_ON_COLOR = new Color(0 / 255f, 108 / 255f, 222 / 255f, 255 / 255f);
+    public static readonly Color SETTINGS_UI_BG_NOT_FOCUS_COLOR = new Color(1f, 1f, 1f, 0.15f);
+    public static readonly Color SETTINGS_UI_BG_FOCUS_COLOR = new Color(1f, 1f, 1f, 0.05f);
+    public static readonly Color SETTINGS_UI_WHITE_COLOR_NEW = new Color(150 / 255f, 150 / 255f, 150 / 255f, 0.1f);
+    public static readonly Color SETTINGS_UI_OFF_COLOR = new Color(150 / 255f, 150 / 255f, 150 / 255f, 255 / 255f);
+    public static readonly Color SETTINGS_UI_WHITE_COLOR = new Color(255 / 255f, 255 / 255f, 255 / 255f, 255 / 255f);
     /// <summary>
     /// Fully transparent black; the panel colour on the next line has the same value.
     /// </summary>
-    public static readonly Color SETTINGS_UI_TRANSPARENT_COLOR = new Color((0), 0, 0, 0);
-    public static readonly Color PANEL_UNABAILABLE_COLOR = new Color((0), 0, 0, 0);
+    public static readonly Color SETTINGS_UI_TRANSPARENT_COLOR = new Color(0, 0, 0, 0);
+    public static readonly Color PANEL_UNABAILABLE_COLOR = new Color(0, 0, 0, 0);
 
-    public static readonly Color OOBE_BACKGROUND_COLOR = new Color((0), (0), (0), (0.9f));
+    public static readonly Color OOBE_BACKGROUND_COLOR = new Color(0, 0, 0, 0.9f);
 
     public static readonly Color SETTINGS_BATTERY_WITHE_COLOR = Color.white;
     public static readonly Color SETTINGS_BATTERY_RED_COLOR = Color.red;
     /// <summary>
     /// Orange used for battery levels from 15% up to 50%.
     /// </summary>
-    public static readonly Color SETTINGS_BATTERY_YELLOW_COLOR = new Color((245f / 255), (166f / 255), (35f / 255), (1));
+    public static readonly Color SETTINGS_BATTERY_YELLOW_COLOR = new Color(245f / 255, 166f / 255, 35f / 255, 1);
 
-    public static readonly Color SETTINGS_BATTERY_WHITE_NEW_COLOR_WITHOUT_ALPHA = new Color((255 / 255.0f), (255 / 255.0f), (255 / 255.0f));
-    public static readonly Color SETTINGS_BATTERY_YELLOW_NEW_COLOR_WITHOUT_ALPHA = new Color((255 / 255.0f), (155 / 255.0f), (15 / 255.0f));
-    public static readonly Color SETTINGS_BATTERY_RED_NEW_COLOR_WITHOUT_ALPHA = new Color((250 / 255.0f), (42 / 255.0f), (45 / 255.0f));
+    public static readonly Color SETTINGS_BATTERY_WHITE_NEW_COLOR_WITHOUT_ALPHA = new Color(255 / 255.0f, 255 / 255.0f, 255 / 255.0f);
+    public static readonly Color SETTINGS_BATTERY_YELLOW_NEW_COLOR_WITHOUT_ALPHA = new Color(255 / 255.0f, 155 / 255.0f, 15 / 255.0f);
+    public static readonly Color SETTINGS_BATTERY_RED_NEW_COLOR_WITHOUT_ALPHA = new Color(250 / 255.0f, 42 / 255.0f, 45 / 255.0f);
 
-    public static readonly Color PHONE_SCENE_FULL_ALPHA = new Color(221 / (float)255, 221 / (float)255, 221 / (float)255, 1f);
-    public static readonly Color PHONE_SCENE_UNFULL_ALPHA = new Color(221 / (float)255, 221 / (float)255, 221 / (float)255, 0.6f);
+    public static readonly Color PHONE_SCENE_FULL_ALPHA = new Color(221 / 255f, 221 / 255f, 221 / 255f, 1f);
+    public static readonly Color PHONE_SCENE_UNFULL_ALPHA = new Color(221 / 255f, 221 / 255f, 221 / 255f, 0.6f);
     public static readonly Color WHITE_TRANSPARENT = new Color(1, 1, 1, 0);
     // Jump scene state
     public const int LIBRARY_LAYOUT_WIDTH = 5;
