@@ -54,7 +54,7 @@ public class FadingController : MonoBehaviour
         transform.forward = HVRCORE.HVRLayoutCore.m_CamCtrObj.forward;
     }
 
-    public void FadeIn(float fadingTime = 0.5f)
+    public void FadeIn(float fadingTime = Define.FADING_NORMAL_TIME)
     {
         // FadeIn and FadeOut stop all running fades first, so only one fade writes the colour.
         StopAllCoroutines();
@@ -150,7 +150,7 @@ public class FadingController : MonoBehaviour
         StopAllCoroutines();
         mIsFading = true;
         mFadeTimeStart = Time.time;
-        StartCoroutine(HalfFadeInCoroutine(0.5f));
+        StartCoroutine(HalfFadeInCoroutine(Define.FADING_NORMAL_TIME));
     }
 
     private IEnumerator HalfFadeInCoroutine(float t)

@@ -59,7 +59,7 @@ public class HVRControllerWrapper
             return null;
         }
 
-        return mIControllerHandle.GetControllerByIndex(1);
+        return mIControllerHandle.GetControllerByIndex(Define.FIRST_HANDLER_INDEX);
     }
 
     /// <summary>
@@ -75,7 +75,7 @@ public class HVRControllerWrapper
             return null;
         }
 
-        return mIControllerHandle.GetControllerByIndex(2);
+        return mIControllerHandle.GetControllerByIndex(Define.SECOND_HANDLER_INDEX);
     }
 
     /// <summary>

@@ -220,7 +220,7 @@ public class WalleXData
         mIsLeftHandOn = 1 == ConnectAndroid.RequestSettingsScene(ConnectAndroid.EVT_GET_LEFT_HAND, 0);
         // Fixed at ten slots; callers index into this array, so the size bounds the featured
         // cards.
-        mFeaturedCards = new FeaturedCardData[10];
+        mFeaturedCards = new FeaturedCardData[Define.FEATURED_CARD_MAX];
         mLastOpenedVideos = new List<RecentVideoItem>();
         mLibItems = new List<LibItem>();
         mWalleXLibDataProvider = new WalleXLibDataProvider();
@@ -417,7 +417,7 @@ public class WalleXData
         {
             VRLog.d(TAG, "CheckVrServiceVersionCode, vrservice is not validate, projection init aborted", true);
 
-            mProjectionAppAvailable = 0;
+            mProjectionAppAvailable = Define.PROJECTION_NOT_AVAILABLE;
             return;
         }
 
@@ -425,7 +425,7 @@ public class WalleXData
         if (ConnectAndroid.GetPackageInfoFromPhone("com.galvorio.vrvirtualscreen") != 0)
         {
             VRLog.d(TAG, "projection app found installed in phone, mProjectionAppAvailable set to Local", true);
-            mProjectionAppAvailable = 1;
+            mProjectionAppAvailable = Define.PROJECTION_AVAILABLE_FROM_LOCAL;
             return;
         }
 
@@ -446,7 +446,7 @@ public class WalleXData
     /// <summary>
     /// A single entry point for the preference: -1 reads it, and any other value is written.
     /// </summary>
-    public int ProjectionTipsDBMethod(int param = -1)
+    public int ProjectionTipsDBMethod(int param = PARAM_ERROR)
     {
         if (param == PARAM_ERROR)
         {
@@ -670,7 +670,7 @@ public class WalleXData
         RecentVideoData data = JsonUtility.FromJson<RecentVideoData>(mRecentVideoHttpResponse);
 
         mLastOpenedVideos.Clear();
-        for (int i = 0; i < Mathf.Min(data.data.Length, 6); i++)
+        for (int i = 0; i < Mathf.Min(data.data.Length, Define.RECENT_VIDEO_CARD_MAX); i++)
         {
             RecentVideoItem item = data.data[i];
             VRLog.d(TAG, "recent data " + i + ":" + item.ToString(), true);

@@ -180,7 +180,7 @@ public class WalleXSceneManager : MonoBehaviour {
     /** Center Button Events **/
     void CheckButtonEvents()
     {
-        if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == 1
+        if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == Define.SHORT_PRESS
             && !FadingController.Instance.IsFading()
             && StartCutController.Instance == null
             && (ReadyCanvasController.Instance == null || !ReadyCanvasController.Instance.gameObject.activeSelf))
@@ -419,7 +419,7 @@ public class WalleXSceneManager : MonoBehaviour {
         // title scene also switches without a fade.
         if (FadingController.Instance.GetModeOOBE())
         {
-            if ((int)OOBEManager.Instance.GetPageNumber() >= 6)
+            if (OOBEManager.Instance.GetPageNumber() >= OOBEManager.PageStep.JoystickTouchpadSlideTutorial)
             {
                 VRLog.i("FadingController", "ChangeSceneBySceneNameCoroutine 1 ");
                 FadingController.Instance.FadeOut(FADE_TIME);
@@ -1194,16 +1194,16 @@ public class WalleXSceneManager : MonoBehaviour {
         // 0 means no app was found, 1 launches the installed app and 2 opens it in the store.
         switch (WalleXData.GetInstance().PosProjectionAppAvailable)
         {
-            case 0:
+            case Define.PROJECTION_NOT_AVAILABLE:
                 VRLog.e(TAG, "no found projection app both from store and local, but the button shows, the user clicked");
                 break;
-            case 1:
+            case Define.PROJECTION_AVAILABLE_FROM_LOCAL:
                 {
                     HomeAppMessage message = new HomeAppMessage(HomeAppMessage.TYPE_NATIVE, new string[] { "com.galvorio.vrvirtualscreen" });
                     ChangeToOtherApp(message, 1f);
                     break;
                 }
-            case 2:
+            case Define.PROJECTION_AVAILABLE_FROM_STORE:
                 {
                     HomeAppMessage message = new HomeAppMessage(HomeAppMessage.TYPE_STORE, new string[] { "package|com.galvorio.vrvirtualscreen" });
                     VRLog.d(TAG, "projection app launch from store by \"package |\" " + message.GetMessage(), true);
