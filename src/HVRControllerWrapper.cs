@@ -52,14 +52,14 @@ public class HVRControllerWrapper
     public static IController GetFirstController()
     {
         // Controllers are fetched by index 1 and 2; index 0 is never used here.
-        IControllerHandle mIControllerHandle = HvrApi.GetControllerHandle();
-        if (mIControllerHandle == null)
+        IControllerHandle controllerHandle = HvrApi.GetControllerHandle();
+        if (controllerHandle == null)
         {
             VRLog.w(TAG, "Controller handle is null");
             return null;
         }
 
-        return mIControllerHandle.GetControllerByIndex(Define.FIRST_HANDLER_INDEX);
+        return controllerHandle.GetControllerByIndex(Define.FIRST_HANDLER_INDEX);
     }
 
     /// <summary>
@@ -68,14 +68,14 @@ public class HVRControllerWrapper
     /// <returns> 第二手柄，句柄为空时返回null</returns>
     public static IController GetSecondController()
     {
-        IControllerHandle mIControllerHandle = HvrApi.GetControllerHandle();
-        if (mIControllerHandle == null)
+        IControllerHandle controllerHandle = HvrApi.GetControllerHandle();
+        if (controllerHandle == null)
         {
             VRLog.w(TAG, "Controller handle is null");
             return null;
         }
 
-        return mIControllerHandle.GetControllerByIndex(Define.SECOND_HANDLER_INDEX);
+        return controllerHandle.GetControllerByIndex(Define.SECOND_HANDLER_INDEX);
     }
 
     /// <summary>
@@ -84,7 +84,7 @@ public class HVRControllerWrapper
     /// <returns> 是手机手柄返回true</returns>
     public static bool IsPhoneController()
     {
-        return ((Application.platform == RuntimePlatform.Android) && HVRPluginCore.IsPhoneController());
+        return Application.platform == RuntimePlatform.Android && HVRPluginCore.IsPhoneController();
     }
 
     /// <summary>
@@ -93,9 +93,9 @@ public class HVRControllerWrapper
     /// <returns> 成功就返回true, 不成功返回false</returns>
     public static bool IsNolo()
     {
-        IControllerHandle tCController = HvrApi.GetControllerHandle();
+        IControllerHandle controllerHandle = HvrApi.GetControllerHandle();
 
-        if (tCController == null)
+        if (controllerHandle == null)
         {
             VRLog.w(TAG, "Controller handle is null");
             return false;
@@ -104,9 +104,9 @@ public class HVRControllerWrapper
         string result = string.Empty;
         // GetValue fills result with at most GET_VALUE_SIZE characters; -1 means the query failed
         // and result is not used.
-        int jobHandle = tCController.GetValue(MODEL_KEY, ref result, GET_VALUE_SIZE);
+        int resultCode = controllerHandle.GetValue(MODEL_KEY, ref result, GET_VALUE_SIZE);
 
-        if (jobHandle == -1)
+        if (resultCode == -1)
         {
             return false;
         }
@@ -122,18 +122,18 @@ public class HVRControllerWrapper
     /// <returns> 成功就返回true, 不成功返回false</returns>
     public static bool IsTurnAround()
     {
-        IControllerHandle mIControllerHandle = HvrApi.GetControllerHandle();
+        IControllerHandle controllerHandle = HvrApi.GetControllerHandle();
 
-        if (mIControllerHandle == null)
+        if (controllerHandle == null)
         {
             VRLog.w(TAG, "Controller handle is null");
             return false;
         }
 
         string result = string.Empty;
-        int jobHandle = mIControllerHandle.GetValue(TURN_AROUND_KEY, ref result, GET_VALUE_SIZE);
+        int resultCode = controllerHandle.GetValue(TURN_AROUND_KEY, ref result, GET_VALUE_SIZE);
 
-        if (jobHandle == -1)
+        if (resultCode == -1)
         {
             return false;
         }
@@ -148,18 +148,18 @@ public class HVRControllerWrapper
     /// <returns> 成功就返回true, 不成功返回false</returns>
     public static bool IsHeightAdjusted()
     {
-        IControllerHandle mIControllerHandle = HvrApi.GetControllerHandle();
+        IControllerHandle controllerHandle = HvrApi.GetControllerHandle();
 
-        if (mIControllerHandle == null)
+        if (controllerHandle == null)
         {
             VRLog.w(TAG, "Controller handle is null");
             return false;
         }
 
         string result = string.Empty;
-        int jobHandle = mIControllerHandle.GetValue(HEIGHT_ADJUSTED_NOLO_KEY, ref result, GET_VALUE_SIZE);
+        int resultCode = controllerHandle.GetValue(HEIGHT_ADJUSTED_NOLO_KEY, ref result, GET_VALUE_SIZE);
 
-        if (jobHandle == -1)
+        if (resultCode == -1)
         {
             return false;
         }
@@ -173,18 +173,18 @@ public class HVRControllerWrapper
     /// <returns>成功就返回true, 不成功返回false</returns>
     public static bool IsNoloHomeRecentered()
     {
-        IControllerHandle mIControllerHandle = HvrApi.GetControllerHandle();
+        IControllerHandle controllerHandle = HvrApi.GetControllerHandle();
 
-        if (mIControllerHandle == null)
+        if (controllerHandle == null)
         {
             VRLog.w(TAG, "Controller handle is null");
             return false;
         }
 
         string result = string.Empty;
-        int jobHandle = mIControllerHandle.GetValue(DOUBLE_CLICK_NOLO_KEY, ref result, GET_VALUE_SIZE);
+        int resultCode = controllerHandle.GetValue(DOUBLE_CLICK_NOLO_KEY, ref result, GET_VALUE_SIZE);
 
-        if (jobHandle == -1)
+        if (resultCode == -1)
         {
             return false;
         }
@@ -197,17 +197,17 @@ public class HVRControllerWrapper
     /// </summary>
     public static void ActiveNolo()
     {
-        IControllerHandle mIControllerHandle = HvrApi.GetControllerHandle();
+        IControllerHandle controllerHandle = HvrApi.GetControllerHandle();
 
-        if (mIControllerHandle == null)
+        if (controllerHandle == null)
         {
             VRLog.w(TAG, "Controller handle is null when active nolo");
             return;
         }
 
-        int jobHandle = mIControllerHandle.SetValue(ACTIVE_NOLO_KEY, TRUE_STRING);
+        int resultCode = controllerHandle.SetValue(ACTIVE_NOLO_KEY, TRUE_STRING);
 
-        if (jobHandle == -1)
+        if (resultCode == -1)
         {
             VRLog.w(TAG, "Set value failed in active nolo.");
         }
