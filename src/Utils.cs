@@ -33,8 +33,7 @@ public class Utils
         // rect follows the decoded image.
         Texture2D texture = (Texture2D)ByteToTexture(width, height, stream);
         // Pivot at the centre and 100 pixels per unit.
-        Sprite mSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100);
-        return mSprite;
+        return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100);
     }
 
     /// <summary>
@@ -102,8 +101,7 @@ public class Utils
         // The epoch is shifted to local time, so the result counts seconds from local 1970-01-01,
         // not UTC. The cast to int overflows for dates after 2038.
         DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-        int t = (int)(time - startTime).TotalSeconds;
-        return t;
+        return (int)(time - startTime).TotalSeconds;
     }
 
     /// <summary>
@@ -114,8 +112,7 @@ public class Utils
     public static string ConvertDateTimeIntMilliSecondsString(DateTime time)
     {
         DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-        string t = ((long)(time - startTime).TotalMilliseconds).ToString();
-        return t;
+        return ((long)(time - startTime).TotalMilliseconds).ToString();
     }
 
     /// <summary>
@@ -228,8 +225,7 @@ public class Utils
         // 1-or-2 rule, so the two measures can differ for the same text.
         int length = System.Text.Encoding.Default.GetBytes(originalStr).Length;
         // lengthLimit - 1 leaves room for the tail; reaching the limit exactly also truncates.
-        string returnString = length >= lengthLimit ? GetString(originalStr, lengthLimit - 1, tail) : originalStr;
-        return returnString;
+        return length >= lengthLimit ? GetString(originalStr, lengthLimit - 1, tail) : originalStr;
     }
 
     /// <summary>
@@ -337,14 +333,14 @@ public class Utils
                 // Walle is the default only if GetHelmetInfo leaves the value unchanged.
                 HelmetModel helmetModel = HelmetModel.Walle;
 
-                IHelmetHandle mIHelmetHandle = HvrApi.GetHelmetHandle();
-                if (mIHelmetHandle == null)
+                IHelmetHandle helmetHandle = HvrApi.GetHelmetHandle();
+                if (helmetHandle == null)
                 {
                     // VR1_0已经不维护，默认是WalleX
                     return ProductGeneration.Halliday;
                 }
 
-                mIHelmetHandle.GetHelmetInfo(ref helmetModel);
+                helmetHandle.GetHelmetInfo(ref helmetModel);
 
                 VRLog.i(TAG, "Helmet Model is : " + helmetModel + "    1 means Walle, 2 means WalleX, 3 means NotFound, 4 means Unknown");
                 // Any model other than Walle, including NotFound and Unknown, maps to Halliday.
@@ -457,8 +453,7 @@ public class Utils
             verticalOverflow = VerticalWrapMode.Overflow,
             horizontalOverflow = HorizontalWrapMode.Overflow
         };
-        var result = textGenerator.GetPreferredWidth(content, settings);
-        return result;
+        return textGenerator.GetPreferredWidth(content, settings);
     }
 
     /// <summary>
@@ -480,8 +475,7 @@ public class Utils
             verticalOverflow = VerticalWrapMode.Overflow,
             horizontalOverflow = HorizontalWrapMode.Overflow
         };
-        var preferredWidth = textGenerator.GetPreferredWidth(content, settings);
-        return preferredWidth;
+        return textGenerator.GetPreferredWidth(content, settings);
     }
 
     /// <summary>
