@@ -254,7 +254,7 @@ public class NoticeBoardManager : BoardManager {
         // If any label is at least 150 units wide, the two-key case uses the vertical layout so
         // long labels get a full row.
         foreach (String item in permissionKeys) {
-            if (Utils.GetTextPreferredWidthAndHeight(item) >= MIN_TITLE_LEN_LIMIT) {
+            if (Utils.GetTextPreferredWidth(item) >= MIN_TITLE_LEN_LIMIT) {
                 isLongText = true;
             }
         }

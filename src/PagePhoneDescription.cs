@@ -84,7 +84,7 @@ public class PagePhoneDescription : MonoBehaviour
 
         // Measured at the larger size every frame. For example, text 600 wide at size 24 exceeds
         // 595, so size 20 is used.
-        float width = Utils.GetTextPreferredWidthAndHeight(descriptionText.text, FONT_SIZE_MAX);
+        float width = Utils.GetTextPreferredWidth(descriptionText.text, FONT_SIZE_MAX);
         if (width > TEXT_WIDTH)
         {
             descriptionText.fontSize = FONT_SIZE_MIN;

@@ -88,7 +88,7 @@ public class PageThreeDescription : MonoBehaviour
 
         // The width is measured at the largest font size; text wider than 595 drops to size 20.
         // This runs every frame, so the size follows any text change.
-        float preferredWidth = Utils.GetTextPreferredWidthAndHeight(descriptionText.text, FONT_SIZE_MAX);
+        float preferredWidth = Utils.GetTextPreferredWidth(descriptionText.text, FONT_SIZE_MAX);
 
         if (preferredWidth > TEXT_WIDTH)
         {

@@ -72,7 +72,7 @@ public class TextAutoSize : MonoBehaviour
 
         // Width is measured at the largest font size, so the switch to the small size happens as
         // soon as the text would overflow at 24.
-        var prefferedWidth = Utils.GetTextPreferredWidthAndHeight(descriptionText.text, FONT_SIZE_MAX);
+        var prefferedWidth = Utils.GetTextPreferredWidth(descriptionText.text, FONT_SIZE_MAX);
 
         if (enableContentSizeFitter)
         {

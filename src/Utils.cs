@@ -438,7 +438,7 @@ public class Utils
     /// </summary>
     /// <param name="content">content</param>
     /// <returns>文字宽度</returns>
-    public static float GetTextPreferredWidthAndHeight(string content)
+    public static float GetTextPreferredWidth(string content)
     {
         // The font is loaded through Resources on every call; measurement always uses size 20 and
         // this font, whatever the Text really uses.
@@ -462,7 +462,7 @@ public class Utils
     /// <param name="content">content</param>
     /// <param name="fontSize">文本字体大小</param>
     /// <returns>文字宽度</returns>
-    public static float GetTextPreferredWidthAndHeight(string content, int fontSize)
+    public static float GetTextPreferredWidth(string content, int fontSize)
     {
         Font f = Resources.Load<Font>("HYQiHei-55S");
         TextGenerator textGenerator = new TextGenerator();
@@ -495,7 +495,7 @@ public class Utils
             char c = chars[i];
             // Each character is measured alone at size 20, so kerning between characters is
             // ignored.
-            var width = GetTextPreferredWidthAndHeight(c.ToString());
+            var width = GetTextPreferredWidth(c.ToString());
             currentWidth += width;
             modifiableString.Append(chars[i]);
             // The character that crosses the limit is kept before "...", so the result can go past
