@@ -93,9 +93,9 @@ public class WalleXSceneManager : MonoBehaviour {
     AsyncOperation mAsync = null;
 
     /**
-     * Defines the current process
+     * Defines the current progress
      */
-    int mProcess = 0;
+    int mProgress = 0;
     static Dictionary<string, int> ep;
 
     /**
@@ -460,13 +460,13 @@ public class WalleXSceneManager : MonoBehaviour {
         }
         // Moves only one step per frame toward the target, so activation waits at least 100 frames
         // after the load starts.
-        if (mProcess < target)
+        if (mProgress < target)
         {
-            mProcess++;
+            mProgress++;
         }
         // Setting allowSceneActivation lets the scene finish loading. ChangeSceneAsync waits on
         // isDone, which stays false until then.
-        if (mProcess >= 100 && !mAsync.allowSceneActivation)
+        if (mProgress >= 100 && !mAsync.allowSceneActivation)
         {
             mAsync.allowSceneActivation = true;
             VRLog.i(TAG, "Scene load finished");
@@ -1129,9 +1129,7 @@ public class WalleXSceneManager : MonoBehaviour {
 
     private Stack<string> GetJumpStackFromAndroid()
     {
-        string stackStr = ConnectAndroid.GetSaveStack();
-        Stack<string> stack = GetStackFromFormatStr(stackStr);
-        return stack;
+        return GetStackFromFormatStr(ConnectAndroid.GetSaveStack());
     }
 
     private Stack<string> GetStackFromFormatStr(string stack)
