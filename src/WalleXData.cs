@@ -572,7 +572,7 @@ public class WalleXData
             // With the quotes removed, a value that contains a colon is cut off at that colon by
             // Split.
             filteredLine = filteredLine.Substring(0, filteredLine.IndexOfAny(new char[] { ',', '}' }));
-            filteredLine = filteredLine.Split(':')[1].ToString();
+            filteredLine = filteredLine.Split(':')[1];
             return filteredLine;
         }
 
@@ -588,8 +588,8 @@ public class WalleXData
         StringBuilder str = new StringBuilder(mAppString);
         if (!string.Empty.Equals(appNameNeedToBeUpdated.Trim()))
         {
-            var indexOfDotANDSpace = IndexOf(str, appNameNeedToBeUpdated, STATE_INIT_NAME, true);
-            if (indexOfDotANDSpace == -1)
+            var indexOfAppName = IndexOf(str, appNameNeedToBeUpdated, STATE_INIT_NAME, true);
+            if (indexOfAppName == -1)
             {
                 mAppString = mAppString + "• " + appNameNeedToBeUpdated + "\n";
 
