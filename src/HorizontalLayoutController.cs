@@ -7,11 +7,11 @@ using UnityEngine.UI;
 /// </summary>
 public class HorizontalLayoutController : MonoBehaviour
 {
-    private RectTransform RectTransform;
+    private RectTransform mRectTransform;
 
     private void Awake()
     {
-        RectTransform = GetComponent<RectTransform>();
+        mRectTransform = GetComponent<RectTransform>();
     }
 
     private void OnApplicationPause(bool pauseStatus)
@@ -19,12 +19,12 @@ public class HorizontalLayoutController : MonoBehaviour
         // Only on resume; pausing does nothing.
         if (!pauseStatus)
         {
-            LayoutRebuilder.ForceRebuildLayoutImmediate(RectTransform);
+            LayoutRebuilder.ForceRebuildLayoutImmediate(mRectTransform);
         }
     }
 
     private void OnEnable()
     {
-        LayoutRebuilder.ForceRebuildLayoutImmediate(RectTransform);
+        LayoutRebuilder.ForceRebuildLayoutImmediate(mRectTransform);
     }
 }
