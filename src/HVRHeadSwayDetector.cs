@@ -51,7 +51,7 @@ public class HVRHeadSwayDetector : MonoBehaviour
             mIsTrackingSway = false;
             mSwayStartPosition = HVRLayoutCore.m_CamCtrObj.forward;
         }
-        else if (!(mIsTrackingSway) && mCoolDown <= 0f)
+        else if (!mIsTrackingSway && mCoolDown <= 0f)
         {
             mSwayEndPosition = HVRLayoutCore.m_CamCtrObj.forward;
             mIsTrackingSway = true;
