@@ -10,9 +10,4 @@ public class HVRInputModule : BaseInputModule
     {
         return EngineHost.Pointer;
     }
-
-    /// <summary>Nothing to do: the engine host dispatches the pointer's events.</summary>
-    public override void Process()
-    {
-    }
 }

@@ -60,6 +60,5 @@ namespace UnityEngine.EventSystems
 
     public abstract class BaseInputModule : UIBehaviour
     {
-        public abstract void Process();
     }
 }

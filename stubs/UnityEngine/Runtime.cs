@@ -28,7 +28,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         A = 97,
         D = 100,
         E = 101,
