@@ -290,7 +290,7 @@ public class ConnectAndroid
     /// <summary>
     /// 获取请求来源。
     /// </summary>
-    public static string GetRequestResource()
+    public static string GetRequestSource()
     {
         string source = string.Empty;
         try

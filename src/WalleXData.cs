@@ -274,7 +274,7 @@ public class WalleXData
     {
         mJumpType = ConnectAndroid.GetJumpType();
         mJumpExtraParam = ConnectAndroid.GetJumpExtraParam();
-        mRequestResource = ConnectAndroid.GetRequestResource();
+        mRequestResource = ConnectAndroid.GetRequestSource();
     }
 
     public void UpdateJumpTypeWithUseState()
