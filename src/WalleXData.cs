@@ -100,7 +100,7 @@ public class WalleXData
 
     private string mJumpType = string.Empty;
     private string mJumpTypeWithUseState = string.Empty;
-    private string mRequestResource = string.Empty;
+    private string mRequestSource = string.Empty;
     private string mJumpExtraParam = string.Empty;
 
     public string mYoukuGuid;
@@ -274,7 +274,7 @@ public class WalleXData
     {
         mJumpType = ConnectAndroid.GetJumpType();
         mJumpExtraParam = ConnectAndroid.GetJumpExtraParam();
-        mRequestResource = ConnectAndroid.GetRequestSource();
+        mRequestSource = ConnectAndroid.GetRequestSource();
     }
 
     public void UpdateJumpTypeWithUseState()
@@ -972,7 +972,7 @@ public class WalleXData
     {
         get
         {
-            return mRequestResource;
+            return mRequestSource;
         }
     }
 
