@@ -39,8 +39,8 @@ public class HVRJoystickShakeDetector : MonoBehaviour
     private IController iController;
     private Posture mPosture;
 
-    private Quaternion mShakeStartPosition;
-    private Quaternion mShakeEndPosition;
+    private Quaternion mShakeStartRotation;
+    private Quaternion mShakeEndRotation;
     /// <summary>
     /// This is an initialization function
     /// </summary>
@@ -76,7 +76,7 @@ public class HVRJoystickShakeDetector : MonoBehaviour
             if (mIsTrackingShaked)
             {
                 mIsTrackingShaked = false;
-                mShakeStartPosition = mPosture.rotation;
+                mShakeStartRotation = mPosture.rotation;
                 // Sets the cooldown at the start sample, so the end sample is taken only after
                 // mCoolDownLimit seconds have passed.
                 mCoolDown = mCoolDownLimit;
@@ -84,7 +84,7 @@ public class HVRJoystickShakeDetector : MonoBehaviour
             }
             else if (!mIsTrackingShaked && mCoolDown <= mCoolDownBase)
             {
-                mShakeEndPosition = mPosture.rotation;
+                mShakeEndRotation = mPosture.rotation;
                 mIsCheckingShaked = true;
             }
             if (mIsCheckingShaked)
@@ -93,7 +93,7 @@ public class HVRJoystickShakeDetector : MonoBehaviour
                 mIsCheckingShaked = false;
 
                 // Angle between the start and end orientations, in degrees from 0 to 180.
-                float mTempAngle = Quaternion.Angle(mShakeStartPosition, mShakeEndPosition);
+                float mTempAngle = Quaternion.Angle(mShakeStartRotation, mShakeEndRotation);
 
                 // Maps the angle into three bands and reports a fixed value for each band, not the
                 // measured angle.
