@@ -1319,16 +1319,16 @@ public class ConnectAndroid
     /// </summary>
     public static string GetDegreeType(string packageName)
     {
-        string json = string.Empty;
+        string degreeType = string.Empty;
         try
         {
-            json = GetInstance().GetCurrentActivity().Call<string>("getDegreeType", packageName);
+            degreeType = GetInstance().GetCurrentActivity().Call<string>("getDegreeType", packageName);
         }
         catch
         {
             VRLog.w(TAG, "Failed to get degree type.");
         }
-        return json;
+        return degreeType;
     }
 
     /// <summary>
