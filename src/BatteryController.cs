@@ -20,7 +20,7 @@ public class BatteryController : UIBaseController, IPointerEnterHandler, IPointe
         base.Start();
         mBatteryPercentageImage = transform.Find("BatteryPercentage").GetComponent<Image>();
         // Polls the battery at once and then every five seconds until OnDestroy cancels it.
-        InvokeRepeating("UpdateBatteryFormAndroid", 0.0f, 5.0f);
+        InvokeRepeating("UpdateBatteryFormAndroid", 0.0f, Define.UPDATE_TIME);
         mBatteryText = transform.Find("BatteryPercentage/Text").GetComponent<Text>();
         mBatteryText.gameObject.SetActive(false);
     }

@@ -109,14 +109,14 @@ public class BatteryControllerQ : MonoBehaviour, IPointerEnterHandler, IPointerE
         {
             case ProductGeneration.WindowsEditor:
                 // The editor polls every 5 seconds using the serialized Product and values.
-                InvokeRepeating("UpdateBatteryInWindowsEditor", 0f, 5f);
+                InvokeRepeating("UpdateBatteryInWindowsEditor", 0f, Define.UPDATE_TIME);
                 break;
             case ProductGeneration.Vr2:
                 UiRefresh(ProductGeneration.Vr2);
                 mPartBackground = helmetBackground;
                 // A Vr2 headset is polled every 5 seconds; Halliday relies on Android callbacks
                 // instead.
-                InvokeRepeating("UpdateBatteryFromAndroidWalleX", 0f, 5f);
+                InvokeRepeating("UpdateBatteryFromAndroidWalleX", 0f, Define.UPDATE_TIME);
                 break;
             case ProductGeneration.Halliday:
                 UiRefresh(ProductGeneration.Halliday);

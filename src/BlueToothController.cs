@@ -10,7 +10,7 @@ public class BlueToothController : UIBaseController {
         base.Start();
 
         // update every 5s
-        InvokeRepeating("UpdateBluetoothState", 0, 5);
+        InvokeRepeating("UpdateBluetoothState", 0, Define.UPDATE_TIME);
     }
 
     public void OnDestroy() {

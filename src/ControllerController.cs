@@ -18,7 +18,7 @@ public class ControllerController : UIBaseController
         base.Start();
         // Polls every 5 seconds starting now; the first poll runs before any RefreshUI, so
         // mControllerStatus starts at its default.
-        InvokeRepeating("UpdateControllerState", 0.0f, 5.0f);
+        InvokeRepeating("UpdateControllerState", 0.0f, Define.UPDATE_TIME);
     }
 
     public void OnDestroy()

@@ -15,7 +15,7 @@ public class ControllerControllerQ : UIBaseController
     public override void Start()
     {
         base.Start();
-        InvokeRepeating("UpdateControllerState", 0f, 5f);
+        InvokeRepeating("UpdateControllerState", 0f, Define.UPDATE_TIME);
     }
 
     public void OnDestroy()

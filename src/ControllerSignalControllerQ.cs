@@ -143,7 +143,7 @@ public class ControllerSignalControllerQ : MonoBehaviour, IPointerEnterHandler, 
 
         // The first call runs at once, then every 5 seconds; the name must stay in step with
         // UpdateStateRepeatedly.
-        InvokeRepeating("UpdateStateRepeatedly", 0.0f, 5.0f);
+        InvokeRepeating("UpdateStateRepeatedly", 0.0f, Define.UPDATE_TIME);
     }
 
     private void Start()

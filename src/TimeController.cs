@@ -35,7 +35,7 @@ public class TimeController : MonoBehaviour
     {
         timeText = GetComponent<Text>();
         // 立即执行，每隔5秒执行一次
-        InvokeRepeating("UpdateTime", 0f, 5);
+        InvokeRepeating("UpdateTime", 0f, Define.UPDATE_TIME);
     }
 
     public void OnDestroy()

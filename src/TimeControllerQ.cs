@@ -42,7 +42,7 @@ public class TimeControllerQ : MonoBehaviour, IPointerEnterHandler, IPointerExit
 
         // Runs at once and then every 3 seconds, so the clock can lag behind the real minute by up
         // to 3 seconds.
-        InvokeRepeating("UpdateTime", 0.0f, 3.0f);
+        InvokeRepeating("UpdateTime", 0.0f, Define.UPDATE_TIME_SHORT);
     }
 
     private void Start()

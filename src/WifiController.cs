@@ -20,7 +20,7 @@ public class WifiController : UIBaseController
     {
         base.Start();
         RefreshUI();
-        InvokeRepeating("UpdateWifiSignalLevel", 0.0f, 5.0f);
+        InvokeRepeating("UpdateWifiSignalLevel", 0.0f, Define.UPDATE_TIME);
     }
 
     public void OnDestroy()

@@ -158,7 +158,7 @@ public class WifiControllerQ : MonoBehaviour, IPointerEnterHandler, IPointerExit
             else
             {
                 // Same 1.5-second rate as in Awake; the first call runs at once.
-                InvokeRepeating("UpdateWifiOrSignalLevel", 0f, 1.500f);
+                InvokeRepeating("UpdateWifiOrSignalLevel", 0f, Define.UPDATE_TIME_SHORTEST);
                 VRLog.i(TAG, "OnApplicationPause, pauseState : " + pauseState
                     + ", " + (pauseState ? "OnPause" : "OnResume") + ", after, is invoking : "
                     + IsInvoking("UpdateWifiOrSignalLevel"));
@@ -179,7 +179,7 @@ public class WifiControllerQ : MonoBehaviour, IPointerEnterHandler, IPointerExit
 
         VRLog.i(TAG, "Awake, before, is invoking : " + IsInvoking("UpdateWifiOrSignalLevel"));
         // Refresh status bar per 1.5s.
-        InvokeRepeating("UpdateWifiOrSignalLevel", 0f, 1.500f);
+        InvokeRepeating("UpdateWifiOrSignalLevel", 0f, Define.UPDATE_TIME_SHORTEST);
         VRLog.i(TAG, "Awake, after, is invoking : " + IsInvoking("UpdateWifiOrSignalLevel"));
     }
 
