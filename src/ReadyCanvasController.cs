@@ -149,7 +149,7 @@ public class ReadyCanvasController : MonoBehaviour
             }
         }
         // When long press the handle, we need to recenter and back to phone scene
-        else if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == 2)
+        else if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == Define.LONG_PRESS)
         {
             if (needShowRecenterInfo)
             {

@@ -162,7 +162,7 @@ public class RecenterBase : MonoBehaviour
     /// </summary>
     protected bool IsPresssButtonRecentered()
     {
-        if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == 2)
+        if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == Define.LONG_PRESS)
         {
             return true;
         }

@@ -65,13 +65,13 @@ public class SettingsManager : MonoBehaviour
                 }
                 // Back closes the more-settings panel first; it goes home only when that panel is
                 // already closed.
-                if (ButtonUtils.Instance.BackButtonShortOrLongPressed() == 1 && moreSettingsPanel.gameObject.activeSelf)
+                if (ButtonUtils.Instance.BackButtonShortOrLongPressed() == Define.SHORT_PRESS && moreSettingsPanel.gameObject.activeSelf)
                 {
                     moreSettingsPanel.gameObject.SetActive(false);
                 }
-                else if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == 1
-                    || ((ButtonUtils.Instance.BackButtonShortOrLongPressed() == 1 && !moreSettingsPanel.gameObject.activeSelf)
-                    || (ButtonUtils.Instance.BackButtonShortOrLongPressed() == 2 && !FadingController.Instance.IsFading() && cooldown <= 0)))
+                else if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == Define.SHORT_PRESS
+                    || ((ButtonUtils.Instance.BackButtonShortOrLongPressed() == Define.SHORT_PRESS && !moreSettingsPanel.gameObject.activeSelf)
+                    || (ButtonUtils.Instance.BackButtonShortOrLongPressed() == Define.LONG_PRESS && !FadingController.Instance.IsFading() && cooldown <= 0)))
                 {
                     // Restarting the cooldown stops Update from repeating the scene change in the
                     // next frames.
