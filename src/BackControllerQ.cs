@@ -24,7 +24,7 @@ public class BackControllerQ : SettingsOnHoverHandlerQ
     /// <summary>
     /// Starts at 0.55 s, so clicks right after the scene opens are ignored.
     /// </summary>
-    private float cooldown = 0.55f;
+    private float cooldown = Define.COOLDOWN_SCENE_JUMP;
 
     public override void Start()
     {
@@ -71,7 +71,7 @@ public class BackControllerQ : SettingsOnHoverHandlerQ
         }
         Controller3Dof.Instance.PlayClickSound();
         // Restart the cooldown before switching scene so repeated clicks in 0.55 s do nothing.
-        cooldown = 0.55f;
+        cooldown = Define.COOLDOWN_SCENE_JUMP;
         SceneBackButtonController();
     }
 

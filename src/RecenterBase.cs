@@ -61,7 +61,7 @@ public class RecenterBase : MonoBehaviour
         // Long press to recenter ob
         if (IsPresssButtonRecentered() && mReadyCooldown == 0)
         {
-            mReadyCooldown = 1.05f;
+            mReadyCooldown = Define.COOLDOWN_MAX;
             RecenterObject();
             VRLog.i(TAG, "Update(), long press home button to recenter ready canvas");
         }

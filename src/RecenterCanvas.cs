@@ -40,7 +40,7 @@ public class RecenterCanvas : RecenterBase
         // Long press to recenter ob
         if (IsPresssButtonRecentered() && mCooldown == 0)
         {
-            mCooldown = 1.05f;
+            mCooldown = Define.COOLDOWN_MAX;
             RecenterObject();
             VRLog.i(TAG, "Update(), long press home button to recenter canvas, canvas index is " + index);
         }

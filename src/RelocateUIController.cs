@@ -21,7 +21,7 @@ public class RelocateUIController : SettingsOnHoverHandler
     /// <summary>
     /// About 1.05 seconds after load during which clicks are ignored.
     /// </summary>
-    float cooldown = 1.05f;
+    float cooldown = Define.COOLDOWN_MAX;
 
     public override void Start()
     {

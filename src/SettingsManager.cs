@@ -14,7 +14,7 @@ public class SettingsManager : MonoBehaviour
     /// <summary>
     /// No button handling until about 1.05 seconds have passed.
     /// </summary>
-    float cooldown = 1.05f;
+    float cooldown = Define.COOLDOWN_MAX;
 
     void Start()
     {
@@ -75,7 +75,7 @@ public class SettingsManager : MonoBehaviour
                 {
                     // Restarting the cooldown stops Update from repeating the scene change in the
                     // next frames.
-                    cooldown = 1.05f;
+                    cooldown = Define.COOLDOWN_MAX;
                     WalleXSceneManager.Instance.ChangeSceneBySceneName("HomeScene");
                 }
                 break;
