@@ -78,7 +78,7 @@ public class ReadyCanvasController : MonoBehaviour
         // Slots are indexed by ControllerType; OTHER (3) has no slot, so only NOLO, PHONE and
         // HANDLE are ever displayed and DisplayRecenter(OTHER) would overrun this array and
         // textKeys.
-        recenterTransform = new Transform[3];
+        recenterTransform = new Transform[TYPE_COUNT];
         readyText = transform.Find("Panel/Text").GetComponent<Text>();
         recenterTransform[(int)ControllerType.PHONE] = transform.Find("Panel/Phone");
         recenterTransform[(int)ControllerType.HANDLE] = transform.Find("Panel/Image");
@@ -254,7 +254,7 @@ public class ReadyCanvasController : MonoBehaviour
         // string.
         readyText.text = ConnectAndroid.GetStringByName(TAG, textKeys[(int)type], true);
         // Nolo locate on anchor left
-        if ((int)type == (int)ControllerType.NOLO)
+        if (type == ControllerType.NOLO)
         {
             readyText.alignment = TextAnchor.MiddleLeft;
         }
@@ -271,8 +271,8 @@ public class ReadyCanvasController : MonoBehaviour
     {
         VRLog.i("FadingController", "ReadyResetCenterCoroutine");
         // The wait matches the fade length so the canvas is removed only once the screen is dark.
-        FadingController.Instance.FadeOut(0.5f);
-        yield return new WaitForSeconds(0.5f);
+        FadingController.Instance.FadeOut(Define.FADING_NORMAL_TIME);
+        yield return new WaitForSeconds(Define.FADING_NORMAL_TIME);
 
         EnviromentController.Instance.SetBlackBg();
         gameObject.SetActive(false);
