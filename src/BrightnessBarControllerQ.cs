@@ -105,7 +105,7 @@ public class BrightnessBarControllerQ : MonoBehaviour, IPointerEnterHandler, IPo
     private void OnReduceClick()
     {
         VRLog.d(TAG, "OnReduceClick", true);
-        mBrightnessLevel = (mBrightnessLevel <= 0) ? 0 : mBrightnessLevel - 1;
+        mBrightnessLevel = (mBrightnessLevel <= BrightnessControllerQ.BRIGHTNESS_MIN_VALUE) ? BrightnessControllerQ.BRIGHTNESS_MIN_VALUE : mBrightnessLevel - 1;
         ChangeBlocksState();
         mBrightnessChangeEvent.Invoke(mBrightnessLevel);
         mClickAddOrReduce = true;
@@ -117,11 +117,11 @@ public class BrightnessBarControllerQ : MonoBehaviour, IPointerEnterHandler, IPo
         // One headset version allows levels 0-9; every other version caps at 0-4.
         if (Utils.DistinguishHelmetVersion() == Utils.ProductGeneration.Vr2)
         {
-        mBrightnessLevel = (mBrightnessLevel >= 9) ? 9 : mBrightnessLevel + 1;
+            mBrightnessLevel = (mBrightnessLevel >= BrightnessControllerQ.BRIGHTNESS_MAX_VALUE) ? BrightnessControllerQ.BRIGHTNESS_MAX_VALUE : mBrightnessLevel + 1;
         }
         else
         {
-        mBrightnessLevel = (mBrightnessLevel >= 4) ? 4 : mBrightnessLevel + 1;
+            mBrightnessLevel = (mBrightnessLevel >= BrightnessControllerQ.BRIGHTNESS_HALLIDAY_MAX_VALUE) ? BrightnessControllerQ.BRIGHTNESS_HALLIDAY_MAX_VALUE : mBrightnessLevel + 1;
         }
         ChangeBlocksState();
         mBrightnessChangeEvent.Invoke(mBrightnessLevel);
@@ -197,15 +197,15 @@ public class BrightnessBarControllerQ : MonoBehaviour, IPointerEnterHandler, IPo
         // 1 hides and stops swipes, 2 hides but keeps swipes, 3 shows; other values do nothing.
         switch (state)
         {
-        case 1:
+        case BrightnessControllerQ.BRIGHTNESS_STATE_NORMAL:
             UnRegisterControllerSwipe();
             transform.gameObject.SetActive(false);
             break;
-        case 2:
+        case BrightnessControllerQ.BRIGHTNESS_STATE_HOVERED:
             RegisterControllerSwipe();
             transform.gameObject.SetActive(false);
             break;
-        case 3:
+        case BrightnessControllerQ.BRIGHTNESS_STATE_PRESSED:
             transform.gameObject.SetActive(true);
             break;
         default:
