@@ -29,7 +29,7 @@ public class BrightnessBarController : MonoBehaviour, IPointerEnterHandler, IPoi
     /*/ click action /*/
     private UnityAction mReduceAction;
     private UnityAction mAddAction;
-    private UnityAction<int>[] mBlocks;
+    private UnityAction<int>[] mBlockActions;
 
     /// <summary>
     /// Gates touchpad swipes in Update; the parent's hovered and normal states switch it on and
@@ -94,7 +94,7 @@ public class BrightnessBarController : MonoBehaviour, IPointerEnterHandler, IPoi
         {
             // The block's own index is passed along, so a click sets the level to that index
             // directly.
-            blocks[i].GetComponent<BrightnessBlockController>().RegisterActions(i, mBlocks[i]);
+            blocks[i].GetComponent<BrightnessBlockController>().RegisterActions(i, mBlockActions[i]);
         }
     }
 
@@ -102,10 +102,10 @@ public class BrightnessBarController : MonoBehaviour, IPointerEnterHandler, IPoi
     {
         mReduceAction = OnReduceClick;
         mAddAction = OnAddClick;
-        mBlocks = new UnityAction<int>[blocks.Length];
+        mBlockActions = new UnityAction<int>[blocks.Length];
         for (int i = 0; i < blocks.Length; i++)
         {
-            mBlocks[i] = OnBlockClick;
+            mBlockActions[i] = OnBlockClick;
         }
     }
 

@@ -19,7 +19,7 @@ public class BrightnessBarControllerQ : MonoBehaviour, IPointerEnterHandler, IPo
 
     private UnityAction mReduceAction;
     private UnityAction mAddAction;
-    private UnityAction<int>[] mBlocks;
+    private UnityAction<int>[] mBlockActions;
 
     private bool mIsRegisterSwipe = false;
     //report bright event
@@ -86,7 +86,7 @@ public class BrightnessBarControllerQ : MonoBehaviour, IPointerEnterHandler, IPo
         // Block index i is passed to its block so a click sets the level to i.
         for (int i = 0; i < blocks.Length; i++)
         {
-            blocks[i].GetComponent<BrightnessBlockControllerQ>().RegisterActions(i, mBlocks[i]);
+            blocks[i].GetComponent<BrightnessBlockControllerQ>().RegisterActions(i, mBlockActions[i]);
         }
     }
 
@@ -95,10 +95,10 @@ public class BrightnessBarControllerQ : MonoBehaviour, IPointerEnterHandler, IPo
         mReduceAction = OnReduceClick;
         mAddAction = OnAddClick;
 
-        mBlocks = new UnityAction<int>[blocks.Length];
+        mBlockActions = new UnityAction<int>[blocks.Length];
         for (int i = 0; i < blocks.Length; i++)
         {
-            mBlocks[i] = OnBlockClick;
+            mBlockActions[i] = OnBlockClick;
         }
     }
 
