@@ -14,7 +14,7 @@ public class BackController : SettingsOnHoverHandlerQ {
     [SerializeField]
     private Transform mMorePanel;
 
-    private Image bgmImage;
+    private Image buttonImage;
 
     private bool isFocus;
 
@@ -35,7 +35,7 @@ public class BackController : SettingsOnHoverHandlerQ {
     public override void Start() {
         base.Start();
         BACK = ConnectAndroid.GetStringByName("BackController Start() " + BACK, "dock_back");
-        bgmImage = GetComponent<Image>();
+        buttonImage = GetComponent<Image>();
     }
 
     // Update is called once per frame
@@ -84,8 +84,8 @@ public class BackController : SettingsOnHoverHandlerQ {
     }
 
     public void RefreshUi() {
-        if (bgmImage) {
-            bgmImage.sprite = isFocus ? backSpritesHover : backSpritesNormal;
+        if (buttonImage) {
+            buttonImage.sprite = isFocus ? backSpritesHover : backSpritesNormal;
         }
 
     }

@@ -17,7 +17,7 @@ public class BackControllerQ : SettingsOnHoverHandlerQ
     [SerializeField]
     private Transform mMorePanel;
 
-    private Image bgmImage;
+    private Image buttonImage;
 
     private bool isFocus;
     private string backButtonName = string.Empty;
@@ -30,7 +30,7 @@ public class BackControllerQ : SettingsOnHoverHandlerQ
     {
         base.Start();
         backButtonName = ConnectAndroid.GetStringByName("BackControllerQ Start() " + backButtonName, "dock_back", true);
-        bgmImage = GetComponent<Image>();
+        buttonImage = GetComponent<Image>();
     }
 
     private void Update()
@@ -95,10 +95,10 @@ public class BackControllerQ : SettingsOnHoverHandlerQ
     /// </summary>
     private void RefreshUi()
     {
-        // Hover can arrive before Start sets bgmImage, so a null image is skipped.
-        if (bgmImage)
+        // Hover can arrive before Start sets buttonImage, so a null image is skipped.
+        if (buttonImage)
         {
-            bgmImage.sprite = isFocus ? backSpritesHover : backSpritesNormal;
+            buttonImage.sprite = isFocus ? backSpritesHover : backSpritesNormal;
         }
     }
 }

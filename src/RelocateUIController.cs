@@ -14,7 +14,7 @@ public class RelocateUIController : SettingsOnHoverHandler
     [SerializeField]
     private Sprite hoveredSprite;
 
-    private Image bgmImage;
+    private Image buttonImage;
 
     private string RELOCATE = string.Empty;
 
@@ -29,7 +29,7 @@ public class RelocateUIController : SettingsOnHoverHandler
 
         RELOCATE = ConnectAndroid.GetStringByName($"{TAG} Start() {RELOCATE}", "settings_reorient");
 
-        bgmImage = GetComponent<Image>();
+        buttonImage = GetComponent<Image>();
 
         IHelmetHandle iHelmet = HvrApi.GetHelmetHandle();
         if (iHelmet != null)
@@ -86,6 +86,6 @@ public class RelocateUIController : SettingsOnHoverHandler
     public void RefreshUI()
     {
         SetStringContent(RELOCATE);
-        bgmImage.sprite = isFocus ? hoveredSprite : normalSprite;
+        buttonImage.sprite = isFocus ? hoveredSprite : normalSprite;
     }
 }

@@ -12,12 +12,12 @@ public class SafezoneUIController : SettingsOnHoverHandler
     [SerializeField]
     private Sprite hoveredSprite;
 
-    private Image bgmImage;
+    private Image buttonImage;
 
     public override void Start()
     {
         base.Start();
-        bgmImage = GetComponent<Image>();
+        buttonImage = GetComponent<Image>();
     }
 
     /// <summary>
@@ -45,6 +45,6 @@ public class SafezoneUIController : SettingsOnHoverHandler
     public void RefreshUI()
     {
         // Hover only swaps the sprite; no caption is set.
-        bgmImage.sprite = isFocus ? hoveredSprite : normalSprite;
+        buttonImage.sprite = isFocus ? hoveredSprite : normalSprite;
     }
 }

@@ -12,12 +12,12 @@ public class ScreenShotUIController : SettingsOnHoverHandler
     [SerializeField]
     private Sprite hoveredSprite;
 
-    private Image bgmImage;
+    private Image buttonImage;
 
     public override void Start()
     {
         base.Start();
-        bgmImage = GetComponent<Image>();
+        buttonImage = GetComponent<Image>();
     }
 
     /// <summary>
@@ -45,6 +45,6 @@ public class ScreenShotUIController : SettingsOnHoverHandler
     public void RefreshUI()
     {
         // Same hover sprite swap as the safezone button.
-        bgmImage.sprite = isFocus ? hoveredSprite : normalSprite;
+        buttonImage.sprite = isFocus ? hoveredSprite : normalSprite;
     }
 }
