@@ -8,8 +8,8 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class BatteryController : UIBaseController, IPointerEnterHandler, IPointerExitHandler
 {
-    private const float BUTTERY_LOW_RATIO = 0.5f;
-    private const float BUTTERY_VERY_LOW_RATIO = 0.15f;
+    private const float BATTERY_LOW_RATIO = 0.5f;
+    private const float BATTERY_VERY_LOW_RATIO = 0.15f;
     private Image mBatteryPercentageImage;
     private Text mBatteryText;
     private float mRatio = 0;
@@ -54,11 +54,11 @@ public class BatteryController : UIBaseController, IPointerEnterHandler, IPointe
         mBatteryPercentageImage.fillAmount = ratio;
         // Thresholds: 0.5 and above is white, 0.15 up to 0.5 is yellow, below 0.15 is red; for
         // example 0.15 is yellow and 0.14 is red.
-        if (ratio >= BUTTERY_LOW_RATIO)
+        if (ratio >= BATTERY_LOW_RATIO)
         {
             mBatteryPercentageImage.color = Define.SETTINGS_BATTERY_WITHE_COLOR;
         }
-        else if (ratio >= BUTTERY_VERY_LOW_RATIO)
+        else if (ratio >= BATTERY_VERY_LOW_RATIO)
         {
             mBatteryPercentageImage.color = Define.SETTINGS_BATTERY_YELLOW_COLOR;
         }
