@@ -143,14 +143,14 @@ public class BatteryControllerQ : MonoBehaviour, IPointerEnterHandler, IPointerE
         if (runtimePlatform != RuntimePlatform.Android)
             return ProductGeneration.WindowsEditor;
 
-        var HelmetStyleIndex = HelmetModel.HVR_HELMET_SECOND_GEN;
-        HvrApi.GetHelmetHandle().GetHelmetInfo(ref HelmetStyleIndex);
+        var helmetModel = HelmetModel.HVR_HELMET_SECOND_GEN;
+        HvrApi.GetHelmetHandle().GetHelmetInfo(ref helmetModel);
         VRLog.i(TAG, 
-            "Helmet Model is : " + HelmetStyleIndex + 
+            "Helmet Model is : " + helmetModel + 
             "    HVR_HELMET_FIRST_GEN, HVR_HELMET_SECOND_GEN, HVR_HELMET_NOT_FOUND, HVR_HELMET_UNKNOWN,");
         // Anything other than second generation, including not found or unknown, counts as
         // Halliday.
-        Product = HelmetStyleIndex.Equals(HelmetModel.HVR_HELMET_SECOND_GEN) ? ProductGeneration.Vr2 : ProductGeneration.Halliday;
+        Product = helmetModel.Equals(HelmetModel.HVR_HELMET_SECOND_GEN) ? ProductGeneration.Vr2 : ProductGeneration.Halliday;
         return Product;
     }
 

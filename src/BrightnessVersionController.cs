@@ -34,12 +34,12 @@ public class BrightnessVersionController: MonoBehaviour
         switch (Application.platform)
         {
             case RuntimePlatform.Android:
-                HelmetModel wallexId = HelmetModel.HELMET_WALLE;
-                HvrApi.GetHelmetHandle().GetHelmetInfo(ref wallexId);
-                VRLog.i(TAG, "Helmet Model is : " + wallexId + "    1 means Walle, 2 means WalleX, 3 means NotFound, 4 means Unknown");
+                HelmetModel helmetModel = HelmetModel.HELMET_WALLE;
+                HvrApi.GetHelmetHandle().GetHelmetInfo(ref helmetModel);
+                VRLog.i(TAG, "Helmet Model is : " + helmetModel + "    1 means Walle, 2 means WalleX, 3 means NotFound, 4 means Unknown");
                 // Every model except HELMET_WALLE, including not-found and unknown, maps to
                 // Halliday.
-                return wallexId == HelmetModel.HELMET_WALLE ? ProductGeneration.Vr2 : ProductGeneration.Halliday;
+                return helmetModel == HelmetModel.HELMET_WALLE ? ProductGeneration.Vr2 : ProductGeneration.Halliday;
             case RuntimePlatform.WindowsEditor:
                 // In the editor the generation comes from the inspector field.
                 return DefaultHelmetGeneration;
