@@ -51,10 +51,10 @@ public class UpdateNotificationRedPointController : MonoBehaviour
 	{
 		WalleXData.GetInstance().ClearUpdateNotificationDBProperties();
         // Return value is used as the count of update items, read by index from 0.
-        int retCode = ConnectAndroid.GetUpdatePackageList();
-        if (retCode != 0)
+        int updateCount = ConnectAndroid.GetUpdatePackageList();
+        if (updateCount != 0)
         {
-            for (int i = 0; i < retCode; ++i)
+            for (int i = 0; i < updateCount; ++i)
             {
                 String packageName = ConnectAndroid.GetUpdatePackageListItem(i);
                 ConnectAndroid.CheckPackageInfoFromServer(packageName);
@@ -71,9 +71,9 @@ public class UpdateNotificationRedPointController : MonoBehaviour
 		    VRLog.w(TAG,"dynamic list Setting DB is null");
             return;
         }
-        foreach (var PackageInfo in updatePackageInfoArrays)
+        foreach (var packageInfo in updatePackageInfoArrays)
         {
-           PackagesCheckedOneByOne(PackageInfo);
+           PackagesCheckedOneByOne(packageInfo);
         }		
 	}
 
@@ -103,8 +103,8 @@ public class UpdateNotificationRedPointController : MonoBehaviour
 
     private void SetUpdateNotificationRedPointDisplay()
     {
-        Color mColor = mUpdateNotificationRedPoint.color;
-        mColor.a = PlayerPrefs.GetFloat("UpdateNotificationRedPointDisplay");
-        mUpdateNotificationRedPoint.color = mColor;
+        Color color = mUpdateNotificationRedPoint.color;
+        color.a = PlayerPrefs.GetFloat("UpdateNotificationRedPointDisplay");
+        mUpdateNotificationRedPoint.color = color;
     }
 }
