@@ -26,8 +26,8 @@ public class MoreSettingManager : MonoBehaviour {
     private Transform mDeviceCover;
 
     private Button mOpenSourceButon;
-    private Image mArrow;
-    private Text mText;
+    private Image mOpenSourceArrow;
+    private Text mOpenSourceText;
     private Transform mOpenSourceCover;
 
     private Button mCarrierButon;
@@ -66,8 +66,8 @@ public class MoreSettingManager : MonoBehaviour {
         mDeviceText = transform.Find("PanelMenu/DeviceMsgButton/Text").GetComponent<Text>();
 
         mOpenSourceButon = transform.Find("PanelMenu/OpenSourceButton").GetComponent<Button>();
-        mArrow = transform.Find("PanelMenu/OpenSourceButton/Arrow").GetComponent<Image>();
-        mText = transform.Find("PanelMenu/OpenSourceButton/Text").GetComponent<Text>();
+        mOpenSourceArrow = transform.Find("PanelMenu/OpenSourceButton/Arrow").GetComponent<Image>();
+        mOpenSourceText = transform.Find("PanelMenu/OpenSourceButton/Text").GetComponent<Text>();
 
         mDeviceCover = transform.Find("PanelMenu/DeviceMsgButton/Cover");
         mOpenSourceCover = transform.Find("PanelMenu/OpenSourceButton/Cover");
@@ -126,8 +126,8 @@ public class MoreSettingManager : MonoBehaviour {
         mCarrierCover.gameObject.SetActive(false);
         mDeviceArrow.color = mTextSelectedColor;
         mDeviceText.color = mTextSelectedColor;
-        mArrow.color = mTextInitialColor;
-        mText.color = mTextInitialColor;
+        mOpenSourceArrow.color = mTextInitialColor;
+        mOpenSourceText.color = mTextInitialColor;
         mCarrierArrow.color = mTextInitialColor;
         mCarrierText.color = mTextInitialColor;
     }
@@ -146,8 +146,8 @@ public class MoreSettingManager : MonoBehaviour {
         mCarrierCover.gameObject.SetActive(false);
         mDeviceArrow.color = mTextInitialColor;
         mDeviceText.color = mTextInitialColor;
-        mArrow.color = mTextSelectedColor;
-        mText.color = mTextSelectedColor;
+        mOpenSourceArrow.color = mTextSelectedColor;
+        mOpenSourceText.color = mTextSelectedColor;
         mCarrierArrow.color = mTextInitialColor;
         mCarrierText.color = mTextInitialColor;
     }
@@ -166,8 +166,8 @@ public class MoreSettingManager : MonoBehaviour {
         mCarrierCover.gameObject.SetActive(true);
         mDeviceArrow.color = mTextInitialColor;
         mDeviceText.color = mTextInitialColor;
-        mArrow.color = mTextInitialColor;
-        mText.color = mTextInitialColor;
+        mOpenSourceArrow.color = mTextInitialColor;
+        mOpenSourceText.color = mTextInitialColor;
         mCarrierArrow.color = mTextSelectedColor;
         mCarrierText.color = mTextSelectedColor;
     }
