@@ -59,7 +59,7 @@ public class RecenterBase : MonoBehaviour
             mReadyCooldown = 0;
         }
         // Long press to recenter ob
-        if (IsPresssButtonRecentered() && mReadyCooldown == 0)
+        if (IsPressButtonRecentered() && mReadyCooldown == 0)
         {
             mReadyCooldown = Define.COOLDOWN_MAX;
             RecenterObject();
@@ -160,7 +160,7 @@ public class RecenterBase : MonoBehaviour
     /// <summary>
     /// Code 2 from the home button helper counts as the recentre press.
     /// </summary>
-    protected bool IsPresssButtonRecentered()
+    protected bool IsPressButtonRecentered()
     {
         if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == Define.LONG_PRESS)
         {

@@ -38,7 +38,7 @@ public class RecenterCanvas : RecenterBase
         }
 
         // Long press to recenter ob
-        if (IsPresssButtonRecentered() && mCooldown == 0)
+        if (IsPressButtonRecentered() && mCooldown == 0)
         {
             mCooldown = Define.COOLDOWN_MAX;
             RecenterObject();
