@@ -102,10 +102,10 @@ public class NetworkRetryBar : MonoBehaviour, IPointerEnterHandler, IPointerExit
         }
     }
 
-    private void RefreshRetryBarUi(bool data)
+    private void RefreshRetryBarUi(bool visible)
     {
-        VRLog.d(TAG, "Refreshed UI to " + data);
-        transform.Find(TAG).gameObject.SetActive(data);
+        VRLog.d(TAG, "Refreshed UI to " + visible);
+        transform.Find(TAG).gameObject.SetActive(visible);
         AdjustRect();
     }
 }
