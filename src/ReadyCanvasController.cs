@@ -335,13 +335,12 @@ public class ReadyCanvasController : MonoBehaviour
         }
         for (int i = 0; i < TYPE_COUNT; i++)
         {
-            bool isActive = recenterTransform[i].gameObject.activeSelf;
-            if (isActive)
+            if (recenterTransform[i].gameObject.activeSelf)
             {
                 return recenterTransform[i];
             }
         }
         // When no picture is active, the phone slot (index 1) is used for sizing.
-        return recenterTransform[1];
+        return recenterTransform[(int)ControllerType.PHONE];
     }
 }
