@@ -139,8 +139,7 @@ public class BatteryControllerQ : MonoBehaviour, IPointerEnterHandler, IPointerE
 
     private ProductGeneration DistinguishPhoneOrHelmet()
     {
-        var runtimePlatform = Application.platform;
-        if (runtimePlatform != RuntimePlatform.Android)
+        if (Application.platform != RuntimePlatform.Android)
             return ProductGeneration.WindowsEditor;
 
         var helmetModel = HelmetModel.HVR_HELMET_SECOND_GEN;

@@ -130,8 +130,7 @@ public class RecenterBase : MonoBehaviour
         // Keeps pitch and drops yaw. z becomes the horizontal length, e.g. forward (0.6,-0.2,0.8)
         // gives (0,0,1). A downward y is clamped to 0, so the canvas never tilts below the
         // horizon.
-        Vector3 vector = new Vector3();
-        vector = m_CamCtrObj.forward;
+        Vector3 vector = m_CamCtrObj.forward;
         double val = Math.Sqrt(Math.Pow(vector.x, 2) + Math.Pow(vector.z, 2));
         vector.x = 0;
         if (vector.y < 0)
