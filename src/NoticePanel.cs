@@ -18,12 +18,12 @@ public class NoticePanel : MonoBehaviour
     private const float RECT_RATIO = 0.35F;
     private const float RECT_DISPLAY_DELAY = 0.1f;
 
-    private const string TAG_COMMON_BUTTON_UTIL = "SettingsScene UpdateNotificationNoticeBoardManager.cs: ";
+    private const string TAG_NOTICE_BOARD = "SettingsScene UpdateNotificationNoticeBoardManager.cs: ";
 
     // Use this for initialization
     void Start()
     {
-        VRLog.d("BelleMex_" + TAG_COMMON_BUTTON_UTIL, "Update Notice Board Start", true);
+        VRLog.d("BelleMex_" + TAG_NOTICE_BOARD, "Update Notice Board Start", true);
         rectNotice = this.transform.Find("NoticeBoard").gameObject.GetComponent<RectTransform>();
         rectNoticeBoard = this.transform.Find("NoticeBoard/NoticeBoard").gameObject.GetComponent<RectTransform>();
         rectNoticeBoardTheme = this.transform.Find("NoticeBoard/NoticeBoardTheme").gameObject.GetComponent<RectTransform>();
