@@ -17,20 +17,20 @@ public class BackControllerQ : SettingsOnHoverHandlerQ
     [SerializeField]
     private Transform mMorePanel;
 
-    private Image bgmImage;
+    private Image buttonImage;
 
     private bool isFocus;
     private string backButtonName = string.Empty;
     /// <summary>
     /// Starts at 0.55 s, so clicks right after the scene opens are ignored.
     /// </summary>
-    private float cooldown = 0.55f;
+    private float cooldown = Define.COOLDOWN_SCENE_JUMP;
 
     public override void Start()
     {
         base.Start();
         backButtonName = ConnectAndroid.GetStringByName("BackControllerQ Start() " + backButtonName, "dock_back", true);
-        bgmImage = GetComponent<Image>();
+        buttonImage = GetComponent<Image>();
     }
 
     private void Update()
@@ -71,7 +71,7 @@ public class BackControllerQ : SettingsOnHoverHandlerQ
         }
         Controller3Dof.Instance.PlayClickSound();
         // Restart the cooldown before switching scene so repeated clicks in 0.55 s do nothing.
-        cooldown = 0.55f;
+        cooldown = Define.COOLDOWN_SCENE_JUMP;
         SceneBackButtonController();
     }
 
@@ -95,10 +95,10 @@ public class BackControllerQ : SettingsOnHoverHandlerQ
     /// </summary>
     private void RefreshUi()
     {
-        // Hover can arrive before Start sets bgmImage, so a null image is skipped.
-        if (bgmImage)
+        // Hover can arrive before Start sets buttonImage, so a null image is skipped.
+        if (buttonImage)
         {
-            bgmImage.sprite = isFocus ? backSpritesHover : backSpritesNormal;
+            buttonImage.sprite = isFocus ? backSpritesHover : backSpritesNormal;
         }
     }
 }

@@ -8,8 +8,8 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class BatteryController : UIBaseController, IPointerEnterHandler, IPointerExitHandler
 {
-    private const float BUTTERY_LOW_RATIO = 0.5f;
-    private const float BUTTERY_VERY_LOW_RATIO = 0.15f;
+    private const float BATTERY_LOW_RATIO = 0.5f;
+    private const float BATTERY_VERY_LOW_RATIO = 0.15f;
     private Image mBatteryPercentageImage;
     private Text mBatteryText;
     private float mRatio = 0;
@@ -20,7 +20,7 @@ public class BatteryController : UIBaseController, IPointerEnterHandler, IPointe
         base.Start();
         mBatteryPercentageImage = transform.Find("BatteryPercentage").GetComponent<Image>();
         // Polls the battery at once and then every five seconds until OnDestroy cancels it.
-        InvokeRepeating("UpdateBatteryFormAndroid", 0.0f, 5.0f);
+        InvokeRepeating("UpdateBatteryFormAndroid", 0.0f, Define.UPDATE_TIME);
         mBatteryText = transform.Find("BatteryPercentage/Text").GetComponent<Text>();
         mBatteryText.gameObject.SetActive(false);
     }
@@ -54,11 +54,11 @@ public class BatteryController : UIBaseController, IPointerEnterHandler, IPointe
         mBatteryPercentageImage.fillAmount = ratio;
         // Thresholds: 0.5 and above is white, 0.15 up to 0.5 is yellow, below 0.15 is red; for
         // example 0.15 is yellow and 0.14 is red.
-        if (ratio >= BUTTERY_LOW_RATIO)
+        if (ratio >= BATTERY_LOW_RATIO)
         {
             mBatteryPercentageImage.color = Define.SETTINGS_BATTERY_WITHE_COLOR;
         }
-        else if (ratio >= BUTTERY_VERY_LOW_RATIO)
+        else if (ratio >= BATTERY_VERY_LOW_RATIO)
         {
             mBatteryPercentageImage.color = Define.SETTINGS_BATTERY_YELLOW_COLOR;
         }

@@ -109,14 +109,14 @@ public class BatteryControllerQ : MonoBehaviour, IPointerEnterHandler, IPointerE
         {
             case ProductGeneration.WindowsEditor:
                 // The editor polls every 5 seconds using the serialized Product and values.
-                InvokeRepeating("UpdateBatteryInWindowsEditor", 0f, 5f);
+                InvokeRepeating("UpdateBatteryInWindowsEditor", 0f, Define.UPDATE_TIME);
                 break;
             case ProductGeneration.Vr2:
                 UiRefresh(ProductGeneration.Vr2);
                 mPartBackground = helmetBackground;
                 // A Vr2 headset is polled every 5 seconds; Halliday relies on Android callbacks
                 // instead.
-                InvokeRepeating("UpdateBatteryFromAndroidWalleX", 0f, 5f);
+                InvokeRepeating("UpdateBatteryFromAndroidWalleX", 0f, Define.UPDATE_TIME);
                 break;
             case ProductGeneration.Halliday:
                 UiRefresh(ProductGeneration.Halliday);
@@ -139,18 +139,17 @@ public class BatteryControllerQ : MonoBehaviour, IPointerEnterHandler, IPointerE
 
     private ProductGeneration DistinguishPhoneOrHelmet()
     {
-        var runtimePlatform = Application.platform;
-        if (runtimePlatform != RuntimePlatform.Android)
+        if (Application.platform != RuntimePlatform.Android)
             return ProductGeneration.WindowsEditor;
 
-        var HelmetStyleIndex = HelmetModel.HVR_HELMET_SECOND_GEN;
-        HvrApi.GetHelmetHandle().GetHelmetInfo(ref HelmetStyleIndex);
+        var helmetModel = HelmetModel.HVR_HELMET_SECOND_GEN;
+        HvrApi.GetHelmetHandle().GetHelmetInfo(ref helmetModel);
         VRLog.i(TAG, 
-            "Helmet Model is : " + HelmetStyleIndex + 
+            "Helmet Model is : " + helmetModel + 
             "    HVR_HELMET_FIRST_GEN, HVR_HELMET_SECOND_GEN, HVR_HELMET_NOT_FOUND, HVR_HELMET_UNKNOWN,");
         // Anything other than second generation, including not found or unknown, counts as
         // Halliday.
-        Product = HelmetStyleIndex.Equals(HelmetModel.HVR_HELMET_SECOND_GEN) ? ProductGeneration.Vr2 : ProductGeneration.Halliday;
+        Product = helmetModel.Equals(HelmetModel.HVR_HELMET_SECOND_GEN) ? ProductGeneration.Vr2 : ProductGeneration.Halliday;
         return Product;
     }
 

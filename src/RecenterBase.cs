@@ -59,9 +59,9 @@ public class RecenterBase : MonoBehaviour
             mReadyCooldown = 0;
         }
         // Long press to recenter ob
-        if (IsPresssButtonRecentered() && mReadyCooldown == 0)
+        if (IsPressButtonRecentered() && mReadyCooldown == 0)
         {
-            mReadyCooldown = 1.05f;
+            mReadyCooldown = Define.COOLDOWN_MAX;
             RecenterObject();
             VRLog.i(TAG, "Update(), long press home button to recenter ready canvas");
         }
@@ -130,8 +130,7 @@ public class RecenterBase : MonoBehaviour
         // Keeps pitch and drops yaw. z becomes the horizontal length, e.g. forward (0.6,-0.2,0.8)
         // gives (0,0,1). A downward y is clamped to 0, so the canvas never tilts below the
         // horizon.
-        Vector3 vector = new Vector3();
-        vector = m_CamCtrObj.forward;
+        Vector3 vector = m_CamCtrObj.forward;
         double val = Math.Sqrt(Math.Pow(vector.x, 2) + Math.Pow(vector.z, 2));
         vector.x = 0;
         if (vector.y < 0)
@@ -160,9 +159,9 @@ public class RecenterBase : MonoBehaviour
     /// <summary>
     /// Code 2 from the home button helper counts as the recentre press.
     /// </summary>
-    protected bool IsPresssButtonRecentered()
+    protected bool IsPressButtonRecentered()
     {
-        if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == 2)
+        if (ButtonUtils.Instance.HomeButtonShortOrLongPressed() == Define.LONG_PRESS)
         {
             return true;
         }
