@@ -149,7 +149,7 @@ public class FeaturedCanvasControllerV3 : MonoBehaviour
     {
         // The carousel has exactly nine panels: three pages of three. mFeaturedPanels and
         // mSiblingPanels need at least nine entries.
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < HomeConstants.FEATURED_CARD_MAX_HALLIDAY; i++)
         {
             switch (Application.platform)
             {
@@ -163,7 +163,7 @@ public class FeaturedCanvasControllerV3 : MonoBehaviour
                     // When the server list has fewer than nine entries, the remaining cards keep
                     // whatever they already held, which may be null. ResetData then shows those
                     // panels as empty.
-                    if (i < Mathf.Min(mWalleXData.GetAppsPageList().Count, 9))
+                    if (i < Mathf.Min(mWalleXData.GetAppsPageList().Count, HomeConstants.FEATURED_CARD_MAX_HALLIDAY))
                     {
                         mWalleXData.FeaturedCards[i] = new FeaturedCardData(FeaturedCardData.FeaturedCardDataType.Apps);
                         mWalleXData.FeaturedCards[i].SetFeaturedPanelAppsItem(mWalleXData.GetAppsPageList()[i]);
@@ -175,7 +175,7 @@ public class FeaturedCanvasControllerV3 : MonoBehaviour
 
     private void SetTexturesView()
     {
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < HomeConstants.FEATURED_CARD_MAX_HALLIDAY; i++)
         {
             // The index has to be set before ResetData, because ResetData logs it and later fades
             // use it.
@@ -249,8 +249,8 @@ public class FeaturedCanvasControllerV3 : MonoBehaviour
     {
         // Both cooldowns are set to the same value, so the sibling re-sort keeps running for as
         // long as a swipe blocks the next swipe.
-        mSiblingCoolDown = 0.84f;
-        mPagingCoolDown = 0.84f;
+        mSiblingCoolDown = HomeConstants.PAGE_TURNING_COOL_DOWN;
+        mPagingCoolDown = HomeConstants.PAGE_TURNING_COOL_DOWN;
         mFeaturedPageManager.SetPageNumberBySwipe(isSwipeRight, mSiblingPanels);
         SetOnlyMiddleThreeAvailable();
     }
@@ -262,7 +262,7 @@ public class FeaturedCanvasControllerV3 : MonoBehaviour
         // those three panels, and only if they hold data, take pointer events.
         int[] effectivePanels = new int[] { (currentPagingNumber + 1) * 3 - 3, (currentPagingNumber + 1) * 3 - 2, (currentPagingNumber + 1) * 3 - 1 };
         VRLog.i(TAG, "Current page number : " + currentPagingNumber + ", Middle three panels' index are : " + effectivePanels[0] + effectivePanels[1] + effectivePanels[2]);
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < HomeConstants.FEATURED_CARD_MAX_HALLIDAY; i++)
         {
             FeaturedPanelControllerV3 featuredPanelControllerV3 = mFeaturedPanels[i].GetComponent<FeaturedPanelControllerV3>();
             featuredPanelControllerV3.ResetPanel();
@@ -323,7 +323,7 @@ public class FeaturedCanvasControllerV3 : MonoBehaviour
 
         // The range is -1 to 9. A pivot of -1 or 9 sits outside the panels, so every panel fades
         // with a delay from one edge.
-        index = Mathf.Clamp(index, FADE_RANGE_MIN, 9);
+        index = Mathf.Clamp(index, FADE_RANGE_MIN, HomeConstants.FEATURED_CARD_MAX_HALLIDAY);
         StartCoroutine(FadeInCoroutine(index));
     }
 
@@ -335,7 +335,7 @@ public class FeaturedCanvasControllerV3 : MonoBehaviour
             return;
         }
 
-        index = Mathf.Clamp(index, FADE_RANGE_MIN, 9);
+        index = Mathf.Clamp(index, FADE_RANGE_MIN, HomeConstants.FEATURED_CARD_MAX_HALLIDAY);
         StartCoroutine(FadeOutCoroutine(index));
     }
 
@@ -346,9 +346,9 @@ public class FeaturedCanvasControllerV3 : MonoBehaviour
         // With index -1 the left counter starts at 0 and the right counter at 30, so the loop runs
         // past the last panel start.
         int leftStartFrame = (index + 1) * FADE_FRAME_COUNT;
-        int rightStartFrame = (9 - index) * FADE_FRAME_COUNT;
-        int[] startFrame = new int[9];
-        for (int i = 0; i < 9; i++)
+        int rightStartFrame = (HomeConstants.FEATURED_CARD_MAX_HALLIDAY - index) * FADE_FRAME_COUNT;
+        int[] startFrame = new int[HomeConstants.FEATURED_CARD_MAX_HALLIDAY];
+        for (int i = 0; i < HomeConstants.FEATURED_CARD_MAX_HALLIDAY; i++)
         {
             // Each panel starts this many frames after the pivot panel, so panels farther from
             // index fade later. For example, index 4 starts panel 0 on frame 12 and panel 8 on
@@ -366,7 +366,7 @@ public class FeaturedCanvasControllerV3 : MonoBehaviour
             if (rightStartFrame == 0) { animeCount--; }
             rightStartFrame--;
 
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < HomeConstants.FEATURED_CARD_MAX_HALLIDAY; i++)
             {
                 if (startFrame[i] == 0)
                 {
@@ -383,9 +383,9 @@ public class FeaturedCanvasControllerV3 : MonoBehaviour
     private IEnumerator FadeInCoroutine(int index)
     {
         int leftStartFrame = (index + 1) * FADE_FRAME_COUNT;
-        int rightStartFrame = (9 - index) * FADE_FRAME_COUNT;
-        int[] startFrame = new int[9];
-        for (int i = 0; i < 9; i++)
+        int rightStartFrame = (HomeConstants.FEATURED_CARD_MAX_HALLIDAY - index) * FADE_FRAME_COUNT;
+        int[] startFrame = new int[HomeConstants.FEATURED_CARD_MAX_HALLIDAY];
+        for (int i = 0; i < HomeConstants.FEATURED_CARD_MAX_HALLIDAY; i++)
         {
             startFrame[i] = Mathf.Abs(i - index) * FADE_FRAME_COUNT;
         }
@@ -400,7 +400,7 @@ public class FeaturedCanvasControllerV3 : MonoBehaviour
             if (rightStartFrame == 0) { animeCount--; }
             rightStartFrame--;
 
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < HomeConstants.FEATURED_CARD_MAX_HALLIDAY; i++)
             {
                 if (startFrame[i] == 0)
                 {
@@ -415,7 +415,7 @@ public class FeaturedCanvasControllerV3 : MonoBehaviour
     // Toggle raycast target of each featured panels
     private void SetEachFeaturePanelRaycast(bool toggle)
     {
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < HomeConstants.FEATURED_CARD_MAX_HALLIDAY; i++)
         {
             // This path has to exist under every panel, or Find returns null and the GetComponent
             // call throws.
@@ -427,9 +427,9 @@ public class FeaturedCanvasControllerV3 : MonoBehaviour
     // for test
     private void SetDataFromWalleData()
     {
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < HomeConstants.FEATURED_CARD_MAX_HALLIDAY; i++)
         {
-            if (i < Mathf.Min(mWalleXData.GetAppsPageList().Count, 9))
+            if (i < Mathf.Min(mWalleXData.GetAppsPageList().Count, HomeConstants.FEATURED_CARD_MAX_HALLIDAY))
             {
                 mWalleXData.FeaturedCards[i] = new FeaturedCardData(FeaturedCardData.FeaturedCardDataType.Apps);
                 mWalleXData.FeaturedCards[i].SetFeaturedPanelAppsItem(mWalleXData.GetAppsPageList()[i]);

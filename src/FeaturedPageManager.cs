@@ -53,7 +53,7 @@ public class FeaturedPageManager : MonoBehaviour
     private void TriggerCarouselByPageNumber(bool isSwipeRight, Transform[] carouselPanels)
     {
         // carouselPanels needs at least nine entries.
-        for (int i = 0; i < 9; ++i)
+        for (int i = 0; i < HomeConstants.FEATURED_CARD_MAX_HALLIDAY; ++i)
         {
             Transform trigger = carouselPanels[i];
             CarouselController triggerController = trigger == null ? null : trigger.GetComponent<CarouselController>();
