@@ -140,14 +140,14 @@ public class FeatureCanvasController : MonoBehaviour
         // Load the videos tab into the top half first, before the panels are faded in.
         SetDataBasisTargetTab(0, LOGIC_TAB_PAGE_NUM_0, false, true);
 
-        if (WalleXData.GetInstance().mCurrentState.HomeType == 0)
+        if (WalleXData.GetInstance().mCurrentState.HomeType == WalleXData.CURRENT_STATE_HOME)
         {
             FadeIn(4);
             FadingController.Instance.FadeIn(0.5f);
         }
         // The canvas stays active only when HomeType is 0, and the fade runs only in that case,
         // since FadeIn returns early on an inactive object.
-        gameObject.SetActive(WalleXData.GetInstance().mCurrentState.HomeType == 0);
+        gameObject.SetActive(WalleXData.GetInstance().mCurrentState.HomeType == WalleXData.CURRENT_STATE_HOME);
 
         // Apps and then games are written to the bottom half, so the games tab is what stays
         // loaded there.

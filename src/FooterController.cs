@@ -154,12 +154,12 @@ public class FooterController : MonoBehaviour
             case DockType.HOME:
                 mHomeCanvas.gameObject.SetActive(true);
                 FeatureCanvasController.Instance.FadeIn(DEFAULT_FADE_INDEX_FEATURED_CANVAS);
-                WalleXData.GetInstance().mCurrentState.HomeType = 0;
+                WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_HOME;
                 FeatureCanvasController.Instance.SetMidAndRightPanels();
                 break;
             case DockType.LIBRARY:
                 mLibCanvas.gameObject.SetActive(true);
-                WalleXData.GetInstance().mCurrentState.HomeType = 1;
+                WalleXData.GetInstance().mCurrentState.HomeType = WalleXData.CURRENT_STATE_LIBRARY;
                 break;
             case DockType.SETTINGS:
                 if (FadingController.Instance.IsFading()) {
