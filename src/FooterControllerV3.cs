@@ -69,8 +69,7 @@ public class FooterControllerV3 : MonoBehaviour {
         // value rather than for HOME.
         UpdateDockControllerUI();
         
-        WalleXData mWalleXData = WalleXData.GetInstance();
-        mWalleXData.GetProjectionLaunchSource();
+        WalleXData.GetInstance().GetProjectionLaunchSource();
     }
 
     // Update is called once per frame
@@ -101,8 +100,7 @@ public class FooterControllerV3 : MonoBehaviour {
         VRLog.d(TAG, "Lib button pressed", true);
         // The library page is a fade inside the home scene, so it goes through HomeSceneManager
         // and its own cooldown, not the footer cooldown.
-        HomeSceneManager mHomeSceneManager = HomeSceneManager.GetInstance();
-        mHomeSceneManager.OnLibraryButtonPressed();
+        HomeSceneManager.GetInstance().OnLibraryButtonPressed();
         ReportDockerData(DOCK_LIBRARY);
     }
 
@@ -148,8 +146,8 @@ public class FooterControllerV3 : MonoBehaviour {
     }
 
     private void UpdateDockControllerUI() {
-        for (int mIndex = 0; mIndex < mDockControllers.Length; mIndex++) {
-            mDockControllers[mIndex].UpdateSelectedDockType(mNextDock);
+        for (int i = 0; i < mDockControllers.Length; i++) {
+            mDockControllers[i].UpdateSelectedDockType(mNextDock);
         }
     }
 
@@ -230,8 +228,7 @@ public class FooterControllerV3 : MonoBehaviour {
 
         Resources.UnloadUnusedAssets();
 
-        WalleXData mWalleXData = WalleXData.GetInstance();
-        mWalleXData.GetDataFromAndroid();
+        WalleXData.GetInstance().GetDataFromAndroid();
     }
 
     /// <summary>
