@@ -136,8 +136,7 @@ public class CacheSpritesScript : MonoBehaviour {
 	}
 
 	private void ProcessSave(Texture2D texture, string fileName, string directory) {
-		byte[] _bytes = new byte[0];
-		_bytes = texture.EncodeToPNG();
+		byte[] _bytes = texture.EncodeToPNG();
 		string path = PathForFile(fileName, directory);
 
 		VRLog.i(TAG, "SET. As the url not saved, save file to the path now: " + path);
@@ -176,8 +175,7 @@ public class CacheSpritesScript : MonoBehaviour {
 	private Texture2D GetNativeFile(string path) {
 		try
 		{
-			string file = path;
-			byte[] bytes = ReadFile(file);
+			byte[] bytes = ReadFile(path);
 
 			// The size only seeds the texture; LoadImage resizes it to the decoded image.
 			Texture2D texture = new Texture2D(FEATURED_CARD_WIDTH, FEATURED_CARD_HEIGHT);
@@ -207,13 +205,13 @@ public class CacheSpritesScript : MonoBehaviour {
 		}
 	}
 
-	private string PathForFile(string filename, string dic) {
+	private string PathForFile(string filename, string directory) {
 		string path = Application.persistentDataPath;
 
 		// Strips the last segment of the persistent data path, so the "featured" folder sits
 		// beside it rather than inside it, shared by every app with the same parent folder.
 		path = path.Substring(0, path.LastIndexOf(SEPARATOR_STRING));
-		path = Path.Combine(path, dic);
+		path = Path.Combine(path, directory);
 
 		if (!Directory.Exists(path)) {
 			Directory.CreateDirectory(path);
