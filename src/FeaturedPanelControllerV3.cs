@@ -99,11 +99,10 @@ public class FeaturedPanelControllerV3 : MonoBehaviour
             mCooldown -= Time.deltaTime;
         }
 
-        var offserNow = new Vector4();
         // Eases the background UV offset toward its target, at about SPEED times deltaTime of the
         // remaining gap each frame.
-        offserNow = Vector4.Lerp(mPosterBackgroundImage.material.GetVector(sUvOffset), mOffset, Time.deltaTime * SPEED);
-        mPosterBackgroundImage.material.SetVector(sUvOffset, offserNow);
+        var offsetNow = Vector4.Lerp(mPosterBackgroundImage.material.GetVector(sUvOffset), mOffset, Time.deltaTime * SPEED);
+        mPosterBackgroundImage.material.SetVector(sUvOffset, offsetNow);
     }
 
     // set all textures refer to new texture sheet and local index
@@ -517,8 +516,7 @@ public class FeaturedPanelControllerV3 : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            int location = reportPosition;
-            UserExperienceDataBridge.GetInstance().RequestReportStringData("event_click_promotion_region", packageName, location);
+            UserExperienceDataBridge.GetInstance().RequestReportStringData("event_click_promotion_region", packageName, reportPosition);
         }
     }
 }
