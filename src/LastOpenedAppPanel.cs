@@ -149,12 +149,11 @@ public class LastOpenedAppPanel : MonoBehaviour, IPointerEnterHandler, IPointerE
     {
         // The foreground names depend on the language, so the map is rebuilt in every Awake and
         // the last panel to wake sets the shared static.
-        Dictionary<string, string> map = new Dictionary<string, string>
+        builtInForeImageMap = new Dictionary<string, string>
         {
             { "package.fake.oobe", HomeUtils.IsChineseEnvironment() ? "img_user wizard" : "fore_oobe" },
             { "package.fake.localvideo", HomeUtils.IsChineseEnvironment() ? "img_local video" : "fore_local" }
         };
-        builtInForeImageMap = map;
     }
 
     // The materials Awake made for this panel go with it.
@@ -175,10 +174,9 @@ public class LastOpenedAppPanel : MonoBehaviour, IPointerEnterHandler, IPointerE
         // Async loads are polled each frame, because ResourceRequest completion is only read here.
         CheckRequests();
 
-        Vector4 temp = new Vector4();
         // do Lerp in background texture coordinate scale
-        temp = Vector4.Lerp(posterBackgroundImage.material.GetVector(POSTER_UV_KEY), mOffset, Time.deltaTime * SPEED);
-        posterBackgroundImage.material.SetVector(POSTER_UV_KEY, temp);
+        Vector4 offsetNow = Vector4.Lerp(posterBackgroundImage.material.GetVector(POSTER_UV_KEY), mOffset, Time.deltaTime * SPEED);
+        posterBackgroundImage.material.SetVector(POSTER_UV_KEY, offsetNow);
     }
 
     /// <summary>
@@ -245,14 +243,14 @@ public class LastOpenedAppPanel : MonoBehaviour, IPointerEnterHandler, IPointerE
             return;
         }
 
-        Texture2D backTex = CacheSpritesScript.Instance.GetCachedTexture(mPackageName + FORE_CACHE_SUFFIX);
-        if (backTex == null)
+        Texture2D foreTex = CacheSpritesScript.Instance.GetCachedTexture(mPackageName + FORE_CACHE_SUFFIX);
+        if (foreTex == null)
         {
             foregroundImageRequest = Resources.LoadAsync("img_vr virtual screen");
         }
         else
         {
-            posterForegroundImage.material.SetTexture(POSTER_TEXTURE_KEY, backTex);
+            posterForegroundImage.material.SetTexture(POSTER_TEXTURE_KEY, foreTex);
             posterForegroundImage.material.SetVector(POSTER_UV_KEY, initBackGroundUvOffset);
         }
     }
@@ -434,14 +432,14 @@ public class LastOpenedAppPanel : MonoBehaviour, IPointerEnterHandler, IPointerE
                 VRLog.w(TAG, "set built in foreground image busy. Ignore");
                 return;
             }
-            Texture2D backTex = CacheSpritesScript.Instance.GetCachedTexture(mPackageName + FORE_CACHE_SUFFIX);
-            if (backTex == null)
+            Texture2D foreTex = CacheSpritesScript.Instance.GetCachedTexture(mPackageName + FORE_CACHE_SUFFIX);
+            if (foreTex == null)
             {
                 foregroundImageRequest = Resources.LoadAsync(resourceName);
             }
             else
             {
-                posterForegroundImage.material.SetTexture(POSTER_TEXTURE_KEY, backTex);
+                posterForegroundImage.material.SetTexture(POSTER_TEXTURE_KEY, foreTex);
                 posterForegroundImage.material.SetVector(POSTER_UV_KEY, initBackGroundUvOffset);
             }
         }
@@ -497,19 +495,19 @@ public class LastOpenedAppPanel : MonoBehaviour, IPointerEnterHandler, IPointerE
         }
 
         Vector3 worldPosition = data.pointerCurrentRaycast.worldPosition;
-        // The scale axes are assigned crosswise, x to y and y to x. Each is then used as the
-        // divisor in the rotation and the offset below.
-        var y = transform.localScale.x;
-        var x = transform.localScale.y;
+        // The rotation divides pointer y by the x scale and pointer x by the y scale; the offset
+        // below divides each pointer axis by its own scale.
+        var scaleX = transform.localScale.x;
+        var scaleY = transform.localScale.y;
 
         Vector3 pos = worldPosition - transform.position;
         // Tilt grows linearly with the pointer's distance from the panel centre. Pointer y drives
         // the X rotation and pointer x drives the Y rotation.
-        transform.localRotation = Quaternion.Euler(new Vector3(pos.y * rotateDelta / y, pos.x * rotateDelta / x, 0));
+        transform.localRotation = Quaternion.Euler(new Vector3(pos.y * rotateDelta / scaleX, pos.x * rotateDelta / scaleY, 0));
 
         // only scale the  main texture
         Vector4 tempOffset = 
-            new Vector4(1 + pos.x * mainTextureOffsetDelta / y, 1 + pos.y * mainTextureOffsetDelta / x, 0, HOVER_SCALE);
+            new Vector4(1 + pos.x * mainTextureOffsetDelta / scaleX, 1 + pos.y * mainTextureOffsetDelta / scaleY, 0, HOVER_SCALE);
         mOffset = tempOffset;
     }
 
