@@ -195,7 +195,7 @@ public class HomeSceneManager : MonoBehaviour
         while (timer < HomeConstants.COUNTER)
         {
             timer += Time.deltaTime;
-            double alpha = offset + ((isForward ? timer : (-timer)) / HomeConstants.COUNTER);
+            double alpha = offset + ((isForward ? timer : -timer) / HomeConstants.COUNTER);
             canvasGroup.alpha = (float)alpha;
             if (isForward ? alpha >= ALPHA_MAXIMUM : alpha <= ALPHA_MINIMUM)
             {
@@ -221,13 +221,13 @@ public class HomeSceneManager : MonoBehaviour
 
 
     /// <summary>
-    /// isHomePage here means "show": alpha 1 and input on, or alpha 0 with clicks and raycasts off.
+    /// isShown true gives alpha 1 and input on; false gives alpha 0 with clicks and raycasts off.
     /// </summary>
-    private void SetCanvasGroupActivation(CanvasGroup canvasGroup, bool isHomePage)
+    private void SetCanvasGroupActivation(CanvasGroup canvasGroup, bool isShown)
     {
-        canvasGroup.alpha = (isHomePage ? ALPHA_MAXIMUM : ALPHA_MINIMUM);
-        canvasGroup.interactable = isHomePage;
-        canvasGroup.blocksRaycasts = isHomePage;
+        canvasGroup.alpha = isShown ? ALPHA_MAXIMUM : ALPHA_MINIMUM;
+        canvasGroup.interactable = isShown;
+        canvasGroup.blocksRaycasts = isShown;
         VRLog.i(TAG, "CanvasGroup alpha : " + canvasGroup.alpha);
     }
 
