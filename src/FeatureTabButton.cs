@@ -7,22 +7,22 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class FeatureTabButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
 {
-    private Animator mBtnExit;
+    private Animator mAnimator;
     private static int IS_HOVERED = Animator.StringToHash("isHovered");
     public void Start()
     {
-        mBtnExit = GetComponent<Animator>();
+        mAnimator = GetComponent<Animator>();
     }
 
     public void OnPointerEnter(PointerEventData eventData)
     {
         Controller3Dof.Instance.PlayHoverSound();
-        mBtnExit.SetBool(IS_HOVERED, true);
+        mAnimator.SetBool(IS_HOVERED, true);
     }
 
     public void OnPointerExit(PointerEventData eventData)
     {
-        mBtnExit.SetBool(IS_HOVERED, false);
+        mAnimator.SetBool(IS_HOVERED, false);
     }
 
     public void OnPointerDown(PointerEventData eventData)
