@@ -130,7 +130,7 @@ public class LibraryCanvasManager : MonoBehaviour {
 		// placed component even to scripts that start before this one.
 		sInstance = this;
 		mLibDataManager = LibraryDataManager.GetInstance();
-        mLibOperationManager.SetOperationState((WalleXData.GetInstance().mCurrentState.HomeType == WalleXData.CURRENT_STATE_HOME) ? 1 : 0);
+        mLibOperationManager.SetOperationState((WalleXData.GetInstance().mCurrentState.HomeType == WalleXData.CURRENT_STATE_HOME) ? OperationState.DISABLE : OperationState.IDLE);
 		mLibCacher = new LibraryCacher();
 		mTransparentTexture = Resources.Load<Texture2D>("Textures/transparent0");
 
@@ -161,7 +161,7 @@ public class LibraryCanvasManager : MonoBehaviour {
 		// open the page navigator and back to home navigator at first
 		InitNaviPanel();
 		// lock operation, so no page turn moves the page id while the pages fill
-		mLibOperationManager.SetOperationState(1);
+		mLibOperationManager.SetOperationState(OperationState.DISABLE);
 		
 		// init first page information
 		mTotalPageNum = PageStateCalculator.GetTotalPageNumOfCards(mCardNum);
@@ -177,7 +177,7 @@ public class LibraryCanvasManager : MonoBehaviour {
 		LoadPageNaviBar(mCurrentPageId, mTotalPageNum);
 		LoadBackNaviPanel();
 		// remove operation lock, kept only while the home page shows
-		mLibOperationManager.SetOperationState((WalleXData.GetInstance().mCurrentState.HomeType == WalleXData.CURRENT_STATE_HOME) ? 1 : 0);
+		mLibOperationManager.SetOperationState((WalleXData.GetInstance().mCurrentState.HomeType == WalleXData.CURRENT_STATE_HOME) ? OperationState.DISABLE : OperationState.IDLE);
 	}
 
 	/// <summary>
@@ -346,7 +346,7 @@ public class LibraryCanvasManager : MonoBehaviour {
 	/// <returns></returns>
 	private IEnumerator TurnToPreviousPageCoroutine() {
 		// lock operation
-		mLibOperationManager.SetOperationState(2);
+		mLibOperationManager.SetOperationState(OperationState.TURNING_PAGE_TO_LEFT);
 		
 		// update page navi bar
 		LoadPageNaviBar(mCurrentPageId - 1, mTotalPageNum);
@@ -387,7 +387,7 @@ public class LibraryCanvasManager : MonoBehaviour {
 	/// <returns></returns>
 	private IEnumerator TurnToNextPageCoroutine() {
 		// lock operation
-        mLibOperationManager.SetOperationState(3);
+        mLibOperationManager.SetOperationState(OperationState.TURNING_PAGE_TO_RIGHT);
         
 		// update page navi bar
 		LoadPageNaviBar(mCurrentPageId + 1, mTotalPageNum);
@@ -505,7 +505,7 @@ public class LibraryCanvasManager : MonoBehaviour {
 		}
 		VRLog.i(TAG, "MovePostProcess, release operation lock");
 		// remove operation lock
-		mLibOperationManager.SetOperationState(0);
+		mLibOperationManager.SetOperationState(OperationState.IDLE);
 	}
 
 	/// <summary>

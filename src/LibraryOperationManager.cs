@@ -183,9 +183,7 @@ public class LibraryOperationManager : MonoBehaviour
     /// <returns> true for idle, false for not idle </returns>
     public bool IsOperationIdle()
     {
-        // States are raw integers: 0 idle, 2 turning left, 3 turning right, 4 edit, 5 delete, 6
-        // place on top. No value here is named 1.
-        return GetOperationState() == 0;
+        return GetOperationState() == OperationState.IDLE;
     }
 
     /// <summary>
@@ -194,7 +192,7 @@ public class LibraryOperationManager : MonoBehaviour
     /// <returns> true for turning left page, false for not turning left page </returns>
     public bool IsTurningLeftPage()
     {
-        return GetOperationState() == 2;
+        return GetOperationState() == OperationState.TURNING_PAGE_TO_LEFT;
     }
 
     /// <summary>
@@ -203,7 +201,7 @@ public class LibraryOperationManager : MonoBehaviour
     /// <returns> true for turning right page, false for not turning right page </returns>
     public bool IsTurningRightPage()
     {
-        return GetOperationState() == 3;
+        return GetOperationState() == OperationState.TURNING_PAGE_TO_RIGHT;
     }
 
     /// <summary>
@@ -212,7 +210,7 @@ public class LibraryOperationManager : MonoBehaviour
     /// <returns> true for clicking edit button, false for not clicking edit button </returns>
     public bool IsClickingEdit()
     {
-        return GetOperationState() == 4;
+        return GetOperationState() == OperationState.CLICKING_EDIT;
     }
 
     /// <summary>
@@ -221,7 +219,7 @@ public class LibraryOperationManager : MonoBehaviour
     /// <returns> true for deleting card, false for not deleting card </returns>
     public bool IsDeletingCard()
     {
-        return GetOperationState() == 5;
+        return GetOperationState() == OperationState.DELETING_CARD;
     }
 
     /// <summary>
@@ -230,7 +228,7 @@ public class LibraryOperationManager : MonoBehaviour
     /// <returns> true for placing card to top, false for not placing card to top </returns>
     public bool IsPlacingCardToTop()
     {
-        return GetOperationState() == 6;
+        return GetOperationState() == OperationState.PLACING_CARD_TO_TOP;
     }
 
     /// <summary>
