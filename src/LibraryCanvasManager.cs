@@ -499,9 +499,9 @@ public class LibraryCanvasManager : MonoBehaviour {
 			// currentPageId is the id from before the turn, so old + 2 is the new current + 1, the
 			// new right neighbour (pageType 2). Going back, old − 2 is the new left neighbour
 			// (pageType 1).
-			LoadPage(currentPageId + 2, 2);
+			LoadPage(currentPageId + 2, LibraryPageType.RIGHT_CACHE);
 		} else {
-			LoadPage(currentPageId - 2, 1);
+			LoadPage(currentPageId - 2, LibraryPageType.LEFT_CACHE);
 		}
 		VRLog.i(TAG, "MovePostProcess, release operation lock");
 		// remove operation lock
@@ -543,7 +543,7 @@ public class LibraryCanvasManager : MonoBehaviour {
 	/// </summary>
 	/// <param name="loadPageId"></param>
 	/// <param name="pageType"></param>
-    private void LoadPage(int loadPageId, int pageType = 0) {
+    private void LoadPage(int loadPageId, int pageType = LibraryPageType.DEFAULT) {
 		int loadCardStartIndex = PageStateCalculator.GetCardGlobalStartIndex(loadPageId);
 		int loadCardNum = PageStateCalculator.GetCardNumOfPage(loadPageId, mCardNum);
 		
@@ -562,9 +562,9 @@ public class LibraryCanvasManager : MonoBehaviour {
 			cardBackgroundImage = cardBackgroundImage != null ? cardBackgroundImage : mLibDataManager.GetCardImageTexture(packageName, true);
 			cardForegroundImage = cardForegroundImage != null ? cardForegroundImage : mLibDataManager.GetCardImageTexture(packageName, false);
 			// set card data and image data
-			if (pageType == 1) {
+			if (pageType == LibraryPageType.LEFT_CACHE) {
 				mLeftCachePageManager.PresentCard(pageIndex, cardData, cardBackgroundImage, cardForegroundImage, false);
-			} else if (pageType == 2) {
+			} else if (pageType == LibraryPageType.RIGHT_CACHE) {
 				mRightCachePageManager.PresentCard(pageIndex, cardData, cardBackgroundImage, cardForegroundImage, false);
 			} else {
 				mCurrentPageManager.PresentCard(pageIndex, cardData, cardBackgroundImage, cardForegroundImage, false);
@@ -577,9 +577,9 @@ public class LibraryCanvasManager : MonoBehaviour {
 		if (loadCardNum < LibraryConstants.LIBRARY_CARD_PER_PAGE) {
 			VRLog.i(TAG, "hide remaining empty cards, hide from index " + loadCardNum);
 			for (int pageIndex = loadCardNum; pageIndex < LibraryConstants.LIBRARY_CARD_PER_PAGE; pageIndex += 1) {
-				if (pageType == 1) {
+				if (pageType == LibraryPageType.LEFT_CACHE) {
 					mLeftCachePageManager.HideCard(pageIndex);
-				} else if (pageType == 2) {
+				} else if (pageType == LibraryPageType.RIGHT_CACHE) {
 					mRightCachePageManager.HideCard(pageIndex);
 				} else {
 				mCurrentPageManager.HideCard(pageIndex);
