@@ -79,8 +79,7 @@ public class LibPanelController : MonoBehaviour,
         mInfobarAnimator.SetBool(mIsFocusHash, true);
         // reset title text
 
-        string showStr = Utils.GetLimitLengthString(mTitleName, MAX_TITLE_LEN_LIMIT, TITLE_TAIL);
-        SetTitleText(showStr);
+        SetTitleText(Utils.GetLimitLengthString(mTitleName, MAX_TITLE_LEN_LIMIT, TITLE_TAIL));
     }
 
     public void OnPointerExit(PointerEventData eventData)
@@ -119,10 +118,8 @@ public class LibPanelController : MonoBehaviour,
         }
         Controller3Dof.Instance.PlayClickSound();
 
-        var isOpen = Utils.CanOpenType(mPackageName);
-
         // Package types that cannot open show a toast for 2 seconds and stop.
-        if (!isOpen)
+        if (!Utils.CanOpenType(mPackageName))
         {
             Toast.Instance.SetText(ConnectAndroid.GetStringByName(TAG, "controller_connect_toast", Utils.IsSquareCharacter()));
             Toast.Instance.Show(2);
@@ -145,8 +142,7 @@ public class LibPanelController : MonoBehaviour,
         {
             VRLog.d(TAG, "lib panel card on click, package name is projection");
             // Launch is blocked when the VR service version is not valid for this package.
-            var result = ConnectAndroid.IsVrServiceVersionValid();
-            if (result == false)
+            if (!ConnectAndroid.IsVrServiceVersionValid())
             {
                 return;
             }
