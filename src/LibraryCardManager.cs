@@ -173,12 +173,11 @@ public class LibraryCardManager : MonoBehaviour,
     private void Update()
     {
         // use lerp to make card texture moves smooth and natural
-        Vector4 target = new Vector4();
         // Lerps the shader UV offset toward mOffset each frame, so the background drifts after the
         // pointer instead of jumping. At 60 fps the factor is about 0.0167 * 10 = 0.167 of the
         // remaining gap per frame; below 10 fps the factor passes 1 and the value lands straight
         // on the target.
-        target = Vector4.Lerp(mCardBackgroundImage.material.GetVector(CARD_TEXTURE_VECTOR_NAME), mOffset, Time.deltaTime * SPEED);
+        Vector4 target = Vector4.Lerp(mCardBackgroundImage.material.GetVector(CARD_TEXTURE_VECTOR_NAME), mOffset, Time.deltaTime * SPEED);
         mCardBackgroundImage.material.SetVector(CARD_TEXTURE_VECTOR_NAME, target);
     }
 
@@ -462,8 +461,7 @@ public class LibraryCardManager : MonoBehaviour,
 
         VRLog.d(TAG, "click card, package name = " + packageName, true);
         // When this returns false the user gets a toast shown for 2 seconds and nothing launches.
-        bool opened = Utils.CanOpenType(packageName);
-        if (!opened)
+        if (!Utils.CanOpenType(packageName))
         {
             Toast.Instance.SetText(ConnectAndroid.GetStringByName(TAG, "controller_connect_toast", Utils.IsSquareCharacter()));
             Toast.Instance.Show(2.0f);
@@ -560,8 +558,7 @@ public class LibraryCardManager : MonoBehaviour,
         // The UV offset starts at 1 and shifts by 0.14 per unit of pointer distance; w is set to
         // HOVER_SCALE (0.9), while the resting offset keeps w at 1. Example: delta.x = 0.5 at
         // scale 1 gives x = 1 + 0.07 = 1.07.
-        Vector4 offset = new Vector4(1f + delta.x * TEXTURE_OFFSET_DELTA / scaleX, 1f + delta.y * TEXTURE_OFFSET_DELTA / scaleY, 0, HOVER_SCALE);
-        mOffset = offset;
+        mOffset = new Vector4(1f + delta.x * TEXTURE_OFFSET_DELTA / scaleX, 1f + delta.y * TEXTURE_OFFSET_DELTA / scaleY, 0, HOVER_SCALE);
     }
 
     /// <summary>
