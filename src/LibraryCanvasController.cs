@@ -152,7 +152,7 @@ public class LibraryCanvasController : MonoBehaviour
 
         // Instance is set in Awake, which Unity runs before Start, so this test only guards the
         // case where Awake has not run.
-        if (!!Instance)
+        if (Instance)
         {
             InitLibraryPanels();
         }
@@ -190,7 +190,7 @@ public class LibraryCanvasController : MonoBehaviour
             // Set to the number of cards per page; the swipe is ignored until the page-load
             // coroutine counts this down or resets it to zero, so a new turn cannot start while
             // icons are still loading.
-            mCoroutineFinishCount = 15;
+            mCoroutineFinishCount = PANEL_PER_PAGE;
             PageTurnLeft();
             // Holds off further swipes for a little over one second, which covers the staggered
             // card animation.
@@ -200,7 +200,7 @@ public class LibraryCanvasController : MonoBehaviour
         else if (HVRControllerWrapper.GetFirstController().IsTouchpadSwipeLeft() &&
             mKeyCooldown <= 0 && mCoroutineFinishCount <= 0)
         {
-            mCoroutineFinishCount = 15;
+            mCoroutineFinishCount = PANEL_PER_PAGE;
             PageTurnRight();
             mKeyCooldown = 1.05f;
             VRLog.d(TAG, "current page:" + currentPage, true);
@@ -250,8 +250,7 @@ public class LibraryCanvasController : MonoBehaviour
             mCurrentPanels[i].SetAvailable(true);
 
             mCurrentPanels[i].SetTitle(mWalleXData.LibItems[i].appName);
-            string s = Utils.GetLimitLengthString(mWalleXData.LibItems[i].appName, MAX_TITLE_LEN_BEFOREDELETE,TITLE_TAIL);
-            mCurrentPanels[i].SetTitleText(s);
+            mCurrentPanels[i].SetTitleText(Utils.GetLimitLengthString(mWalleXData.LibItems[i].appName, MAX_TITLE_LEN_BEFOREDELETE,TITLE_TAIL));
             mCurrentPanels[i].SetPackageName(mWalleXData.LibItems[i].packageName);
             // This package name marks a built-in entry that gets the fixed sprite instead of an
             // icon fetched from the device.
