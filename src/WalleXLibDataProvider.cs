@@ -77,7 +77,6 @@ public class WalleXLibDataProvider
         LibItemList libItems = JsonUtility.FromJson<LibItemList>(data);
         for (int i = 0; i < libItems.LibraryContents.Length; i++)
         {
-            LibItem item = libItems.LibraryContents[i];
             cards.Add(libItems.LibraryContents[i]);
         }
 
