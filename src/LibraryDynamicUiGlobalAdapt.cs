@@ -184,7 +184,7 @@ public class LibraryDynamicUiGlobalAdapt : MonoBehaviour
         //最近使用时，文本的偏移量 (当前文本宽-初始宽)/2
         float ratio = (mRecentUsedBtn.TextString.GetComponent<RectTransform>().rect.width - mRecentStartTextWidth) / 2.0f;
         //最近使用时，文本应该放置的位置 当前文本偏移量-(背景图宽/2)+背景宽初始值/2(初始宽为整个view的中心)
-        float lastPos = ratio - mRecentUsedBtn.BackGround.rect.width / 2 + mStartCenterValue; ;
+        float lastPos = ratio - mRecentUsedBtn.BackGround.rect.width / 2 + mStartCenterValue;
 
         //重新设置文字
         mRecentUsedBtn.TextRoot.localPosition = new Vector3(lastPos, 0.0f, 0.0f);
