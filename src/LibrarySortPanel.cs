@@ -269,7 +269,7 @@ public class LibrarySortPanel : MonoBehaviour {
                 break;
             case mRecentUsedSortType:
                 mIsRecentUsedDefaultOrder = PlayerPrefs.GetInt(Define.LIBRARY_DEFAULT_ORDER) == mOrderOpposite ? false : true;
-                RecentUsedShort(mIsRecentUsedDefaultOrder);
+                RecentUsedSort(mIsRecentUsedDefaultOrder);
                 mIsRecentUsedDefaultOrder = !mIsRecentUsedDefaultOrder;
                 RecentUsedUi();
                 break;
@@ -388,7 +388,7 @@ public class LibrarySortPanel : MonoBehaviour {
         {
             mIsRecentUsedDefaultOrder = true;
         }
-        RecentUsedShort(mIsRecentUsedDefaultOrder);
+        RecentUsedSort(mIsRecentUsedDefaultOrder);
         // The direction just applied is saved before the flag flips, so a restart in InitSort
         // reproduces the current order.
         PlayerPrefs.SetInt(Define.LIBRARY_DEFAULT_ORDER, mIsRecentUsedDefaultOrder ? mOrderForward : mOrderOpposite);
@@ -544,9 +544,9 @@ public class LibrarySortPanel : MonoBehaviour {
     }
 
     /// <summary>
-    /// A member function named RecentUsedShort switch to the latest use of the sort
+    /// A member function named RecentUsedSort switch to the latest use of the sort
     /// </summary>
-    private void RecentUsedShort(bool isRecentUsedDefaultOrder)
+    private void RecentUsedSort(bool isRecentUsedDefaultOrder)
     {
         VRLog.i(TAG, "isRecentUsedDefaultOrder:" + isRecentUsedDefaultOrder);
         List<LibItem> libItems = WalleXData.GetInstance().LastOpenedAppItems;
