@@ -47,9 +47,9 @@ public class Pager : MonoBehaviour
         {
 			// Steps outside 0 to 13 are clamped so the map index stays in range; step 20 is read
 			// as step 13, which shows page 5.
-			int walleXConvertStep = Mathf.Clamp(step, 0, PAGE_THREE_MAX_STEP - 1);
-            SetPager(pageThreeStepMap[walleXConvertStep], MAX_PAGE);
-            WalleXData.GetInstance().mCurrentState.OobePage = pageThreeStepMap[walleXConvertStep] - 1;
+			int stepIndex = Mathf.Clamp(step, 0, PAGE_THREE_MAX_STEP - 1);
+            SetPager(pageThreeStepMap[stepIndex], MAX_PAGE);
+            WalleXData.GetInstance().mCurrentState.OobePage = pageThreeStepMap[stepIndex] - 1;
         }
     }
 }
