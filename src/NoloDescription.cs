@@ -24,28 +24,28 @@ public class NoloDescription : MonoBehaviour {
     private const string OOBE_DISTANCE = "1.5";
 
     public void SetText(int step) {
-        bool legacyFont = Utils.IsSquareCharacter();
+        bool isSquareCharacter = Utils.IsSquareCharacter();
 
-        string peopleDescription = string.Empty;
+        string stepDescription = string.Empty;
         switch (step) {
             case 0:
-                peopleDescription = ConnectAndroid.GetStringByName(TAG, "text_oobe_nolo_step0", legacyFont);
+                stepDescription = ConnectAndroid.GetStringByName(TAG, "text_oobe_nolo_step0", isSquareCharacter);
                 break;
             case 1:
-                peopleDescription = ConnectAndroid.GetStringByName(TAG, "text_oobe_nolo_step1", legacyFont);
+                stepDescription = ConnectAndroid.GetStringByName(TAG, "text_oobe_nolo_step1", isSquareCharacter);
                 break;
             case 2:
-                peopleDescription = ConnectAndroid.GetStringByName(TAG, "text_oobe_nolo_step2", legacyFont);
+                stepDescription = ConnectAndroid.GetStringByName(TAG, "text_oobe_nolo_step2", isSquareCharacter);
                 break;
             case 3:
                 // Step 3 passes the distance as an argument for the localized string.
-                peopleDescription = ConnectAndroid.GetStringByName(TAG, "text_oobe_nolo_step3", OOBE_DISTANCE, legacyFont);
+                stepDescription = ConnectAndroid.GetStringByName(TAG, "text_oobe_nolo_step3", OOBE_DISTANCE, isSquareCharacter);
                 break;
             case 4:
-                peopleDescription = ConnectAndroid.GetStringByName(TAG, "operation_controller_recenter_view", legacyFont);
+                stepDescription = ConnectAndroid.GetStringByName(TAG, "operation_controller_recenter_view", isSquareCharacter);
                 break;
             case 5:
-                peopleDescription = ConnectAndroid.GetStringByName(TAG, "text_oobe_nolo_step5", legacyFont);
+                stepDescription = ConnectAndroid.GetStringByName(TAG, "text_oobe_nolo_step5", isSquareCharacter);
                 break;
             default:
                 break;
@@ -57,6 +57,6 @@ public class NoloDescription : MonoBehaviour {
             page = BLANK + STEP_PAGE_MAPPING[step] + SLASH + MAX_PAGE;
         }
 
-        descriptionText.text = peopleDescription + page;
+        descriptionText.text = stepDescription + page;
     }
 }
