@@ -24,7 +24,7 @@ public class OOBETextFadeInEffect : MonoBehaviour {
     /// <summary>
     /// The highest alpha value, which is also the threshold that ends the fade.
     /// </summary>
-    private const int    STR_LENGTH = 255;
+    private const int    MAX_ALPHA = 255;
     private const int    STR_POS = 1;
 
     /// <summary>
@@ -182,8 +182,8 @@ public class OOBETextFadeInEffect : MonoBehaviour {
     private IEnumerator PlayTextEffectCoroutine()
     {
 
-        bool isItfinished = true;
-        while (isItfinished)
+        bool isPlaying = true;
+        while (isPlaying)
         {
             mFrameCounter++;
             mStringSum.Length = STR_ZERO; // 清空字符串
@@ -195,8 +195,8 @@ public class OOBETextFadeInEffect : MonoBehaviour {
             {
                 // Character i starts i * interval frames after the first one, which makes the fade
                 // move from left to right.
-                int charCounter = (int)((mFrameCounter - i * mCharacterAppearInterval));
-                int counterFont = (int)((mFrameCounter - i * mFontChangeInterval));
+                int charCounter = mFrameCounter - i * mCharacterAppearInterval;
+                int counterFont = mFrameCounter - i * mFontChangeInterval;
 
                 float alphaTemp = charCounter * mCharacterAppearFrequency;
 
@@ -204,7 +204,7 @@ public class OOBETextFadeInEffect : MonoBehaviour {
                 // hex digits. For example, a frame counter of 10, i = 2, an interval of 3 and a
                 // frequency of 20 give (10 - 6) * 20 = 80, written as "50".
                 mStringSum.Append(STR1)
-                .Append(Mathf.Clamp(System.Convert.ToInt32(alphaTemp) - mAppearTimeDelay, STR_ZERO, STR_LENGTH).ToString("x2"))
+                .Append(Mathf.Clamp(System.Convert.ToInt32(alphaTemp) - mAppearTimeDelay, STR_ZERO, MAX_ALPHA).ToString("x2"))
                 .Append(STR2)
                 .Append(STR3).Append(Mathf.Clamp(System.Convert.ToInt32(counterFont * mFontEnlargeFrequency + initFontSize),
                 initFontSize, mFinalFontSize))
@@ -212,11 +212,11 @@ public class OOBETextFadeInEffect : MonoBehaviour {
 
                 // The last character is finished (the end condition of coroutine)
                 // 最后一个字符完成(协程的终止条件)
-                if ((i == mRawTextSplited.Length - 1) && (alphaTemp - mAppearTimeDelay) > STR_LENGTH)
+                if ((i == mRawTextSplited.Length - 1) && (alphaTemp - mAppearTimeDelay) > MAX_ALPHA)
                 {
                     // The fade is over once the last character's alpha passes 255. At that point
                     // the plain text is shown without tags.
-                    isItfinished = false;
+                    isPlaying = false;
                     mStringSum = mRawText2;
                 }
             }
