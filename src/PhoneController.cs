@@ -145,7 +145,7 @@ public class PhoneController : MonoBehaviour {
 
         // Any non-idle state counts every entry, so an answered call still counts. An idle state
         // gives 0 even when the list has entries.
-        ringingCount = (mStateList.state == TelephonyManager.CALL_STATE_IDLE) ? 0 : (int)mStateList.incomings.Length;
+        ringingCount = (mStateList.state == TelephonyManager.CALL_STATE_IDLE) ? 0 : mStateList.incomings.Length;
         VRLog.d(TAG, "Ringing count is " + ringingCount);
         return ringingCount;
     }
@@ -255,16 +255,16 @@ public class PhoneController : MonoBehaviour {
             VRLog.w(TAG, "GetMainPhoneFromList failed, state list is null.");
             return;
         }
-        string mFirstNumber = null;
-        string mFirstName = null;
+        string firstNumber = null;
+        string firstName = null;
 
-        bool isFirst = false;
+        bool hasFirst = false;
 
         for (int i = 0; i < mStateList.incomings.Length; ++i) {
-            if (!isFirst) {
-                mFirstName = mStateList.incomings[i].incomingName;
-                mFirstNumber = mStateList.incomings[i].incomingNumber;
-                isFirst = true;
+            if (!hasFirst) {
+                firstName = mStateList.incomings[i].incomingName;
+                firstNumber = mStateList.incomings[i].incomingNumber;
+                hasFirst = true;
             }
 
             if(mMainPhone.incomingNumber != null  // if none show the phone.
@@ -274,9 +274,9 @@ public class PhoneController : MonoBehaviour {
             }
         }
 
-        if (mFirstNumber != null) {
-            mMainPhone.incomingNumber = mFirstNumber;
-            mMainPhone.incomingName = mFirstName;
+        if (firstNumber != null) {
+            mMainPhone.incomingNumber = firstNumber;
+            mMainPhone.incomingName = firstName;
         }
     }
 
