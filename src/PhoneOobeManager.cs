@@ -33,7 +33,7 @@ public class PhoneOobeManager : MonoBehaviour, IShowPage, IFinishOobe
     private Animator oobeAnimator;
 
     // 页面三逻辑控制
-    private PagePhone pageThree;
+    private PagePhone pagePhone;
 
     // 标记是否第一次启动添加Phone的Oobe
     private int firstTimeRun;
@@ -57,7 +57,7 @@ public class PhoneOobeManager : MonoBehaviour, IShowPage, IFinishOobe
         videoPlayerController = animationContainer.GetComponent<IAnimation>();
 
         isOobeFinishing = false;
-        pageThree = pagesTransform[0].GetComponent<PagePhone>();
+        pagePhone = pagesTransform[0].GetComponent<PagePhone>();
         // Defaults to 1, so a device with no saved value is treated as a first run.
         firstTimeRun = PlayerPrefs.GetInt("needShowPhoneOOBE", 1);
         oobeAnimator = GetComponent<Animator>();
@@ -208,11 +208,10 @@ public class PhoneOobeManager : MonoBehaviour, IShowPage, IFinishOobe
         CheckVideoEvents();
 
         //Home键快速退出Phone Oobe
-        bool leftneedShowHomeProgressBar = !oobeAnimator.GetCurrentAnimatorStateInfo(0).IsName("Page2Step16")
+        bool needShowHomeProgressBar = !oobeAnimator.GetCurrentAnimatorStateInfo(0).IsName("Page2Step16")
            && !oobeAnimator.GetCurrentAnimatorStateInfo(0).IsName("Page2Step6")
            && !oobeAnimator.GetCurrentAnimatorStateInfo(0).IsName("Page2Step15")
            && !oobeAnimator.GetCurrentAnimatorStateInfo(0).IsName("Page2Step14");
-        bool needShowHomeProgressBar = (leftneedShowHomeProgressBar == true);
 
         // Quick exit is allowed only after the tutorial has been completed once, and it saves
         // completion.
@@ -408,7 +407,7 @@ public class PhoneOobeManager : MonoBehaviour, IShowPage, IFinishOobe
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            if (pageThree.IsCardSelected())
+            if (pagePhone.IsCardSelected())
             {
                 return true;
             }
@@ -468,7 +467,7 @@ public class PhoneOobeManager : MonoBehaviour, IShowPage, IFinishOobe
         // flag depends on isSaved.
         if (isSaved)
         {
-            PlayerPrefs.SetInt("needShowPhoneOOBE", 0);
+            PlayerPrefs.SetInt("needShowPhoneOOBE", OOBE_PERSISTENCE);
             PlayerPrefs.Save();
         }
         WalleXData.GetInstance().mCurrentState.OobePage = 0;
