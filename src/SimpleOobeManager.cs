@@ -364,8 +364,7 @@ public class SimpleOobeManager : MonoBehaviour, IShowPage
             {
                 // Calls in this class pass no player, so on Android this reads
                 // videoPlayerController.IsEnd.
-                bool isEnd = videoPlayerController.IsEnd;
-               return isEnd;
+                return videoPlayerController.IsEnd;
             }
         }
         else
