@@ -66,7 +66,7 @@ public class NoticeBoardManager : BoardManager {
     private Transform mNoticeBoard;
 
     private RectTransform mRectNoticeBoard;
-    private bool mIfEnable = false;
+    private bool mIsDetailShown = false;
 
     private void Awake() {
         mRectNoticeBoard = transform.Find("NoticeBoard").gameObject.GetComponent<RectTransform>();
@@ -121,7 +121,7 @@ public class NoticeBoardManager : BoardManager {
 
         // The larger spacing and the scroll view height are counted only once the detail text has
         // been shown.
-        if (mIfEnable) {
+        if (mIsDetailShown) {
             mRectNoticeBoard.sizeDelta = new Vector2(mRectNoticeBoard.sizeDelta.x,
                   permissionIndexText.preferredHeight + permissionText.preferredHeight + permissionDetailScrollView.gameObject.GetComponent<RectTransform>().rect.height + NOTICEBOARD_INCLUDE_SUBTEXT_SPACE_HEIGHT);
         } else {
@@ -198,7 +198,7 @@ public class NoticeBoardManager : BoardManager {
             if (subText != null) {
                 var go = subText.gameObject;
                 go.SetActive(true);
-                mIfEnable = go.activeSelf;
+                mIsDetailShown = go.activeSelf;
             }
         }
         permissionIndexText.text = indexStr;
@@ -242,10 +242,10 @@ public class NoticeBoardManager : BoardManager {
         permissionText.text = permissionStr.Trim();
         permissionSubText.text = permissionSubStr.Trim();
         bool isLongText = false;
-        // mIfEnable switches the height calculation to include the scroll view.
+        // mIsDetailShown switches the height calculation to include the scroll view.
         if (!permissionSubText.text.Equals(string.Empty)) {
             permissionDetailScrollView.gameObject.SetActive(true);
-            mIfEnable = permissionDetailScrollView.gameObject.activeSelf;
+            mIsDetailShown = permissionDetailScrollView.gameObject.activeSelf;
         }
         if (permissionKeys.Length < PERMISSION_KEYS_MIN) {
             VRLog.e(TAG,"SetInformationText keys keys.Length < PERMISSION_KEYS_MIN, failed");
@@ -312,22 +312,22 @@ public class NoticeBoardManager : BoardManager {
     /// </summary>
     private void DistinguishingPermissionButtonMethd(Text[] permissionButtonText) {
         for (int i = 0; i < permissionButtonText.Length; i++) {
-            (permissionButtonText[i].transform.parent).GetComponent<Button>().onClick.AddListener(delegate {OnAgreeClickedQ(LABEL_ALLOW_ALWAYS_BUTTON); });
+            permissionButtonText[i].transform.parent.GetComponent<Button>().onClick.AddListener(delegate {OnAgreeClickedQ(LABEL_ALLOW_ALWAYS_BUTTON); });
             switch (i) {
                 case LABEL_ALLOW_BUTTON:
-                    (permissionButtonText[i].transform.parent).GetComponent<Button>().onClick.AddListener(delegate { OnAgreeClickedQ(LABEL_ALLOW_BUTTON); });
+                    permissionButtonText[i].transform.parent.GetComponent<Button>().onClick.AddListener(delegate { OnAgreeClickedQ(LABEL_ALLOW_BUTTON); });
                     break;
                 case LABEL_ALLOW_ALWAYS_BUTTON:
                     if (permissionThreeButtonVerticalPanel.gameObject.activeSelf) {
-                        (permissionButtonText[i].transform.parent).GetComponent<Button>().onClick.AddListener(delegate { OnAgreeClickedQ(LABEL_ALLOW_ALWAYS_BUTTON); });
+                        permissionButtonText[i].transform.parent.GetComponent<Button>().onClick.AddListener(delegate { OnAgreeClickedQ(LABEL_ALLOW_ALWAYS_BUTTON); });
                     } else {
-                        (permissionButtonText[i].transform.parent).GetComponent<Button>().onClick.AddListener(delegate { OnAgreeClickedQ(LABEL_ALLOW_ALWAYS_BUTTON); });
+                        permissionButtonText[i].transform.parent.GetComponent<Button>().onClick.AddListener(delegate { OnAgreeClickedQ(LABEL_ALLOW_ALWAYS_BUTTON); });
                     }
                     break;
                 case LABEL_ALLOW_FOREGROUND_BUTTON:
                 case LABEL_DENY_BUTTON:
                 case LABEL_DENY_AND_DONT_ASK_AGAIN_BUTTON:
-                    (permissionButtonText[i].transform.parent).GetComponent<Button>().onClick.AddListener(delegate { OnAgreeClickedQ(LABEL_ALLOW_FOREGROUND_BUTTON); });
+                    permissionButtonText[i].transform.parent.GetComponent<Button>().onClick.AddListener(delegate { OnAgreeClickedQ(LABEL_ALLOW_FOREGROUND_BUTTON); });
                     break;
                 default:
                     break;
