@@ -89,9 +89,7 @@ public class PageOne : MonoBehaviour, IPageController
                 videoPlayerController.Play(WELCOME_HANDLE, false);
                 break;
             case PAGEONE_DOWNHANDLE:
-                // This passes the step constant PAGEONE_HANDLELIFTING1, which equals 1, as the
-                // animation index, and 1 is the same value as DOWN_HANDLE.
-                videoPlayerController.Play(PAGEONE_HANDLELIFTING1, false);
+                videoPlayerController.Play(DOWN_HANDLE, false);
                 break;
             case PAGEONE_DISPLAYTEXT:
                 // The text is set to transparent before the description is activated, so it can
@@ -125,7 +123,7 @@ public class PageOne : MonoBehaviour, IPageController
                 StartCoroutine(Utils.CycleColor(textDescription, Color.white, Define.WHITE_TRANSPARENT, ALPHA_DURATION));
                 StartCoroutine(Utils.CycleColor(textPageNumber, Color.white, Define.WHITE_TRANSPARENT, ALPHA_DURATION));
                 infoTransform.gameObject.SetActive(false);
-                videoPlayerController.Play(PAGEONE_RIGHTROTATEHANDLE, false);
+                videoPlayerController.Play(RIGHT_ROTATE_HANDLE, false);
                 break;
             default:
                 break;
