@@ -254,7 +254,7 @@ public class PagePhone : MonoBehaviour, IPageController
     /// <summary>
     /// 第二页结束
     /// </summary>
-    private void SecondPageFinsh()
+    private void SecondPageFinish()
     {
         ShowItems(showGroup, false);
         selectedCardNum = posters.SelectedIndex - 1;
@@ -405,7 +405,7 @@ public class PagePhone : MonoBehaviour, IPageController
                 break;
             //第二页面选中海报
             case 12:
-                SecondPageFinsh();
+                SecondPageFinish();
                 break;
             //第三页面没有选中海报，icon灯亮显示
             case 122:
@@ -444,8 +444,7 @@ public class PagePhone : MonoBehaviour, IPageController
                 SixthPage();
                 break;
             case 8:
-                // Plays clip 9, which matches the PHONE_FRONT_VIEW value.
-                videoPlayerController.Play(9, true);
+                videoPlayerController.Play(PHONE_FRONT_VIEW, true);
                 break;
             default:
                 break;
