@@ -63,7 +63,7 @@ public class NoloOobeManager : MonoBehaviour, IFinishOobe {
         noloOobeImage.SetImage(step);
         noloDescription.SetText(step);
         // The video is active only on the height and recenter steps.
-        noloVideo.gameObject.SetActive(step == 3 || step == 4);
+        noloVideo.gameObject.SetActive(step == OOBE_STEP_RESET_HEIGHT || step == OOBE_STEP_RECENTER);
         noloVideo.SetVideo(step);
         ShowExitButton(!WalleXData.GetInstance().NeedShowNoloOobePreference);
     }
@@ -83,25 +83,25 @@ public class NoloOobeManager : MonoBehaviour, IFinishOobe {
         Vector3 localPosition = panelRect.localPosition;
         Vector3 localEuler = panelRect.localEulerAngles;
         Vector3 exitPosition = exitPanelRect.localPosition;
-        Vector3 exiteEualer = exitPanelRect.localEulerAngles;
+        Vector3 exitEuler = exitPanelRect.localEulerAngles;
         // On step 2 both panels move behind the user and turn 180 degrees, so the user has to turn
         // round to read them.
         if (step == OOBE_STEP_DOUBLE_CLICK_BACK) {
             localPosition.z = OPPOSITE_Z;
             localEuler.y = OPPOSITE_DEGREE;
             exitPosition.z = OPPOSITE_Z;
-            exiteEualer.y = OPPOSITE_DEGREE;
+            exitEuler.y = OPPOSITE_DEGREE;
         } else {
             localPosition.z = 0;
             localEuler.y = 0;
             exitPosition.z = 0;
-            exiteEualer.y = 0;
+            exitEuler.y = 0;
         }
 
         panelRect.localPosition = localPosition;
         panelRect.localEulerAngles = localEuler;
         exitPanelRect.localPosition = exitPosition;
-        exitPanelRect.localEulerAngles = exiteEualer;
+        exitPanelRect.localEulerAngles = exitEuler;
     }
 
     private void CheckSteps() {
