@@ -12,8 +12,7 @@ public class VideoPlayerController : MonoBehaviour, IAnimation {
 
     private RawImage[] rawImages;
     /// <summary>
-    /// Horizontal UV offset for the images created here. Init writes the same offset literally for
-    /// the single rawImage, so change both together.
+    /// Horizontal UV offset for the video images, the single rawImage and those created here.
     /// </summary>
     private readonly Rect uvRect = new Rect(-0.019f, 0, 1, 1);
 
@@ -102,7 +101,7 @@ public class VideoPlayerController : MonoBehaviour, IAnimation {
             videoPlayer.skipOnDrop = true;
             videoPlayer.waitForFirstFrame = true;
             currentVideoPlayer = videoPlayer;
-            rawImage.uvRect = new Rect(-0.019f, 0, 1, 1);
+            rawImage.uvRect = uvRect;
             rawImage.raycastTarget = false;
         }
     }
