@@ -22,7 +22,7 @@ public class Posters : MonoBehaviour
 
     private Transform frameTransform;
     private Vector3 framePosition;
-    private const string TURN_LEFT_COROUTINE_NAME = "TurnCoroutine";
+    private const string TURN_COROUTINE_NAME = "TurnCoroutine";
 
     void Start()
     {
@@ -43,7 +43,7 @@ public class Posters : MonoBehaviour
         // Only an off-centre strip is reset. It snaps back to zero and the cards are recoloured.
         if (currentIndex == 3 || currentIndex == 1)
         {
-            StopCoroutine(TURN_LEFT_COROUTINE_NAME);
+            StopCoroutine(TURN_COROUTINE_NAME);
             isMoving = false;
             currentIndex = 2;
             selectedIndex = -1;
@@ -67,7 +67,7 @@ public class Posters : MonoBehaviour
         {
             selectedIndex = -1;
             // The coroutine is started by name so ResetOnEnd can stop it with StopCoroutine.
-            StartCoroutine(TURN_LEFT_COROUTINE_NAME, isLeft);
+            StartCoroutine(TURN_COROUTINE_NAME, isLeft);
         }
     }
 
