@@ -7,7 +7,7 @@ public class VideoMark : MonoBehaviour
     [SerializeField]
     private Text endFollowedText;
 
-    private RectTransform endText;
+    private RectTransform endTextRectTransform;
 
     private RectTransform mFollowedTextRectTransform;
 
@@ -20,18 +20,18 @@ public class VideoMark : MonoBehaviour
 
     void Awake()
     {
-        endText = this.endFollowedText.gameObject.GetComponent<RectTransform>();
+        endTextRectTransform = this.endFollowedText.gameObject.GetComponent<RectTransform>();
         mDoneMark = this.GetComponent<Image>();
     }
 
     private void Update()
     {
         float followedTextWidth = endFollowedText.preferredWidth;
-        float textBGWidth = endText.rect.width;
-        float imageTransformOffest = followedTextWidth < textBGWidth ? followedTextWidth : textBGWidth;
+        float textBGWidth = endTextRectTransform.rect.width;
+        float selectedWidth = followedTextWidth < textBGWidth ? followedTextWidth : textBGWidth;
         // The mark sits 45 units past half the visible text width. Text 200 wide in a 300 box puts
         // it 145 right of the box position.
-        transform.localPosition = new Vector3(endText.localPosition.x + (imageTransformOffest / 2) + TRANSFORM_MARGIN, 0, 0);
+        transform.localPosition = new Vector3(endTextRectTransform.localPosition.x + (selectedWidth / 2) + TRANSFORM_MARGIN, 0, 0);
     }
 
     public void HideMark()
