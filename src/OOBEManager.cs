@@ -7,10 +7,10 @@ public class OOBEManager : MonoBehaviour
     public const float FINAL_FADING_RATIO = 0.9f;
 
     public const int PAGE_INIT = 0;
+    public const int OOBE_PERSISTENCE = 0;
     /// <summary>
     /// Pages up to index 5 start at the low fade ratio; later pages start fully faded in.
     /// </summary>
-    public const int OOBE_PERSISTENCE = 0;
     public const int NUMBER_OF_FIRST_PAGE_TO_BE_PLAYED = 5;
 
     public const int PAGE_ADJUST = 1;
@@ -84,7 +84,7 @@ public class OOBEManager : MonoBehaviour
         // for the next launch.
         WalleXSceneManager.Instance.ChangeSceneBySceneName("HomeScene", true);
         WalleXData.GetInstance().NeedShowOOBE = false;
-        PlayerPrefs.SetInt("needShowOOBE", 0);
+        PlayerPrefs.SetInt("needShowOOBE", OOBE_PERSISTENCE);
         PlayerPrefs.Save();
     }
 
